@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class KItemMiniGame1 : KItemCollectable {
+	
+
+
+	public override void OnEnable()
+	{
+		base.OnEnable();
+		collectItemType = KItemCollectable.CollectType.miniGame1;
+	}
+
+
+
+	public override void Collected()
+	{
+		
+		base.Collected();
+		
+		KPurchasingItem theItem = KPurchasingItemManager.Instance.GetPurchasingItemByName("PurchasingMiniGame1");
+		if(theItem!=null){	
+			KPurchasingItem.ItemPropInfo[] allBuffAdding = theItem.GetCurrentPropInfo();
+			float val = (allBuffAdding.Length>0)?allBuffAdding[0].propValue:0;
+			KGameManager.Instance.kIGameMode.BonusTime(val);
+		}
+		else{
+			KGameManager.Instance.kIGameMode.BonusTime(15);
+		}
+		
+
+	}
+
+}

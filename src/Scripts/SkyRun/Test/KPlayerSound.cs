@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[RequireComponent(typeof(AudioSource))]
+public class KPlayerSound : MonoBehaviour {
+    void Start () {
+    
+    }
+    
+    void Update () {
+    
+    }
+}
