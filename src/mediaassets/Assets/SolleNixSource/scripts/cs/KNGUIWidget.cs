@@ -25,3 +25,64 @@ public class IgnoreMonoBehaviour {
     return valueLength;
   }
 }
+
+/// <summary>
+/// Base of every NGUI screen and item: CreateWidget instantiates its view, OnEnable caches the children,
+/// Open shows it, OpenCompleted binds the handlers once the show transition is over, Close hides and destroys it.
+/// </summary>
+public class KNGUIWidget : MonoBehaviour {
+
+	#region Fields
+	protected Transform middle;
+	#endregion
+
+	#region Lifecycle
+	public virtual void OnEnable() {
+	}
+
+	public virtual void OnDisable() {
+	}
+
+	public virtual void Open() {
+		gameObject.SetActive(true);
+		CancelInvoke("CloseCompleted");
+		Invoke("OpenCompleted", 0f);
+	}
+
+	public virtual void OpenCompleted() {
+	}
+
+	public virtual void Close() {
+		CancelInvoke("OpenCompleted");
+		Invoke("CloseCompleted", 0f);
+	}
+
+	public virtual void CloseCompleted() {
+		gameObject.SetActive(false);
+		Destroy(gameObject);
+	}
+
+	public virtual void ClickReturn(GameObject go) {
+		Close();
+		KNGUIController.Instance.CreateWidget("KMainWidget", true);
+	}
+	#endregion
+
+	#region Children
+	public GameObject GetGOById(string id) {
+		Transform t = FindChild(transform, id);
+		return t == null ? null : t.gameObject;
+	}
+
+	private static Transform FindChild(Transform parent, string id) {
+		foreach (Transform child in parent) {
+			if (child.name == id)
+				return child;
+			Transform found = FindChild(child, id);
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+	#endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The loading screen that kLoadingController opens.
+/// </summary>
+public class KLoadingWidget : KNGUIWidget {
+}
