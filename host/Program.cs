@@ -36,6 +36,7 @@ public static class Program
 	{
 		foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
 			b.gameObject.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Reset();
 	}
 
 	public static void Frames(int n) { for (int i = 0; i < n; i++) PlayerLoop.RunFrame(); }

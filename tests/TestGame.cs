@@ -5,6 +5,32 @@ using UnityEngine;
 /// <summary>Starts a scene as the host does, on a clean scene and clock.</summary>
 public static class TestGame
 {
+	/// <summary>Tests save into a folder of their own, never the player's save.</summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void UseTempSave()
+	{
+		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "baba2-tests-" + System.Environment.ProcessId);
+		System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+	}
+
+	/// <summary>Forgets the save, as on a first start.</summary>
+	public static void NewSave()
+	{
+		PlayerLoop.Reset();
+		string dir = Application.persistentDataPath;
+		System.IO.Directory.Delete(dir, true);
+		typeof(KGameState).GetField("g_persistentProfiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+	}
+
+	/// <summary>Clicks an active object by (the end of) its path, as the host does.</summary>
+	public static void Click(string path)
+	{
+		GameObject go = Program.Find(path);
+		Xunit.Assert.True(go != null, "no active " + path);
+		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		Program.Frames(10);
+	}
+
 	public static void Start(string scene)
 	{
 		PlayerLoop.Reset();

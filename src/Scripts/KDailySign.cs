@@ -77,7 +77,7 @@ public class KDailySign : MonoBehaviour
 				award.shopProp.Buy(1);
 			}
             _currDay = (_currDay + 1) % 7;
-            KGameState.SetInt("day_sign", _currDay);
+            KGameState.SetInt("day_sign_index", _currDay);
             KGameState.SetDateTime(signKey, now);
         }
     }
@@ -90,7 +90,7 @@ public class KDailySign : MonoBehaviour
 
     void Start()
     {
-        _currDay = KGameState.GetInt("day_sign");
+        _currDay = KGameState.GetInt("day_sign_index");
         System.DateTime temp = KGameState.GetDateTime("day_sign");
         System.DateTime now = System.DateTime.Now.Date;
         if ((now - temp).Days < 1)

@@ -23,6 +23,7 @@ namespace Holoville.HOTween
 	}
 
 	public enum LoopType { Restart, Yoyo }
+	public enum UpdateType { Update, LateUpdate, FixedUpdate, TimeScaleIndependentUpdate }
 	public enum PathType { Linear, Curved }
 
 	public static class HOTween
@@ -59,10 +60,9 @@ namespace Holoville.HOTween
 
 		static void Update()
 		{
-			float dt = Time.deltaTime;
 			foreach (Tweener t in _tweens.ToArray())
 			{
-				try { t.Update(dt); }
+				try { t.Update(t._p.updateType == UpdateType.TimeScaleIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime); }
 				catch (System.Exception e) { t.dead = true; Debug.LogException(e); }
 			}
 			_tweens.RemoveAll(t => t.dead);
@@ -79,10 +79,12 @@ namespace Holoville.HOTween
 		internal TweenDelegate.TweenCallback onComplete, onUpdate;
 		internal TweenDelegate.TweenCallbackWParms onCompleteWParms;
 		internal object[] completeParms;
+		internal UpdateType updateType;
 
 		public TweenParms Prop(string name, object endValue) { props.Add(new KeyValuePair<string, object>(name, endValue)); return this; }
 		public TweenParms Ease(EaseType easeType) { ease = easeType; return this; }
 		public TweenParms Delay(float seconds) { delay = seconds; return this; }
+		public TweenParms UpdateType(UpdateType type) { updateType = type; return this; }
 		public TweenParms Loops(int count) { return Loops(count, loopType); }
 		public TweenParms Loops(int count, LoopType type) { loops = count == 0 ? 1 : count; loopType = type; return this; }
 		public TweenParms OnUpdate(TweenDelegate.TweenCallback callback) { onUpdate = callback; return this; }
@@ -110,7 +112,7 @@ namespace Holoville.HOTween
 		internal readonly object target;
 		internal bool dead;
 		readonly float _duration;
-		readonly TweenParms _p;
+		internal readonly TweenParms _p;
 		readonly List<TweenProp> _props = new List<TweenProp>();
 		float _elapsed;
 		bool _started, _paused;

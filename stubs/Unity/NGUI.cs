@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public int depth;
+	public int depth, width = 100, height = 100;
 	public Color color = Color.white;
 
 	public float alpha
@@ -19,12 +19,16 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
 	public string text = "";
+	public UIFont bitmapFont;
 }
+
+public class UIFont : MonoBehaviour { }
 
 public class UISprite : UIWidget
 {
 	public UIAtlas atlas;
 	public string spriteName = "";
+	public float fillAmount = 1f;
 }
 
 public class UITexture : UIWidget

@@ -301,7 +301,7 @@ public sealed class KGameManager : MonoBehaviour
 	
 	private Dictionary<string, float> _ObjectCountDict = new Dictionary<string, float> ();
 
-	public void AddObjectNum (string itemName, float itemNum)
+	public void AddObjectNum (string itemName, float itemNum = 1)
 	{
 		float currentNum = ReadOjbectNum (itemName);
 		if (currentNum >= 0) {
@@ -366,7 +366,7 @@ public sealed class KGameManager : MonoBehaviour
 
 	Tweener tweenerBulletTime;
 
-	public void BulletTime (float duration, float slowMin)
+	public void BulletTime (float duration = 0.4f, float slowMin = 0.3f)
 	{		
 		KillBulletTime ();
 
@@ -539,7 +539,7 @@ public sealed class KGameManager : MonoBehaviour
 
 	public bool addDisAble = true;
 
-	public void AddScore (float points, float combo, string styleDescription)
+	public void AddScore (float points, float combo, string styleDescription = null)
 	{
 		_gameScore += points * combo * _petScoreCombo;
 	} 

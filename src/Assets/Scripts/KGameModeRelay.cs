@@ -451,15 +451,15 @@ public class KGameModeRelay : KIGameMode
 		case GameOverType.Hole:
 		case GameOverType.Must:
 		case GameOverType.Hit:
-			KPlayer.Instance.PlayAnimation (KPlayerModel.AnimatorState.Failed1,false,interval: 0f);
+			KPlayer.Instance.PlayAnimation (KPlayerModel.AnimatorState.Failed1,false,type: 0f);
 			break;
 		case GameOverType.Car:
-			KPlayer.Instance.PlayAnimation (KPlayerModel.AnimatorState.Failed2,false,interval: 0f);
+			KPlayer.Instance.PlayAnimation (KPlayerModel.AnimatorState.Failed2,false,type: 0f);
 			break;
 		case GameOverType.Time:
 		case GameOverType.HP:
 			KGameSource.Instance.PlayVoice (KPlayer.Instance.playerName, "tired");
-			KPlayer.Instance.PlayAnimation (KPlayerModel.AnimatorState.Failed3,false,interval: 0f);
+			KPlayer.Instance.PlayAnimation (KPlayerModel.AnimatorState.Failed3,false,type: 0f);
 			break;
 		}
 		((KTestLevelUIController)KNGUIController.Instance).StopCameraFx ("lowHp");
@@ -499,7 +499,7 @@ public class KGameModeRelay : KIGameMode
 			}
 			break;
 		case GameOverType.Hole:
-			if (UpdatePetSkill (KPet.Instance)) {
+			if (KPet.Instance && KPet.Instance.petPro.selfSkillType == KSkillItem.petSkillType.RevivePlayer && UpdatePetSkill (KPet.Instance)) {
 				return;
 			}
 			break;

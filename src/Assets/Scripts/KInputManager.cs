@@ -257,5 +257,6 @@ public class KInputManager : MonoBehaviour
     void Update()
     {
         HandleTouch();
+        HandleMouse();
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,11 @@ public class KNGUIController : MonoBehaviour {
 
 	public Transform anchorC;
 	public Transform anchorTR;
+
+	public KSelectDialogWidget selectDialogWidget { get; set; }
+
+	public const int ReviveProductID = 1005;
+	private bool _reviveOffered;
 	#endregion
 
 	#region Lifecycle
@@ -19,6 +25,11 @@ public class KNGUIController : MonoBehaviour {
 			anchorC = transform;
 		if (anchorTR == null)
 			anchorTR = transform;
+	}
+
+	protected virtual void Start() {
+		CreateWidget(KNGUIUtils.jumpWidget, true);
+		KNGUIUtils.jumpWidget = "KIndexWidget";
 	}
 	#endregion
 
@@ -35,6 +46,124 @@ public class KNGUIController : MonoBehaviour {
 		if (autoOpen)
 			widget.Open();
 		return widget;
+	}
+	#endregion
+
+	#region Dialogs
+	public void OpenDialog(string content, Action okAction, string title, bool needRetry = false, float closeTime = 0f) {
+		KDialogWidget.needRetry = needRetry;
+		KDialogWidget dialog = CreateWidget("KDialogWidget", false, false) as KDialogWidget;
+		if (okAction != null)
+			dialog.ClickOkAction += okAction;
+		dialog.Open(content, title);
+		if (closeTime > 0f)
+			dialog.Invoke("Close", closeTime);
+	}
+
+	public void OpenGetGiftDialog(string content, Action okAction, string title, bool needRetry) {
+		KGetGiftDialogWidget.needRetry = needRetry;
+		KGetGiftDialogWidget dialog = CreateWidget("KGetGiftDialogWidget", false, false) as KGetGiftDialogWidget;
+		if (okAction != null)
+			dialog.ClickOkAction += okAction;
+		dialog.Open(content, title);
+	}
+
+	public void OpenItemDialog(Action okAction, int count, string icon1, string name1, string icon2 = "", string name2 = "", string icon3 = "", string name3 = "") {
+		KItemDialogWidget dialog = CreateWidget("KItemDialogWidget", false, false) as KItemDialogWidget;
+		if (okAction != null)
+			dialog.ClickOkAction += okAction;
+		dialog.Open("恭喜你获得", count, icon1, name1, icon2, name2, icon3, name3);
+	}
+
+	public void OpenSelectDialog(string content, Action okAction, Action cancelAction = null) {
+		selectDialogWidget = CreateWidget("KSelectDialogWidget", false, false) as KSelectDialogWidget;
+		selectDialogWidget.Open(content, okAction, cancelAction);
+	}
+
+	public void OpenExchangeDialog(string content, Action okAction, string title, bool needRetry) {
+		KCDKItem item = CreateWidget("KCDKItem") as KCDKItem;
+		item.GetGOById("input").GetComponent<UIInput>().value = content;
+		if (okAction != null)
+			UIEventListener.Get(item.GetGOById("button")).onClick += delegate { okAction(); };
+	}
+
+	public void OpenIndicator() {
+		CreateWidget("KIndicatorWidget");
+	}
+
+	public void OpenGameGuide(string content, bool triggerFlag, bool top, Action<GameObject> clickAction, bool root, bool autoOpen) {
+		if (top) {
+			KGameGuideWidgetT guide = CreateWidget("KGameGuideWidgetT", root, autoOpen) as KGameGuideWidgetT;
+			guide.Open(content, triggerFlag, clickAction);
+		} else {
+			KGameGuideWidgetB guide = CreateWidget("KGameGuideWidgetB", root, autoOpen) as KGameGuideWidgetB;
+			guide.Open(content, triggerFlag, clickAction);
+		}
+	}
+
+	public void OpenLadderDialog(string content, string title) {
+		CreateWidget("KLadderDialog");
+	}
+
+	public void OpenGift(int index) {
+		CreateWidget("KGiftWidget" + index);
+	}
+
+	public void OpenFirstBuyDialog() {
+		CreateWidget("KFirstBuyDialog");
+	}
+
+	public static void OpenLife() {
+		OpenEconomy(KEconomyWidget.Page.Life);
+	}
+
+	public static void OpenGem() {
+		OpenEconomy(KEconomyWidget.Page.Gem);
+	}
+
+	public static void OpenItemUpgrade() {
+		OpenEconomy(KEconomyWidget.Page.ItemUpgrade);
+	}
+
+	private static void OpenEconomy(KEconomyWidget.Page page) {
+		KEconomyWidget widget = Instance.CreateWidget("KEconomyWidget", false, false) as KEconomyWidget;
+		widget.Open(page);
+	}
+
+	public static void OpenSuningWeb(int activityId, int amount) {
+		KPlatform.Instance.OpenWebView("http://m.suning.com/coupon?activityId=" + activityId + "&amount=" + amount);
+	}
+	#endregion
+
+	#region Game over
+	public void ExitGame() {
+		if (_reviveOffered) {
+			ShowGameEnd();
+			return;
+		}
+		_reviveOffered = true;
+		KShopProduct product = KShop.Instance.GetProductByID(ReviveProductID);
+		OpenSelectDialog("花费" + product.currentPrice + "复活，继续奔跑吗？", Revive, ShowGameEnd);
+	}
+
+	private void Revive() {
+		KUINetwork.Callback += ReviveCallback;
+		KUINetwork.Buy(KPacketBuy.BuyType.Revive, KShop.Instance.GetProductByID(ReviveProductID));
+	}
+
+	private void ReviveCallback(bool result) {
+		KUINetwork.Callback -= ReviveCallback;
+		if (!result) {
+			ShowGameEnd();
+			return;
+		}
+		KIGameMode.Instance.ReviveByUI();
+		CreateWidget("KContinueWidget");
+		KGameManager.Instance.PauseGame();
+	}
+
+	private void ShowGameEnd() {
+		CreateWidget("KGameEndWidget");
 	}
 	#endregion
 }

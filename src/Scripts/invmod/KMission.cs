@@ -130,16 +130,15 @@ public class KMission:MonoBehaviour
 
 	public void Load()
 	{
-		_currValue = KGameState.GetInt(missionKey);
-		_rewarded = (KGameState.GetString(missionKey, bool.FalseString) == bool.TrueString);
+		_currValue = KGameState.GetInt(missionKey) & int.MaxValue;
+		_rewarded = KGameState.GetInt(missionKey) < 0;
 	}
 
 	public void Save()
 	{
 		int num = _currValue;
 		KUtils.SetBit(num, 31, _rewarded, out num);
-		KGameState.SetInt(missionKey, _currValue);
-		KGameState.SetString(missionKey, _rewarded.ToString());
+		KGameState.SetInt(missionKey, num);
 	}
 
 	public void FromJson(Hashtable table)

@@ -23,6 +23,7 @@ namespace UnityEngine
 			}
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
+		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 l = transform.InverseTransformPoint(p); return new Vector3(l.x + Screen.width / 2f, l.y + Screen.height / 2f, l.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return transform.TransformPoint(new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, p.z)); }
 	}
 

@@ -30,6 +30,8 @@ namespace UnityEngine
 		{
 			if (!IsNull(obj)) PlayerLoop.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
+		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj)
 		{
 			if (IsNull(obj)) return;
@@ -175,7 +177,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			Component c = (Component)Activator.CreateInstance(type);
+			Component c = Cloner.Create(type);
 			Attach(c);
 			if (c is Behaviour b && activeState)
 			{

@@ -62,6 +62,19 @@ namespace UnityEngine
 			return files.FirstOrDefault(f => f.EndsWith(".prefab")) ?? files.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
 		}
 
+		// The asset type a blank placeholder stands for, by its extension, when the caller asks for none.
+		static Type BlankType(string ext)
+		{
+			switch (ext)
+			{
+				case ".ogg": case ".wav": case ".mp3": return typeof(AudioClip);
+				case ".mat": return typeof(Material);
+				case ".controller": return typeof(RuntimeAnimatorController);
+				case ".anim": return typeof(AnimationClip);
+				default: return typeof(Texture2D);
+			}
+		}
+
 		static Object LoadFile(string file, Type type)
 		{
 			string key = file + "|" + (file.EndsWith(".prefab") ? "" : type.FullName);
@@ -70,7 +83,7 @@ namespace UnityEngine
 			string name = Path.GetFileNameWithoutExtension(file);
 			if (file.EndsWith(".prefab")) o = Prefab.Parse(name, File.ReadAllLines(file));
 			else if (file.EndsWith(".txt") || file.EndsWith(".json") || file.EndsWith(".bytes") || type == typeof(TextAsset)) o = new TextAsset(File.ReadAllText(file));
-			else o = (Object)Activator.CreateInstance(type == typeof(Object) || type.IsAbstract ? typeof(Texture2D) : type);
+			else o = (Object)Activator.CreateInstance(type == typeof(Object) || type.IsAbstract ? BlankType(Path.GetExtension(file)) : type);
 			o.name = name;
 			_cache[key] = o;
 			return o;
@@ -144,7 +157,7 @@ namespace UnityEngine
 
 		static Component AttachNew(GameObject go, Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type);
+			var c = Cloner.Create(type);
 			go.Attach(c);
 			return c;
 		}
@@ -218,7 +231,7 @@ namespace UnityEngine
 			}
 			if (v.StartsWith("$")) return Resources.Load(v.Substring(1), type);
 			if (type == typeof(string)) return v;
-			if (type == typeof(int)) return int.Parse(v, CultureInfo.InvariantCulture);
+			if (type == typeof(int)) return char.IsLetter(v[0]) ? LayerMask.NameToLayer(v) : int.Parse(v, CultureInfo.InvariantCulture);
 			if (type == typeof(long)) return long.Parse(v, CultureInfo.InvariantCulture);
 			if (type == typeof(float)) return F(v);
 			if (type == typeof(double)) return double.Parse(v, CultureInfo.InvariantCulture);
@@ -263,13 +276,29 @@ namespace UnityEngine
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				var n = (Component)Activator.CreateInstance(c.GetType());
+				var n = Create(c.GetType());
 				go.Attach(n);
 				if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
 				map[c] = n;
 			}
 			foreach (Transform child in s.children) Copy(child.gameObject, go.transform, map);
 			return go;
+		}
+
+		// A new component as Unity's serializer makes it: serialized fields of serializable classes, arrays and lists are never null.
+		internal static Component Create(Type type)
+		{
+			var c = (Component)Activator.CreateInstance(type);
+			for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (!Serialized(f) || f.GetValue(c) != null || typeof(Object).IsAssignableFrom(ft) || ft == typeof(string)) continue;
+					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+				}
+			return c;
 		}
 
 		static bool Serialized(FieldInfo f)

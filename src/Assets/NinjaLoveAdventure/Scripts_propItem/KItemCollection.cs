@@ -29,6 +29,7 @@ public class KItemCollectable : KItem
 		miniGame3,
 		SpeedupPackage,
 		Carrot,
+		None,
 	}
 	public KFx collectFxPrefab;
 	public CollectType collectItemType ;

@@ -12,7 +12,7 @@ public class KItemMagnet : KItemCollectable {
 	{
 
 		if(KFuncMagnet.Instance){
-			
+			_duration = attractDuration;
 			KPurchasingItem theItem = KPurchasingItemManager.Instance.GetPurchasingItemByName("PurchasingMagnet");
 			if(theItem!=null){	
 				KPurchasingItem.ItemPropInfo[] allBuffAdding = theItem.GetCurrentPropInfo();

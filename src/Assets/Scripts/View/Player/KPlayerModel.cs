@@ -996,7 +996,7 @@ public class KPlayerModel : MonoBehaviour
                                 if (curAnimationState != AnimatorState.SkidRoll)
                                 {
                                     curAnimationState = AnimatorState.SkidRun;
-                                    _animatorObj.SetInteger(ropeState, (int)curAnimationState);
+                                    _animatorObj.SetInteger(skidState, (int)curAnimationState);
                                 }
                             }
                         }

@@ -149,9 +149,9 @@ public class KGameEndWidget : KNGUIWidget {
 		expCa = KGameManager.Instance.ExtraExpCaculate();
 		expCo = KGameManager.Instance.ExtraCoinCaculate();
 
-		int coins = KGameManager.Instance.GameCoinCaculate();
+		int coins = (int)KGameManager.Instance.GameCoinCaculate();
 
-		int score = KGameManager.Instance.GameScoreCaculate();
+		int score = (int)KGameManager.Instance.GameScoreCaculate();
 
 		(KNGUIController.Instance as KTestLevelUIController).bg.SetActive(true);
 

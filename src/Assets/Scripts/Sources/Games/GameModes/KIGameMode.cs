@@ -474,6 +474,7 @@ public class KIGameMode
 			bonusTimeLose = duration;
 			return;
 		}
+		bonusTimeLose = -1;
 		PauseGame(false, false);
         Transform x = KPlayer.Instance._transform;
         Vector3 pos;
@@ -996,6 +997,10 @@ public class KIGameMode
 				case SkillEffectName.MiniGame_BonusTime:
 					state = -1;
 					KMiniGameManager.Instance.startMiniGame(duration, KMiniGameManager.MiniGameType.SuperMan);
+					break;
+				case SkillEffectName.MiniGame_Flight:
+					state = -1;
+					KMiniGameManager.Instance.startMiniGame(duration, KMiniGameManager.MiniGameType.Flight);
 					break;
 				case SkillEffectName.MiniGame_Flight2:
 					state = -1;

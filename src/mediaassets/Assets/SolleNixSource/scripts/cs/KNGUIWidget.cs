@@ -38,6 +38,7 @@ public class KNGUIWidget : MonoBehaviour {
 
 	#region Lifecycle
 	public virtual void OnEnable() {
+		middle = transform.Find("middle");
 	}
 
 	public virtual void OnDisable() {

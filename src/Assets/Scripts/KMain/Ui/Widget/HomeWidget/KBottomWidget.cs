@@ -109,7 +109,7 @@ public class KBottomWidget : KNGUIWidget {
     }
 
     public void ShowShare(KShareWidget.shareType type) {
-        if (KConfig.Instance.platform == KConfig.PlatformEnum.Android) {
+        if (KConfig.Instance.platform == KConfig.GamePlatform.android) {
             if (KConfig.Instance.version != KConfig.versionEnum.androidDianxin && KConfig.Instance.version != KConfig.versionEnum.androidLiantong &&
                 KConfig.Instance.version != KConfig.versionEnum.androidYidong && KConfig.Instance.version != KConfig.versionEnum.android_mobileMM) {
                 shareButtonAndroid.gameObject.SetActive(true);
