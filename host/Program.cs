@@ -118,6 +118,8 @@ public static class Program
 		var sb = new StringBuilder("== " + Application.loadedLevelName + " ==\n");
 		foreach (GameObject root in Scene.rootObjects)
 			if (root.activeInHierarchy && root.GetComponentInChildren<UIWidget>() != null) Print(root.transform, 0, sb);
+		if (KSoundManager.Instance) sb.Append("music ").Append(KSoundManager.Instance.musicName).Append('\n');
+		if (KPlayer.Instance && KPlayer.Instance.gameObject.activeInHierarchy) sb.Append(string.Format(CultureInfo.InvariantCulture, "player {0} at {1:F1},{2:F1},{3:F1} mover {4}\n", KPlayer.Instance.playerName, KPlayer.Instance.transform.position.x, KPlayer.Instance.transform.position.y, KPlayer.Instance.transform.position.z, KPlayer.Instance.kPlayerController.moveType));
 		return sb.ToString();
 	}
 

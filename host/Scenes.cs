@@ -13,7 +13,7 @@ public static class Scenes
 		PlayerLoop.RegisterScene("main", () => { Services(); UIRoot<KNGUIController>(); });
 		foreach (string level in new[] { "level 1", "level 2" })
 			PlayerLoop.RegisterScene(level, () => Level(level));
-		PlayerLoop.RegisterScene("pickCharacher", () => { Services(); MainCamera(); UIRoot<KPickCharacterController>(); });
+		PlayerLoop.RegisterScene("pickCharacher", () => { Services(); MainCamera(); UIRoot<KPickCharacterController>().currentIndex = 1; });
 	}
 
 	/// <summary>The objects that the screens reach through their Instance, made once and kept across scenes.</summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The run's own helpers: swipes, the magnet, the pool, the camera's states, obstacles and pets.</summary>
+/// <summary>The run's own helpers: the magnet, the pool, the camera's states and obstacles.</summary>
 public class PlayTests
 {
 	static GameObject Player()
@@ -12,25 +12,6 @@ public class PlayTests
 		KPlayer.Instance = Object.Instantiate(Resources.Load<KPlayer>("Prefabs/Players/Player_01"));
 		Program.Frames(1);
 		return KPlayer.Instance.gameObject;
-	}
-
-	[Fact]
-	public void TheHostsSwipesReachTheMoversAsSwipeDirs()
-	{
-		PlayerLoop.Reset();
-		GameObject camera = new GameObject("camera", typeof(Camera));
-		camera.tag = "MainCamera";
-		new GameObject("input").AddComponent<KInputManager2>().swipeParams = new KInputManager.SwipeParams();
-		var got = new List<KInputManager2.SwipeDir>();
-		System.Action<KInputManager2.SwipeDir> add = got.Add;
-		KInputManager2.OnTouchEvent += add;
-		foreach (string dir in new[] { "left", "right", "up", "down" })
-			Program.Swipe(dir);
-		KInputManager2.inputType = KInputManager2.InputType.acceleration;
-		Program.Swipe("left");
-		KInputManager2.inputType = KInputManager2.InputType.swipe;
-		KInputManager2.OnTouchEvent -= add;
-		Assert.Equal(new[] { KInputManager2.SwipeDir.Left, KInputManager2.SwipeDir.Right, KInputManager2.SwipeDir.Up, KInputManager2.SwipeDir.Down }, got);
 	}
 
 	[Fact]
@@ -96,19 +77,5 @@ public class PlayTests
 		KItemObstacle.HitEvent -= add;
 		Assert.Single(hits);
 		Assert.False(obstacle.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void APetKeepsItsPlaceBesideThePlayer()
-	{
-		GameObject player = Player();
-		KPet pet = new GameObject("pets").AddComponent<KPetManager>().SpawnPet("Pet_03");
-		pet.kPlayer = KPlayer.Instance;
-		pet.startRun = true;
-		player.transform.position = new Vector3(0, 0, 50);
-		Program.Frames(2);
-		Assert.Equal(new Vector3(2, 0, 50), pet.transform.position);
-		pet.PlayFX("petSkill_Magnet");
-		Assert.True(pet.GetComponentInChildren<KFx>().gameObject.activeSelf);
 	}
 }

@@ -1,32 +1,34 @@
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The shop and the network requests: prices in their currency, refusals, real money, upgrades, lives and the ladder.</summary>
-public class ShopTests : IDisposable
+/// <summary>The shop and the network requests from the main screen: unlocks in their currency, refusals, real money, upgrades and the ladder.</summary>
+public class ShopTests
 {
-	// what a test changed goes back as it was, for the tests that follow
-	readonly List<KShopUpgradeProduct> _touched = new List<KShopUpgradeProduct>();
-
-	public ShopTests()
+	/// <summary>A returning player (杨爸爸 owned and selected) goes from the title screen through the daily bonus to the main screen.</summary>
+	internal static void MainScreen(int coins)
 	{
-		PlayerLoop.Reset();
-		new GameObject("state").AddComponent<KGameState>();
+		TestGame.NewSave();
+		TestGame.Start("main");
+		KUser.gameGuided = KUser.hasFile = true;
+		KShop.Instance.BuyProductByID(3, 1);
+		KUser.selectPlayer = "Player_03";
+		TestGame.Click("startButton");
+		TestGame.Click("getButton");
+		TestGame.Click("okButton");
+		KGameState.Coin = coins;
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<KMainWidget>());
 	}
 
-	public void Dispose()
+	static void Browse(int steps)
 	{
-		foreach (KShopUpgradeProduct item in _touched) {
-			item.currentCount = 0;
-			item.currLevel = 1;
+		for (int i = 0; i < steps; i++) {
+			TestGame.Click("KMainWidget/rightButton");
+			Program.Frames(20);
 		}
-		KLife.Life = KLife.MaxLife;
-		KUser.monthScore = 0;
-		PlatformSDK.paid = false;
 	}
 
-	// the answer that KUINetwork gives to a request
 	static bool Answer(Action request)
 	{
 		bool? answer = null;
@@ -37,87 +39,80 @@ public class ShopTests : IDisposable
 		return answer.Value;
 	}
 
-	KShopPlayer LockedPlayer(string name)
+	[Fact]
+	public void TheMainScreenUnlocksALockedCharacterForItsCoinsAndNotWithTooFew()
 	{
-		KShopPlayer player = KShop.Instance.GetPlayer(name);
-		_touched.Add(player);
-		player.currentCount = 0;
-		player.currLevel = 1;
-		return player;
+		MainScreen(30500);
+		Browse(2);
+		Assert.Contains("陆爸爸", Program.Screen());
+		TestGame.Click("unLockButton");
+		Assert.False(KShop.Instance.GetPlayer("Player_05").itemLocked);
+		Assert.Equal("Player_05", KUser.selectPlayer);
+		Assert.Equal(500, KGameState.Coin);
+
+		Browse(1);
+		TestGame.Click("unLockButton");
+		Assert.True(KShop.Instance.GetPlayer("Player_06").itemLocked);
+		Assert.Equal(500, KGameState.Coin);
+		Assert.Equal("Player_05", KUser.selectPlayer);
 	}
 
 	[Fact]
-	public void UnlockingTakesThePriceInItsCurrency()
+	public void ARealMoneyCharacterIsUnpaidUnlessTheBillingSaysPaid()
 	{
-		KShopPlayer player = LockedPlayer("Player_05");
-		KGameState.Coin = player.packPrice + 5;
-		Assert.True(Answer(() => KUINetwork.Buy(KPacketBuy.BuyType.Player, player)));
-		Assert.False(player.itemLocked);
-		Assert.Equal(5, KGameState.Coin);
+		MainScreen(1000000);
+		Browse(6);
+		Assert.Contains("村长", Program.Screen());
+		TestGame.Click("unLockButton");
+		Assert.True(KShop.Instance.GetPlayer("Player_09").itemLocked);
+		Assert.Equal(1000000, KGameState.Coin);
+		try {
+			PlatformSDK.paid = true;
+			TestGame.Click("unLockButton");
+		} finally {
+			PlatformSDK.paid = false;
+		}
+		Assert.False(KShop.Instance.GetPlayer("Player_09").itemLocked);
+		Assert.Equal(1000000, KGameState.Coin);
+	}
 
+	[Fact]
+	public void UpgradesTakeEachLevelsPriceInItsCurrencyUpToTheMax()
+	{
+		TestGame.NewSave();
+		TestGame.Start("main");
 		KShopPet pet = KShop.Instance.GetPet("Pet_09");
-		_touched.Add(pet);
-		pet.currentCount = 1;
-		pet.currLevel = 1;
+		KShop.Instance.BuyProductByID(pet.id, 1);
 		KGameState.Stone = pet.currLevelPrice;
 		Assert.True(Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.Pet, pet.id)));
 		Assert.Equal(2, pet.currLevel);
 		Assert.Equal(0, KGameState.Stone);
-	}
+		Assert.False(Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.PetFull, pet.id)));
+		Assert.Equal(2, pet.currLevel);
 
-	[Fact]
-	public void WithTooFewCoinsNothingChanges()
-	{
-		KShopPlayer player = LockedPlayer("Player_07");
-		KGameState.Coin = player.packPrice - 1;
-		Assert.False(Answer(() => KUINetwork.Buy(KPacketBuy.BuyType.Player, player)));
-		Assert.True(player.itemLocked);
-		Assert.Equal(player.packPrice - 1, KGameState.Coin);
-	}
-
-	[Fact]
-	public void RealMoneyIsUnpaidUnlessTheBillingSaysPaid()
-	{
-		KShopPlayer player = LockedPlayer("Player_09");
-		Assert.Equal(KShopProduct.MoneyType.RMB, player.currMoneyType);
-		Assert.False(Answer(() => KUINetwork.Buy(KPacketBuy.BuyType.Player, player)));
-		Assert.True(player.itemLocked);
-		PlatformSDK.paid = true;
-		Assert.True(Answer(() => KUINetwork.Buy(KPacketBuy.BuyType.Player, player)));
-		Assert.False(player.itemLocked);
-	}
-
-	[Fact]
-	public void UpgradesGoUpToTheMaxLevel()
-	{
-		KShopPlayer player = LockedPlayer("Player_01");
-		player.currentCount = 1;
+		KShopPlayer player = KShop.Instance.GetPlayer("Player_01");
+		Assert.False(Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.Player, player.id)));
+		KShop.Instance.BuyProductByID(player.id, 1);
 		KGameState.Coin = 1000000;
 		while (Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.Player, player.id))) { }
 		Assert.Equal(player.maxLevel, player.currLevel);
 		Assert.Equal(1000000 - 37000, KGameState.Coin);
-		Assert.Equal(player.maxLevel, KPurchasingItemManager.Instance.GetPurchasingItemByName("Player_01").currentItemLevel);
+		Assert.Equal(150, ((KCharacterPropertyItem)KPurchasingItemManager.Instance.GetPurchasingItemByName("Player_01")).maxHP);
 	}
 
 	[Fact]
-	public void StartingARunTakesALifeAndIsRefusedWithNone()
+	public void TheRankButtonShowsThePlayerInThePlaceOfTheirScore()
 	{
-		KLife.Life = 1;
-		Assert.True(Answer(KUINetwork.GameIn));
-		Assert.Equal(0, KLife.Life);
-		Assert.False(Answer(KUINetwork.GameIn));
-		Assert.Equal(0, KLife.Life);
-	}
-
-	[Fact]
-	public void TheLadderPlacesThePlayerByScore()
-	{
+		MainScreen(0);
+		KGameState.SetString("ladder_name", "小明");
 		KUser.monthScore = 60000;
-		int index = KLeaderboard.Instance.GetMyIndex();
-		Assert.Equal(4, index);
-		Assert.Equal(string.Empty, KLeaderboard.Instance.ranking[index].userName);
-		Assert.True(KLeaderboard.Instance.ranking[index - 1].highScore > 60000);
-		KUser.monthScore = 0;
-		Assert.Equal(KLeaderboard.Instance.ranking.Count - 1, KLeaderboard.Instance.GetMyIndex());
+		TestGame.Click("rankButton");
+		KRankingListItem[] all = UnityEngine.Object.FindObjectsOfType<KRankingListWidget>().Single().GetComponentsInChildren<KRankingListItem>();
+		KRankingListItem[] rows = all.Where(r => r.name != "MyRank").ToArray();
+		Assert.Equal("小明", rows[4].nameLabel.text);
+		Assert.Equal("5", rows[4].rankLabel.text);
+		Assert.True(int.Parse(rows[3].scoreLabel.text) > 60000 && int.Parse(rows[5].scoreLabel.text) < 60000);
+		Assert.Equal(new[] { "34", "35", "36" }, rows.Take(3).Select(r => r.medal.spriteName));
+		Assert.Equal("5", all.Single(r => r.name == "MyRank").rankLabel.text);
 	}
 }

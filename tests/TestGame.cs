@@ -22,6 +22,18 @@ public static class TestGame
 		typeof(KGameState).GetField("g_persistentProfiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
+	/// <summary>Quits and starts the scene again on the same save, as a player restarting the game.</summary>
+	public static void Restart(string scene)
+	{
+		Program.Quit();
+		typeof(KGameState).GetField("g_persistentProfiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		KUser.accountLogin = false;
+		if (KIGameMode.Instance != null)
+			KIGameMode.Instance.setEnable(false); // a new start has no run, nor its handlers
+		KIGameMode.Instance = null;
+		Start(scene);
+	}
+
 	/// <summary>Clicks an active object by (the end of) its path, as the host does.</summary>
 	public static void Click(string path)
 	{

@@ -52,6 +52,7 @@ public class KCDKey : MonoBehaviour, IAsync
             Analyze(www.text);
         } else {
             _error = "网络错误";
+            if (_callback != null) _callback(1, _error);
         }
 
         _isDone = true;
@@ -121,14 +122,5 @@ public class KCDKey : MonoBehaviour, IAsync
     void Awake()
     {
         Instance = this;
-    }
-
-    void Update()
-    {
-        if (_isDone && string.IsNullOrEmpty(_text))
-        {
-            Analyze(_text);
-            _text = null;
-        }
     }
 }

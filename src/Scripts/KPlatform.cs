@@ -37,6 +37,12 @@ public class KPlatform : MonoBehaviour {
 		PlatformSDK.SetSmsEnabled(config.m_bUseCmccPay || config.m_bUseUnicomPay || config.m_bUseTelePay || config.m_bUseMobileMM);
 	}
 
+	/// <summary>Bills a real-money price; true when the player paid.</summary>
+	public bool Pay(string item, float price)
+	{
+		return PlatformSDK.Pay(item, price);
+	}
+
 	#endregion
 
 	#region Services

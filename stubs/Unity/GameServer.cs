@@ -27,7 +27,7 @@ public static class GameServer
 	static List<(string name, int score, int avatar)> ReadRanking()
 	{
 		string file = null;
-		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Resources.root ?? "." })
 			for (DirectoryInfo d = new DirectoryInfo(start); file == null && d != null; d = d.Parent)
 				if (File.Exists(Path.Combine(d.FullName, "stubs/Unity/GameServer.txt"))) file = Path.Combine(d.FullName, "stubs/Unity/GameServer.txt");
 		return File.ReadAllLines(file).Where(l => l.Trim().Length > 0 && !l.StartsWith("#"))

@@ -13,9 +13,8 @@ public class KNGUIController : MonoBehaviour {
 	public Transform anchorTR;
 
 	public KSelectDialogWidget selectDialogWidget { get; set; }
-
-	public const int ReviveProductID = 1005;
-	private bool _reviveOffered;
+	/// <summary>The screen that a return leads back to: the last one created as a root.</summary>
+	public string rootWidget = "KMainWidget";
 	#endregion
 
 	#region Lifecycle
@@ -28,7 +27,7 @@ public class KNGUIController : MonoBehaviour {
 	}
 
 	protected virtual void Start() {
-		CreateWidget(KNGUIUtils.jumpWidget, true);
+		CreateWidget(KNGUIUtils.jumpWidget, KNGUIUtils.jumpWidget == "KIndexWidget");
 		KNGUIUtils.jumpWidget = "KIndexWidget";
 	}
 	#endregion
@@ -40,6 +39,8 @@ public class KNGUIController : MonoBehaviour {
 			Debug.Log(name + " has no view");
 			return null;
 		}
+		if (root)
+			rootWidget = name;
 		GameObject go = TransformUtils.Instantiate(view, root ? transform : anchorC);
 		go.name = name;
 		KNGUIWidget widget = go.GetComponent<KNGUIWidget>();
@@ -53,8 +54,7 @@ public class KNGUIController : MonoBehaviour {
 	public void OpenDialog(string content, Action okAction, string title, bool needRetry = false, float closeTime = 0f) {
 		KDialogWidget.needRetry = needRetry;
 		KDialogWidget dialog = CreateWidget("KDialogWidget", false, false) as KDialogWidget;
-		if (okAction != null)
-			dialog.ClickOkAction += okAction;
+		dialog.ClickOkAction += okAction;
 		dialog.Open(content, title);
 		if (closeTime > 0f)
 			dialog.Invoke("Close", closeTime);
@@ -63,28 +63,23 @@ public class KNGUIController : MonoBehaviour {
 	public void OpenGetGiftDialog(string content, Action okAction, string title, bool needRetry) {
 		KGetGiftDialogWidget.needRetry = needRetry;
 		KGetGiftDialogWidget dialog = CreateWidget("KGetGiftDialogWidget", false, false) as KGetGiftDialogWidget;
-		if (okAction != null)
-			dialog.ClickOkAction += okAction;
+		dialog.ClickOkAction += okAction;
 		dialog.Open(content, title);
 	}
 
 	public void OpenItemDialog(Action okAction, int count, string icon1, string name1, string icon2 = "", string name2 = "", string icon3 = "", string name3 = "") {
 		KItemDialogWidget dialog = CreateWidget("KItemDialogWidget", false, false) as KItemDialogWidget;
-		if (okAction != null)
-			dialog.ClickOkAction += okAction;
+		dialog.ClickOkAction += okAction;
 		dialog.Open("恭喜你获得", count, icon1, name1, icon2, name2, icon3, name3);
 	}
 
-	public void OpenSelectDialog(string content, Action okAction, Action cancelAction = null) {
+	public void OpenSelectDialog(string content, Action okAction) {
 		selectDialogWidget = CreateWidget("KSelectDialogWidget", false, false) as KSelectDialogWidget;
-		selectDialogWidget.Open(content, okAction, cancelAction);
+		selectDialogWidget.Open(content, okAction);
 	}
 
 	public void OpenExchangeDialog(string content, Action okAction, string title, bool needRetry) {
-		KCDKItem item = CreateWidget("KCDKItem") as KCDKItem;
-		item.GetGOById("input").GetComponent<UIInput>().value = content;
-		if (okAction != null)
-			UIEventListener.Get(item.GetGOById("button")).onClick += delegate { okAction(); };
+		CreateWidget("KCDKItem");
 	}
 
 	public void OpenIndicator() {
@@ -102,15 +97,15 @@ public class KNGUIController : MonoBehaviour {
 	}
 
 	public void OpenLadderDialog(string content, string title) {
-		CreateWidget("KLadderDialog");
+		Debug.Log("the ladder name dialog is not in this fragment: " + content);
 	}
 
 	public void OpenGift(int index) {
-		CreateWidget("KGiftWidget" + index);
+		Debug.Log("gift pack " + index + " is not in this fragment");
 	}
 
 	public void OpenFirstBuyDialog() {
-		CreateWidget("KFirstBuyDialog");
+		Debug.Log("the first-buy dialog is not in this fragment");
 	}
 
 	public static void OpenLife() {
@@ -131,38 +126,12 @@ public class KNGUIController : MonoBehaviour {
 	}
 
 	public static void OpenSuningWeb(int activityId, int amount) {
-		KPlatform.Instance.OpenWebView("http://m.suning.com/coupon?activityId=" + activityId + "&amount=" + amount);
+		Debug.Log("the Suning coupon web (activity " + activityId + ", amount " + amount + ") is not in this fragment");
 	}
 	#endregion
 
 	#region Game over
 	public void ExitGame() {
-		if (_reviveOffered) {
-			ShowGameEnd();
-			return;
-		}
-		_reviveOffered = true;
-		KShopProduct product = KShop.Instance.GetProductByID(ReviveProductID);
-		OpenSelectDialog("花费" + product.currentPrice + "复活，继续奔跑吗？", Revive, ShowGameEnd);
-	}
-
-	private void Revive() {
-		KUINetwork.Callback += ReviveCallback;
-		KUINetwork.Buy(KPacketBuy.BuyType.Revive, KShop.Instance.GetProductByID(ReviveProductID));
-	}
-
-	private void ReviveCallback(bool result) {
-		KUINetwork.Callback -= ReviveCallback;
-		if (!result) {
-			ShowGameEnd();
-			return;
-		}
-		KIGameMode.Instance.ReviveByUI();
-		CreateWidget("KContinueWidget");
-		KGameManager.Instance.PauseGame();
-	}
-
-	private void ShowGameEnd() {
 		CreateWidget("KGameEndWidget");
 	}
 	#endregion

@@ -113,7 +113,11 @@ namespace UnityEngine
 		static void Call(string message)
 		{
 			foreach (Behaviour b in Active())
-				if (b.enabledState && !b.destroyed && b.go.activeState) b.Send(message);
+			{
+				if (!b.enabledState || b.destroyed || !b.go.activeState) continue;
+				if (!b.started) { b.started = true; b.Send("Start"); }
+				b.Send(message);
+			}
 		}
 
 		/// <summary>Runs one frame of the game: Start, FixedUpdate, Update, Invoke, coroutines, tweens, LateUpdate, Destroy, level load.</summary>

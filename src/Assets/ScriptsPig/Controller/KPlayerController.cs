@@ -265,6 +265,7 @@ public class KPlayerController : kMoveController
 		{
 			switch (moveType)
 			{
+			case MoveType.SuperMan:
 			case MoveType.Flight2:
 				return;
 			case MoveType.Skid:

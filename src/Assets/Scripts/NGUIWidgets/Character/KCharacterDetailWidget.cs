@@ -234,7 +234,7 @@ public class KCharacterDetailWidget : KNGUIWidget
         _nowSkill1 = proItem.GetPlayerMajorSkillValue();
         _nowSkill2 = proItem.GetPlayerMajorSkillValue2();
         _minSkill1 = proItem.GetPlayerMajorSkillValueOfLevel(1);
-        _minSkill2 = proItem.GetPlayerMajorSkillValue2OfLevel(2);
+        _minSkill2 = proItem.GetPlayerMajorSkillValue2OfLevel(1);
         _maxSkill1 = proItem.GetPlayerMajorSkillValueOfLevel(currPlayer.maxLevel);
         _maxSkill2 = proItem.GetPlayerMajorSkillValue2OfLevel(currPlayer.maxLevel);
         if (currPlayer.itemName.Equals("Player_03"))
@@ -388,7 +388,6 @@ public class KCharacterDetailWidget : KNGUIWidget
                 _greenBar[i].gameObject.SetActive(true);
             }
         }
-        _maxLevelButton.SetActive(true);
     }
 
     #region IKOpenCloseAction implementation

@@ -673,6 +673,7 @@ public class KMainWidget : KNGUIWidget
 			KSoundManager.PlayAudio(Resources.Load(KNGUIUtils.UISoundPath+"unlock") as AudioClip);
 			LockRefresh ();
 			ChangeCompleted ();
+			SelectPoint (_currIndex);
 		}
 	}
 	

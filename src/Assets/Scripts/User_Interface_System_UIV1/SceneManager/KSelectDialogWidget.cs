@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A question with a yes and a no button; each closes the dialog and then runs its action.
+/// A question with a yes and a no button; each closes the dialog, yes then runs its action.
 /// </summary>
 public class KSelectDialogWidget : KNGUIWidget
 {
@@ -10,14 +10,12 @@ public class KSelectDialogWidget : KNGUIWidget
 	private GameObject _okButton;
 	private GameObject _cancelButton;
 	private Action _okAction;
-	private Action _cancelAction;
 
-	public void Open (string content, Action okAction, Action cancelAction)
+	public void Open (string content, Action okAction)
 	{
 		Open ();
 		_contentLabel.text = content;
 		_okAction = okAction;
-		_cancelAction = cancelAction;
 		UIEventListener.Get (_okButton).onClick += ClickOk;
 		UIEventListener.Get (_cancelButton).onClick += ClickCancel;
 	}
@@ -25,25 +23,12 @@ public class KSelectDialogWidget : KNGUIWidget
 	private void ClickOk (GameObject button)
 	{
 		Close ();
-		if (_okAction != null) {
-			_okAction ();
-		}
+		_okAction ();
 	}
 
 	private void ClickCancel (GameObject button)
 	{
 		Close ();
-		if (_cancelAction != null) {
-			_cancelAction ();
-		}
-	}
-
-	public override void CloseCompleted ()
-	{
-		if (KNGUIController.Instance.selectDialogWidget == this) {
-			KNGUIController.Instance.selectDialogWidget = null;
-		}
-		base.CloseCompleted ();
 	}
 
 	public override void OnEnable ()

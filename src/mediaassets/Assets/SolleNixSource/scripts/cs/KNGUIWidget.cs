@@ -65,7 +65,7 @@ public class KNGUIWidget : MonoBehaviour {
 
 	public virtual void ClickReturn(GameObject go) {
 		Close();
-		KNGUIController.Instance.CreateWidget("KMainWidget", true);
+		KNGUIController.Instance.CreateWidget(KNGUIController.Instance.rootWidget, true);
 	}
 	#endregion
 

@@ -19,7 +19,7 @@ public static class KUINetwork {
     private static void Pay (string packet, bool allowed, KShopProduct.MoneyType moneyType, int price, Action grant) {
         bool paid = allowed && (moneyType == KShopProduct.MoneyType.Coin ? KGameState.Coin >= price
             : moneyType == KShopProduct.MoneyType.Stone ? KGameState.Stone >= price
-            : PlatformSDK.Pay (packet, price)) && GameServer.Send (packet);
+            : KPlatform.Instance.Pay (packet, price)) && GameServer.Send (packet);
         if (paid) {
             if (moneyType == KShopProduct.MoneyType.Coin) {
                 KGameState.Coin -= price;
@@ -44,17 +44,20 @@ public static class KUINetwork {
             bool result = KLife.Life > 0 && GameServer.Send ("GameIn " + KUser.selectPlayer + " " + KUser.selectPet);
             if (result) {
                 KLife.Life--;
+                KUser.gameEntered = true;
             }
             Answer (result);
         });
     }
 
-    //结束一局：交分数，记最高分，用掉这局用过的道具
+    //结束一局：交分数和银币，记最高分，用掉这局用过的道具
     public static void GameOut () {
         int score = KGameManager.Instance.gameScore;
+        int coin = KGameManager.Instance.gameCoin;
         KNetPacket.Send (() => {
-            bool result = GameServer.Send ("GameOut " + score);
+            bool result = GameServer.Send ("GameOut " + score + " " + coin);
             if (result) {
+                KGameState.Coin += coin;
                 KUser.highScore = Mathf.Max (KUser.highScore, score);
                 KUser.monthScore = Mathf.Max (KUser.monthScore, score);
                 UseProp ("startSprint", KGameManager.Instance.ReadOjbectNum (KGameManager.startSprintKey));
@@ -113,8 +116,13 @@ public static class KUINetwork {
         });
     }
 
-    //兑换码由兑换服务器验证，奖励由 KCDKey 发放
+    //兑换码由兑换服务器验证，奖励由 KCDKey 发放，不成功时告诉玩家原因
     public static void CDK (string code) {
-        KNetPacket.Send (() => KCDKey.Instance.SetCdKey (code, (status, error) => Answer (status == 0)));
+        KNetPacket.Send (() => KCDKey.Instance.SetCdKey (code, (status, error) => {
+            if (status != 0) {
+                KNGUIController.Instance.OpenDialog (error, null, "知道了");
+            }
+            Answer (status == 0);
+        }));
     }
 }

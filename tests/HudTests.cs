@@ -1,0 +1,164 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The run's HUD, pause and continue, and the game-end screen with its results.</summary>
+public class HudTests : System.IDisposable
+{
+	static KGameManager GM => KGameManager.Instance;
+
+	public void Dispose() => KIGameMode.Instance?.setEnable(false);
+
+	static string Label(string path) => Program.Find(path).GetComponent<UILabel>().text;
+
+	[Fact]
+	public void TheTopShowsTheRunsScoreDistanceAndHp()
+	{
+		KPlayer player = PickupTests.Run();
+		Program.Frames(120);
+		Assert.Equal((GM.gameScore.ToString(), GM.gameDist.ToString()), (Label("KGameTRWidget/scoreLabel"), Label("KGameTRWidget/distanceLabel")));
+		Assert.Equal(Mathf.CeilToInt(player.hpCur) + "/[ff9000]100[-]", Label("hpLabel"));
+		Assert.Equal(player.hpCur / 100, Program.Find("hpBarInGame").GetComponent<UISlider>().value, 2);
+	}
+
+	[Fact]
+	public void AnEffectsTimerBarCountsDownItsLastSecondsAndGoes()
+	{
+		PickupTests.Run();
+		PickupTests.Put<KItemMagnet>(0, 2).attractDuration = 4;
+		Program.Frames(35);
+		KNGUISlider360 bar = Program.Find("KGameLWidget/itemDurationBar(Clone)").GetComponent<KNGUISlider360>();
+		Assert.Equal("magnet", bar.background.spriteName);
+		Assert.InRange(bar.value, 0.8f, 0.9f);
+		Program.Frames(100);
+		Assert.InRange(bar.value, 0.3f, 0.4f);
+		Assert.Equal("2", Label("KGameLWidget/itemCountLabel(Clone)"));
+		Program.Frames(80);
+		Assert.Null(Program.Find("KGameLWidget/itemDurationBar(Clone)"));
+	}
+
+	[Fact]
+	public void TheSkillButtonLightsWhenCooledDownAndReleasesTheSkill()
+	{
+		KPlayer player = PickupTests.Run("Player_01");
+		Assert.Null(Program.Find("KGameRWidget/button"));
+		KIGameMode.Instance.playerSkillCoolingTime = 0.1f;
+		Program.Frames(10);
+		Assert.NotNull(Program.Find("KGameRWidget/light"));
+		TestGame.Click("KGameRWidget/itemDurationBar");
+		Assert.True(player.isBlackDog);
+		Assert.Null(Program.Find("KGameRWidget/button"));
+	}
+
+	[Fact]
+	public void TheDifficultyBarFillsAndItsLevelRisesAtEachStage()
+	{
+		PickupTests.Run();
+		GM.AddDist(250);
+		Program.Frames(2);
+		Assert.Equal(GM.difficultyDistanceRatio, Program.Find("checkpointBar").GetComponent<UISlider>().value);
+		Assert.Equal("1", Label("difficultLabel"));
+		GM.AddDist(260);
+		Program.Frames(2);
+		Assert.Equal("2", Label("difficultLabel"));
+	}
+
+	[Fact]
+	public void TheDistanceMilestoneShowsWhenReached()
+	{
+		PickupTests.Run();
+		GM.AddDist(500 - GM.gameDist);
+		Program.Frames(2);
+		Assert.Equal("500", Label("KDistanceWidget/distanceLabel"));
+	}
+
+	[Fact]
+	public void TheNextPlayerToBeatShowsWithThePointsLeftAndTheOneAfterOncePassed()
+	{
+		PickupTests.Run();
+		Program.Frames(5);
+		Assert.Equal(("新手村民", (800 - GM.gameScore).ToString()), (Label("KBeyondWidget/nameLabel"), Label("KBeyondWidget/scoreLabel")));
+		GM.AddScore(801 - GM.gameScore, 1);
+		Program.Frames(50);
+		Assert.Equal("豆豆", Label("KBeyondWidget/nameLabel"));
+	}
+
+	[Fact]
+	public void PauseStopsTheRunAndContinueCountsDownAndResumesIt()
+	{
+		PickupTests.Run();
+		TestGame.Click("pauseButton");
+		int dist = GM.gameDist;
+		Program.Frames(50);
+		Assert.Equal((KGameManager.State.Paused, dist, 0f), (GM.gameState, GM.gameDist, Time.timeScale));
+		TestGame.Click("continueButton");
+		Assert.Equal("3", Label("KContinueWidget/timeLabel"));
+		Program.Frames(50);
+		Assert.Equal("2", Label("KContinueWidget/timeLabel"));
+		Program.Frames(150);
+		Assert.Equal(KGameManager.State.Playing, GM.gameState);
+		Assert.Null(Object.FindObjectOfType<KContinueWidget>());
+		Program.Frames(20);
+		Assert.True(GM.gameDist > dist);
+	}
+
+	[Fact]
+	public void ExitFromThePauseScreenGoesToTheMainScreenUnpaused()
+	{
+		PickupTests.Run();
+		Assert.Null(Program.Find("KTestLevelUIController(Clone)/C/KPauseWidget/exitButton"));
+		KUser.gameGuided = true;
+		GM.PauseGame();
+		TestGame.Click("KPauseWidget/exitButton");
+		Assert.Equal(("main", 1f), (Application.loadedLevelName, Time.timeScale));
+		Assert.NotNull(Object.FindObjectOfType<KMainWidget>());
+	}
+
+	[Fact]
+	public void AfterTheRunTheEndScreenShowsItsScoreAndCoinsPaysThemAndItsReturnLeadsToTheMainScreen()
+	{
+		KPlayer player = PickupTests.Run("Player_01");
+		GM.AddCoin(30);
+		GM.AddScore(1000, 1);
+		KGameEndWidget.tempLevel = KUser.userLevel;
+		player.hpCur = 0.5f;
+		Program.Frames(200);
+		Assert.NotNull(Object.FindObjectOfType<KGameEndWidget>());
+		TestGame.Click("endButton");
+		Program.Frames(60);
+		Assert.Equal((GM.gameScore.ToString(), GM.gameCoin.ToString()), (Label("center/scoreBg/scoreLabel"), Label("labelBg/coinLabel")));
+		Assert.Equal(GM.gameCoin, KGameState.Coin);
+		Assert.True(KUser.userLevel > 1);
+		TestGame.Click("KBottomWidget/returnButton");
+		Assert.NotNull(Object.FindObjectOfType<KMainWidget>());
+	}
+
+	[Fact]
+	public void TheEndOfRunScoreCoinsAndExpAddTheLevelsBonusesAndAFullCharacterDoublesTheCoins()
+	{
+		PickupTests.Run("Player_01");
+		GM.addDisAble = false;
+		KShop.Instance.GetPlayer("Player_01").currLevel = 5;
+		KUser.AddUserLevel(400);
+		GM.AddCoin(100);
+		float score = GM.gameScore;
+		Assert.Equal(3, (int)KUser.userLevel);
+		Assert.Equal(score * (1 + 0.02f + 0.2f), GM.GameScoreCaculate(), 2);
+		Assert.Equal(100 * (1 + 0.2f) * 2, GM.GameCoinCaculate(), 2);
+		Assert.Equal(score * 1.22f / 100, GM.GameExpCaculate(), 2);
+		Assert.Equal((27 * 0.045f + 240, 8 * 0.045f + 120), (GM.ExpToLevelUp(2), GM.ExpToLevelUp(1)));
+	}
+
+	[Fact]
+	public void PauseTogglesOnlyARunningGame()
+	{
+		PickupTests.Run("Player_01");
+		GM.PauseGame();
+		Assert.Equal((KGameManager.State.Paused, 0f), (GM.gameState, Time.timeScale));
+		GM.PauseGame();
+		Assert.Equal((KGameManager.State.Playing, 1f), (GM.gameState, Time.timeScale));
+		KPlayer.Instance.hpCur = 0;
+		Program.Frames(200);
+		GM.PauseGame();
+		Assert.Equal(KGameManager.State.Finished, GM.gameState);
+	}
+}

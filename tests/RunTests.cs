@@ -1,0 +1,168 @@
+using UnityEngine;
+using Xunit;
+using MoveType = KPlayerController.MoveType;
+using Swipe = KInputManager2.SwipeDir;
+
+/// <summary>A run in level 1 as the game starts it: the track from piece to piece, the movers, swipes, distance and score.</summary>
+public class RunTests : System.IDisposable
+{
+	// a run left without the game's exit still listens to hits and pickups: the tests that follow must not get it
+	public void Dispose()
+	{
+		KIGameMode.Instance?.setEnable(false);
+	}
+
+	// the level that the map starts for the chosen player and pet, played until its intro is over and the player runs
+	static KPlayerController Run()
+	{
+		TestGame.NewSave();
+		TestGame.Start("main");
+		KUser.selectPlayer = "Player_03";
+		KUser.selectPet = "Pet_03";
+		KLevelManager.Instance.StartLevel();
+		for (int i = 0; i < 600 && !(KPlayer.Instance && KPlayer.Instance.kPlayerController.moveType == MoveType.Run); i++)
+			Program.Frames(1);
+		Assert.Equal(MoveType.Run, KPlayer.Instance.kPlayerController.moveType);
+		KIMove.changeWayAble = true; // a static that no run resets: the last test's last piece may have turned the lanes off
+		Program.Frames(2);
+		return KPlayer.Instance.kPlayerController;
+	}
+
+	[Fact]
+	public void TheRunJumpsChangesLaneScoresAndGoesOnToTheRopeway()
+	{
+		KPlayerController pc = Run();
+		Transform player = pc.transform;
+		Program.Swipe("up");
+		Program.Frames(5);
+		float top = 0;
+		for (int i = 0; i < 150 && !pc.isOnGround; i++, Program.Frames(1))
+			top = Mathf.Max(top, player.position.y);
+		Assert.True(top > 3, "jumped to " + top);
+		Assert.True(pc.isOnGround);
+		for (int i = 0; i < 100 && player.position.z < 40; i++) // past the mini-game item on the left lane at 30 m
+			Program.Frames(1);
+		Program.Swipe("left");
+		Program.Frames(30);
+		Assert.Equal(-KIMove.offset, player.position.x, 0.1);
+		Assert.True((player.position + player.right * 2 - KPet.Instance.transform.position).magnitude < 0.01f, "the pet beside the player");
+		int dist = KGameManager.Instance.gameDist, score = KGameManager.Instance.gameScore;
+		Assert.True(dist > 40 && score > 30, dist + " m, " + score + " points");
+		Program.Frames(50);
+		Assert.True(KGameManager.Instance.gameDist > dist && KGameManager.Instance.gameScore > score);
+		Assert.Equal(KPiece.Token.Ropeway, KTerrain.Instance.currPiece.pieceToken);
+		Assert.Equal(MoveType.Rope, pc.moveType);
+	}
+
+	[Fact]
+	public void DistanceScoresItsWholeUnitsEachTenAndKeepsTheRestAndTheTableSpeedsTheGameUp()
+	{
+		TestGame.NewSave();
+		TestGame.Start("level 1");
+		KGameManager gm = KGameManager.Instance;
+		gm.AddDist(4);
+		gm.AddDist(7.5f);
+		Assert.Equal((11, 11), (gm.gameDist, gm.gameScore));
+		gm.AddDist(9.1f);
+		Assert.Equal((20, 11), (gm.gameDist, gm.gameScore));
+		gm.AddDist(0.5f);
+		Assert.Equal(21, gm.gameScore);
+		gm.addDisAble = false;
+		gm.AddDist(100);
+		Assert.Equal((21, 21), (gm.gameDist, gm.gameScore));
+		gm.addDisAble = true;
+		// the table (online game_difficulty: 1 m 1.0, 50 m 1.0, 100 m 1.0, 200 m 1.05, 300 m 1.1 ...) goes one entry a call
+		gm.AddDist(1000);
+		gm.AddDist(0);
+		Assert.Equal(1f, gm.gameTimeScale);
+		gm.AddDist(0);
+		Assert.Equal(1.05f, gm.gameTimeScale);
+	}
+
+	[Fact]
+	public void EachPieceSetsTheMoverTheLanesAndTheTrack()
+	{
+		KPlayerController pc = Run();
+		// level 1: TriRun, TriRope, TriRun, TriWater, Tri3Rope, TriRun, Bil, SinRun, SinStairs, TriRun, SinRope
+		void Next(MoveType type, bool lanes, string track)
+		{
+			pc.NextTrack();
+			Assert.Equal((type, lanes, track), (pc.moveType, KIMove.changeWayAble, pc.kTrackCur.name));
+		}
+		pc.way = 1;
+		Next(MoveType.Rope, true, "Middle");
+		Assert.Equal(KTrack.Index.Right, pc.curTrackIndex);
+		Next(MoveType.Run, true, "Middle");
+		Next(MoveType.Wave, true, "Middle");
+		Next(MoveType.Rope, false, "Middle");
+		Assert.Equal(0, KIMove.realPos);
+		Next(MoveType.Run, true, "Middle");
+		pc.way = 0;
+		Next(MoveType.Run, false, "Left");
+		Assert.Equal((-1, KTrack.Index.Left), (pc.way, pc.curTrackIndex));
+		Next(MoveType.Run, false, "Middle");
+		Assert.Equal(0, pc.way);
+		Next(MoveType.Slider, true, "Middle");
+		Next(MoveType.Run, true, "Middle");
+		Next(MoveType.Rope, false, "Middle");
+	}
+
+	[Fact]
+	public void AMoverChangesOnlyAsTheTableAllowsAndTheShadowShowsOnTheGround()
+	{
+		KPlayerController pc = Run();
+		void Change(MoveType type, MoveType now, bool shadow, bool force = false)
+		{
+			pc.ChangeMoveMode(type, force);
+			Assert.Equal((now, shadow), (pc.moveType, Program.Find("shadow(Clone)") != null));
+		}
+		Change(MoveType.Skid, MoveType.Skid, true);
+		Change(MoveType.Run, MoveType.Skid, true);
+		Change(MoveType.Wave, MoveType.Wave, false);
+		Change(MoveType.Slider, MoveType.Wave, false);
+		Change(MoveType.Rope, MoveType.Rope, false);
+		Change(MoveType.Slider, MoveType.Slider, true);
+		Change(MoveType.Flight2, MoveType.Flight2, false);
+		Change(MoveType.Rope, MoveType.Flight2, false);
+		Change(MoveType.Run, MoveType.Run, true, true);
+	}
+
+	[Fact]
+	public void SwipesKeepToTheThreeLanesAndTheFreeSideAndJumpsToThePlayersCount()
+	{
+		KPlayerController pc = Run();
+		KIMove move = KIMove.Instance;
+		GameObject wall = new GameObject("wall", typeof(BoxCollider));
+		wall.layer = LayerMask.NameToLayer("Terr");
+		wall.transform.position = KPlayer.Instance.PlayerPosition + new Vector3(2, 0, 0);
+		move.Ctrl(Swipe.Right);
+		Assert.Equal(0, pc.way);
+		Object.DestroyImmediate(wall);
+		foreach (Swipe dir in new[] { Swipe.Right, Swipe.Right, Swipe.Left, Swipe.Left, Swipe.Left })
+			move.Ctrl(dir);
+		Assert.Equal((-1, -KIMove.offset), (pc.way, KIMove.realPos));
+		move.SetChangeWayAble(false);
+		move.Ctrl(Swipe.Right);
+		Assert.Equal((-1, 0f), (pc.way, KIMove.realPos));
+
+		move.Ctrl(Swipe.Up);
+		Program.Frames(10);
+		float ySpeed = move.ySpeed;
+		move.Ctrl(Swipe.Up);
+		Assert.Equal((1, ySpeed), (move.jumpCount, move.ySpeed));
+		KPlayer.Instance.playerPro.UnlockMultiJump(2);
+		try
+		{
+			move.Ctrl(Swipe.Up);
+			Assert.Equal((2, -pc.jumpStartSpeed), (move.jumpCount, move.ySpeed));
+			Assert.NotNull(Program.Find("doubleJump(Clone)"));
+		}
+		finally
+		{
+			KPlayer.Instance.playerPro.UnlockMultiJump(1);
+		}
+		for (int i = 0; i < 120 && !pc.isOnGround; i++)
+			Program.Frames(1);
+		Assert.Equal((0, 0f), (move.jumpCount, pc.movePosition.y));
+	}
+}
