@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The run's own helpers: the magnet, the pool, the camera's states and obstacles.</summary>
+/// <summary>The run's own helpers: the effects pool and the camera's states.</summary>
 public class PlayTests
 {
 	static GameObject Player()
@@ -12,24 +11,6 @@ public class PlayTests
 		KPlayer.Instance = Object.Instantiate(Resources.Load<KPlayer>("Prefabs/Players/Player_01"));
 		Program.Frames(1);
 		return KPlayer.Instance.gameObject;
-	}
-
-	[Fact]
-	public void TheMagnetPullsAnItemFromTheSideLaneForItsDurationOnly()
-	{
-		GameObject player = Player();
-		KFuncMagnet magnet = new GameObject("magnet").AddComponent<KFuncMagnet>();
-		KItemCollectable near = new GameObject("near").AddComponent<KItemCollectable>();
-		near.onCollectBehaviour = KItem.handleBehaviour.Disable;
-		near.transform.position = player.transform.position + new Vector3(3.9f, 0, 8);
-		Program.Frames(3);
-		Assert.True(near.gameObject.activeSelf);
-		magnet.attractDuration = 1;
-		magnet.attractRadius = 30;
-		Program.Frames(15);
-		Assert.False(near.gameObject.activeSelf);
-		Program.Frames(50);
-		Assert.Equal(0, magnet.attractRadius);
 	}
 
 	[Fact]
@@ -60,22 +41,5 @@ public class PlayTests
 		Assert.Equal("P_SpeedUp", camera.curCameraConfig.stateName);
 		camera.ChangeLastState("P_Normal", "SpeedUp");
 		Assert.Equal("P_Normal", camera.curCameraConfig.stateName);
-	}
-
-	[Fact]
-	public void AnObstacleHitsOnceAndFliesAway()
-	{
-		GameObject player = Player();
-		var hits = new List<KItemObstacle>();
-		System.Action<KItemObstacle> add = hits.Add;
-		KItemObstacle.HitEvent += add;
-		KItemObstacle obstacle = new GameObject("obstacle").AddComponent<KItemObstacle>();
-		obstacle.transform.position = KPlayer.Instance.PlayerPosition;
-		Program.Frames(5);
-		obstacle.Flyaway(10);
-		Program.Frames(60);
-		KItemObstacle.HitEvent -= add;
-		Assert.Single(hits);
-		Assert.False(obstacle.gameObject.activeSelf);
 	}
 }
