@@ -145,7 +145,7 @@ public class HudTests : System.IDisposable
 		Assert.Equal(score * (1 + 0.02f + 0.2f), GM.GameScoreCaculate(), 2);
 		Assert.Equal(100 * (1 + 0.2f) * 2, GM.GameCoinCaculate(), 2);
 		Assert.Equal(score * 1.22f / 100, GM.GameExpCaculate(), 2);
-		Assert.Equal((27 * 0.045f + 240, 8 * 0.045f + 120), (GM.ExpToLevelUp(2), GM.ExpToLevelUp(1)));
+		Assert.Equal((27 * 0.045f + 240, 8 * 0.045f + 120), (KGameManager.ExpToLevelUp(2), KGameManager.ExpToLevelUp(1)));
 	}
 
 	[Fact]

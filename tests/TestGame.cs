@@ -19,6 +19,11 @@ public static class TestGame
 		PlayerLoop.Reset();
 		string dir = Application.persistentDataPath;
 		System.IO.Directory.Delete(dir, true);
+		ForgetLoadedSave();
+	}
+
+	static void ForgetLoadedSave()
+	{
 		typeof(KGameState).GetField("g_persistentProfiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
@@ -26,7 +31,7 @@ public static class TestGame
 	public static void Restart(string scene)
 	{
 		Program.Quit();
-		typeof(KGameState).GetField("g_persistentProfiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		ForgetLoadedSave();
 		KUser.accountLogin = false;
 		if (KIGameMode.Instance != null)
 			KIGameMode.Instance.setEnable(false); // a new start has no run, nor its handlers
@@ -37,10 +42,7 @@ public static class TestGame
 	/// <summary>Clicks an active object by (the end of) its path, as the host does.</summary>
 	public static void Click(string path)
 	{
-		GameObject go = Program.Find(path);
-		Xunit.Assert.True(go != null, "no active " + path);
-		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-		Program.Frames(10);
+		Xunit.Assert.StartsWith("clicked", Program.Command("click " + path));
 	}
 
 	public static void Start(string scene)

@@ -26,10 +26,7 @@ public static class GameServer
 
 	static List<(string name, int score, int avatar)> ReadRanking()
 	{
-		string file = null;
-		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Resources.root ?? "." })
-			for (DirectoryInfo d = new DirectoryInfo(start); file == null && d != null; d = d.Parent)
-				if (File.Exists(Path.Combine(d.FullName, "stubs/Unity/GameServer.txt"))) file = Path.Combine(d.FullName, "stubs/Unity/GameServer.txt");
+		string file = Resources.FindAbove("stubs/Unity/GameServer.txt", Resources.root ?? ".");
 		return File.ReadAllLines(file).Where(l => l.Trim().Length > 0 && !l.StartsWith("#"))
 			.Select(l => l.Split(' ')).Select(w => (w[0], int.Parse(w[1]), int.Parse(w[2]))).ToList();
 	}

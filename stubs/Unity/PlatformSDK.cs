@@ -45,10 +45,7 @@ public static class PlatformSDK
 
 	static Dictionary<string, string> ReadSettings()
 	{
-		string file = Environment.GetEnvironmentVariable("PLATFORM_SETTINGS");
-		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-			for (DirectoryInfo d = new DirectoryInfo(start); file == null && d != null; d = d.Parent)
-				if (File.Exists(Path.Combine(d.FullName, "stubs/Unity/platform.settings"))) file = Path.Combine(d.FullName, "stubs/Unity/platform.settings");
+		string file = Environment.GetEnvironmentVariable("PLATFORM_SETTINGS") ?? Resources.FindAbove("stubs/Unity/platform.settings");
 		Dictionary<string, string> result = new Dictionary<string, string>();
 		if (file != null && File.Exists(file))
 			foreach (string line in File.ReadAllLines(file))

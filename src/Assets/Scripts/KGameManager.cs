@@ -684,7 +684,7 @@ public sealed class KGameManager : MonoBehaviour
 		return KUser.userLevel;
 	}
 
-	public float ExpToLevelUp (int levelNum)
+	public static float ExpToLevelUp (int levelNum)
 	{
 		int nextLevel = levelNum + 1;
 		float expNeeded = (float)((float)nextLevel * (float)nextLevel * nextLevel * 0.045 + 120 * (nextLevel - 1));

@@ -21,13 +21,22 @@ namespace UnityEngine
 			get
 			{
 				if (_root != null) return _root;
-				_root = Environment.GetEnvironmentVariable("GAME_RESOURCES");
-				foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-					for (DirectoryInfo d = new DirectoryInfo(start); _root == null && d != null; d = d.Parent)
-						if (Directory.Exists(Path.Combine(d.FullName, "src/Assets/Resources"))) _root = Path.Combine(d.FullName, "src/Assets/Resources");
+				_root = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? FindAbove("src/Assets/Resources");
 				return _root;
 			}
 			set { _root = value; _cache.Clear(); }
+		}
+
+		/// <summary>The first file or folder at `relative` above the working or program folder (or the extra starts), else null.</summary>
+		internal static string FindAbove(string relative, params string[] starts)
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }.Concat(starts))
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				{
+					string p = Path.Combine(d.FullName, relative);
+					if (File.Exists(p) || Directory.Exists(p)) return p;
+				}
+			return null;
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }

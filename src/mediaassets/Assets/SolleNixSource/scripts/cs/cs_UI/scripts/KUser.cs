@@ -70,20 +70,15 @@ public static class KUser
     get{
       float exp = KGameState.GetInt(expKey);
       int level = 1;
-      while(exp >= ExpToLevelUp(level)){
-        exp -= ExpToLevelUp(level);
+      while(exp >= KGameManager.ExpToLevelUp(level)){
+        exp -= KGameManager.ExpToLevelUp(level);
         level++;
       }
-      return level + exp / ExpToLevelUp(level);
+      return level + exp / KGameManager.ExpToLevelUp(level);
     }
   }
   public static void AddUserLevel(int exp){
     KGameState.SetInt(expKey, KGameState.GetInt(expKey) + exp);
-  }
-  // as KGameManager.ExpToLevelUp, which is only there during a run
-  private static float ExpToLevelUp(int level){
-    int next = level + 1;
-    return next * next * next * 0.045f + 120 * (next - 1);
   }
   
   public static int highScore{
