@@ -128,6 +128,9 @@ public class HudTests : System.IDisposable
 		Assert.Equal((GM.gameScore.ToString(), GM.gameCoin.ToString()), (Label("center/scoreBg/scoreLabel"), Label("labelBg/coinLabel")));
 		Assert.Equal(GM.gameCoin, KGameState.Coin);
 		Assert.True(KUser.userLevel > 1);
+		Assert.Equal("12", Label("KUpdateRankingWidget/rankLabel")); // past 新手村民 (800), below 豆豆 (4200)
+		TestGame.Click("KUpdateRankingWidget/okButton");
+		Assert.Null(Program.Find("KUpdateRankingWidget"));
 		TestGame.Click("KBottomWidget/returnButton");
 		Assert.NotNull(Object.FindObjectOfType<KMainWidget>());
 	}

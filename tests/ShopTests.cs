@@ -101,11 +101,20 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheRankButtonShowsThePlayerInThePlaceOfTheirScore()
+	public void TheRankButtonAsksANameOnceThenShowsThePlayerInThePlaceOfTheirScore()
 	{
 		MainScreen(0);
-		KGameState.SetString("ladder_name", "小明");
 		KUser.monthScore = 60000;
+		TestGame.Click("rankButton");
+		TestGame.Click("KLadderDialogWidget/okButton");
+		Assert.Equal("输入内容不能为空", Program.Find("KDialogWidget/contentLabel").GetComponent<UILabel>().text);
+		Assert.Equal("", KLeaderboard.Instance.myName);
+		TestGame.Click("KDialogWidget/okButton");
+		Program.Command("input KLadderDialogWidget/input 小明");
+		TestGame.Click("KLadderDialogWidget/okButton");
+		Assert.Null(Program.Find("KLadderDialogWidget"));
+		TestGame.Restart("main");
+		TestGame.Click("startButton");
 		TestGame.Click("rankButton");
 		KRankingListItem[] all = UnityEngine.Object.FindObjectsOfType<KRankingListWidget>().Single().GetComponentsInChildren<KRankingListItem>();
 		KRankingListItem[] rows = all.Where(r => r.name != "MyRank").ToArray();

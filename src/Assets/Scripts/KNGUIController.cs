@@ -97,7 +97,8 @@ public class KNGUIController : MonoBehaviour {
 	}
 
 	public void OpenLadderDialog(string content, string title) {
-		Debug.Log("the ladder name dialog is not in this fragment: " + content);
+		KLadderDialogWidget dialog = CreateWidget("KLadderDialogWidget", false, false) as KLadderDialogWidget;
+		dialog.Open(content, title);
 	}
 
 	public void OpenGift(int index) {

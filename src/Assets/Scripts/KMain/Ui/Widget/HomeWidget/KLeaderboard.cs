@@ -14,9 +14,10 @@ public class KLeaderboard {
     //天梯每一级需要的积分
     private static readonly int[] _levelScores = { 0, 10000, 50000, 200000, 500000 };
 
-    //玩家在天梯上的名字，在天梯对话框（不在这个片段里）中取，存在存档里
+    //玩家在天梯上的名字，在天梯对话框 KLadderDialogWidget 中取，存在存档里
     public string myName {
         get { return KGameState.GetString("ladder_name"); }
+        set { KGameState.SetString("ladder_name", value); }
     }
 
     public int myScore {
