@@ -32,58 +32,58 @@ public class IgnoreMonoBehaviour {
 /// </summary>
 public class KNGUIWidget : MonoBehaviour {
 
-	#region Fields
-	protected Transform middle;
-	#endregion
+  #region Fields
+  protected Transform middle;
+  #endregion
 
-	#region Lifecycle
-	public virtual void OnEnable() {
-		middle = transform.Find("middle");
-	}
+  #region Lifecycle
+  public virtual void OnEnable() {
+    middle = transform.Find("middle");
+  }
 
-	public virtual void OnDisable() {
-	}
+  public virtual void OnDisable() {
+  }
 
-	public virtual void Open() {
-		gameObject.SetActive(true);
-		CancelInvoke("CloseCompleted");
-		Invoke("OpenCompleted", 0f);
-	}
+  public virtual void Open() {
+    gameObject.SetActive(true);
+    CancelInvoke("CloseCompleted");
+    Invoke("OpenCompleted", 0f);
+  }
 
-	public virtual void OpenCompleted() {
-	}
+  public virtual void OpenCompleted() {
+  }
 
-	public virtual void Close() {
-		CancelInvoke("OpenCompleted");
-		Invoke("CloseCompleted", 0f);
-	}
+  public virtual void Close() {
+    CancelInvoke("OpenCompleted");
+    Invoke("CloseCompleted", 0f);
+  }
 
-	public virtual void CloseCompleted() {
-		gameObject.SetActive(false);
-		Destroy(gameObject);
-	}
+  public virtual void CloseCompleted() {
+    gameObject.SetActive(false);
+    Destroy(gameObject);
+  }
 
-	public virtual void ClickReturn(GameObject go) {
-		Close();
-		KNGUIController.Instance.CreateWidget(KNGUIController.Instance.rootWidget, true);
-	}
-	#endregion
+  public virtual void ClickReturn(GameObject go) {
+    Close();
+    KNGUIController.Instance.CreateWidget(KNGUIController.Instance.rootWidget, true);
+  }
+  #endregion
 
-	#region Children
-	public GameObject GetGOById(string id) {
-		Transform t = FindChild(transform, id);
-		return t == null ? null : t.gameObject;
-	}
+  #region Children
+  public GameObject GetGOById(string id) {
+    Transform t = FindChild(transform, id);
+    return t == null ? null : t.gameObject;
+  }
 
-	private static Transform FindChild(Transform parent, string id) {
-		foreach (Transform child in parent) {
-			if (child.name == id)
-				return child;
-			Transform found = FindChild(child, id);
-			if (found != null)
-				return found;
-		}
-		return null;
-	}
-	#endregion
+  private static Transform FindChild(Transform parent, string id) {
+    foreach (Transform child in parent) {
+      if (child.name == id)
+        return child;
+      Transform found = FindChild(child, id);
+      if (found != null)
+        return found;
+    }
+    return null;
+  }
+  #endregion
 }

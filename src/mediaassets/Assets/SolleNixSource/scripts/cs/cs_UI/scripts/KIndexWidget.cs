@@ -38,7 +38,9 @@ public class KIndexWidget : KNGUIWidget
     if(!KUser.accountLogin){
       KUINetwork.Callback += this.LoginCallback;
       KUINetwork.Login();
-    }else LoginCallback(true);
+    }else{
+      LoginCallback(true);
+    }
     base.Open();
     if(KConfig.Instance.version == KConfig.versionEnum.androidDianxin){
       _moreGame.gameObject.SetActive(true);

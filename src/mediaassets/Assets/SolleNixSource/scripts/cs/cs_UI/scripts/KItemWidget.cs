@@ -171,7 +171,8 @@ public class KItemWidget : KNGUIWidget
     if(_inGameTS > 0){
       if(!_inGame && Time.time - _inGameTS > 1.1f){
         _inGame = true;
-        Close(); KLevelManager.Instance.StartLevel();
+        Close();
+        KLevelManager.Instance.StartLevel();
       }else if(_inGame && Time.time - _inGameTS > 1.4f){
         KLevelManager.Instance.StartLevel();
       }
