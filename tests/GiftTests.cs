@@ -72,13 +72,29 @@ public class GiftTests : IDisposable
 		TestGame.Click("gotButton");
 		Assert.False(KNGUIConfigs.childrenPackage);
 		Assert.True(Shown("UIRoot/KQuanjiesuoItem"));
+		int coins = KGameState.Coin;
 		PlatformSDK.paid = true;
 		TestGame.Click("gotButton");
 		Assert.True(KNGUIConfigs.childrenPackage);
+		Assert.Equal(coins + 54000, KGameState.Coin);
+		Assert.All(KPlayerManager.Instance.GetChildNames(), c => Assert.False(KShop.Instance.GetPlayer(c).itemLocked));
 		Assert.False(Shown("UIRoot/KQuanjiesuoItem"));
 		Assert.True(Shown("UIRoot/KDialogWidget"));
 		ScreenTests.Reopen();
 		Assert.False(Shown("UIRoot/KQuanjiesuoItem"));
+	}
+
+	[Fact]
+	public void TheGemPageListsItsPacksAndOnlyAPaidBuyGivesTheGems()
+	{
+		ScreenTests.MainScreen();
+		TestGame.Click("giftButton");
+		Assert.Contains("\"60宝石\"", Program.Screen());
+		TestGame.Click("KItemUpgradeItem/1");
+		Assert.Equal(0, KGameState.Stone);
+		PlatformSDK.paid = true;
+		TestGame.Click("KItemUpgradeItem/1");
+		Assert.Equal(300, KGameState.Stone);
 	}
 
 	[Fact]

@@ -77,6 +77,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheLifePageFillsTheLivesForGemsAndRefusesWithTooFew()
+	{
+		MainScreen(0);
+		KLife.Life = 2;
+		KGameState.Stone = 9;
+		TestGame.Click("lifeButton");
+		TestGame.Click("KItemUpgradeItem/0");
+		Assert.Equal("+2", Program.Find("KMainWidget/lifeBg/lifeLabel").GetComponent<UILabel>().text);
+		Assert.Equal(9, KGameState.Stone);
+		KGameState.Stone = 10;
+		TestGame.Click("KItemUpgradeItem/0");
+		Assert.Equal("+5", Program.Find("KMainWidget/lifeBg/lifeLabel").GetComponent<UILabel>().text);
+		Assert.Equal(0, KGameState.Stone);
+	}
+
+	[Fact]
 	public void UpgradesTakeEachLevelsPriceInItsCurrencyUpToTheMax()
 	{
 		TestGame.NewSave();

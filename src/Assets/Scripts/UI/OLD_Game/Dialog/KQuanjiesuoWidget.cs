@@ -36,6 +36,9 @@ public class KQuanjiesuoItem : KNGUIWidget
         {
             Close();
             KNGUIConfigs.childrenPackage = true;
+            KGameState.Coin += 54000;
+            foreach (string child in KPlayerManager.Instance.GetChildNames())
+                KShop.Instance.GetPlayer(child).Buy(1);
             KNGUIController.Instance.OpenDialog("恭喜你获得了54000银币，并获得了炫酷角色贝儿、多多、萌羊羊、小费曼、姐姐、啾儿", null, "知道了", false, 0f);
 
         }
