@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The missions of Configs/missions (a line each, see KMission.FromString): daily ones start again each day, soccer ones count the balls picked up in runs and let the player named by their bonus icon be unlocked with coins.
+/// The missions of Configs/missions (a line each, see KMission.FromString, then the kind that counts it): daily ones start again each day, soccer ones count the balls picked up in runs and let the player named by their bonus icon be unlocked with coins.
 /// </summary>
 public class KMissionManager : MonoBehaviour
 {
@@ -14,6 +14,8 @@ public class KMissionManager : MonoBehaviour
 	public static KMissionManager Instance;
 
 	List<KMission> _missions = new List<KMission>();
+	List<string> _kinds = new List<string>();
+	int _gameState;
 	public List<KMission> missions { get { return _missions; } }
 
 	void Awake()
@@ -35,6 +37,7 @@ public class KMissionManager : MonoBehaviour
 				mission.Reset();
 			}
 			_missions.Add(mission);
+			_kinds.Add(line.Trim().Split(',')[10]);
 		}
 		KGameState.SetDateTime("ms_day", DateTime.Now.Date);
 	}
@@ -42,11 +45,37 @@ public class KMissionManager : MonoBehaviour
 	void OnEnable()
 	{
 		KItemScoreItem.SoccerCollectEvent += CollectSoccer;
+		KGameManager.StateChangedEvent += GameStateChanged;
 	}
 
 	void OnDisable()
 	{
 		KItemScoreItem.SoccerCollectEvent -= CollectSoccer;
+		KGameManager.StateChangedEvent -= GameStateChanged;
+	}
+
+	/// <summary>A run that ends (not one left from the pause) counts with what it paid: the run, its distance, coins, stars and start sprints.</summary>
+	void GameStateChanged(int state)
+	{
+		if (state == (int)KGameManager.State.Finished && _gameState != state) {
+			KGameManager gm = KGameManager.Instance;
+			Count("run", 1);
+			Count("distance", gm.gameDist);
+			Count("coin", gm.gameCoin);
+			Count("star", gm.ReadOjbectNum(KGameManager.starKey));
+			Count("startSprint", gm.ReadOjbectNum(KGameManager.startSprintKey));
+		}
+		_gameState = state;
+	}
+
+	/// <summary>Counts value towards each mission of the kind.</summary>
+	public void Count(string kind, int value)
+	{
+		for (int i = 0; i < _missions.Count; i++) {
+			if (_kinds[i] == kind) {
+				_missions[i].currValue += value;
+			}
+		}
 	}
 
 	void CollectSoccer()

@@ -76,7 +76,7 @@ public static class KUINetwork {
 
     public static void Buy (KPacketBuy.BuyType type, KShopProduct product) {
         int price = type == KPacketBuy.BuyType.Player ? ((KShopPlayer)product).packPrice : product.currentPrice;
-        KNetPacket.Send (() => Pay ("Buy " + type + " " + product.id, product.canBuy, product.currMoneyType, price, () => product.Buy (1)));
+        KNetPacket.Send (() => Pay ("Buy " + type + " " + product.id, product.canBuy, product.currMoneyType, price, () => { product.Buy (1); if (product is KShopPet) KMissionManager.Instance.Count ("pet", 1); }));
     }
 
     public static void Select (KPacketSelect.SelectType type, int id) {
@@ -98,9 +98,9 @@ public static class KUINetwork {
         KNetPacket.Send (() => {
             string packet = "Upgrade " + type + " " + id;
             if (type == KPacketUpgrade.UpgradeType.PlayerFull || type == KPacketUpgrade.UpgradeType.PetFull) {
-                Pay (packet, item.canUpgrade, KShopProduct.MoneyType.RMB, item.fullLevelPrice, () => item.currLevel = item.maxLevel);
+                Pay (packet, item.canUpgrade, KShopProduct.MoneyType.RMB, item.fullLevelPrice, () => { item.currLevel = item.maxLevel; if (item is KShopPlayer) KMissionManager.Instance.Count ("upgrade", 1); });
             } else {
-                Pay (packet, item.canUpgrade, item.levelInfos[item.currLevel - 1].moneyType, item.currLevelPrice, () => item.currLevel++);
+                Pay (packet, item.canUpgrade, item.levelInfos[item.currLevel - 1].moneyType, item.currLevelPrice, () => { item.currLevel++; if (item is KShopPlayer) KMissionManager.Instance.Count ("upgrade", 1); });
             }
         });
     }
