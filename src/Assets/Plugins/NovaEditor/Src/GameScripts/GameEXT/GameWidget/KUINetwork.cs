@@ -79,6 +79,16 @@ public static class KUINetwork {
         KNetPacket.Send (() => Pay ("Buy " + type + " " + product.id, product.canBuy, product.currMoneyType, price, () => product.Buy (1)));
     }
 
+    //盲猜：给一只还没有的宠物，免费的一次记下时间，否则花宝石
+    public static void Egg (KShopProduct egg, KShopPet pet, bool free) {
+        KNetPacket.Send (() => Pay ("Egg " + pet.id, pet.itemLocked, egg.currMoneyType, free ? 0 : egg.currentPrice, () => {
+            pet.Buy (1);
+            if (free) {
+                KEggWidget.freeTime = DateTime.Now;
+            }
+        }));
+    }
+
     public static void Select (KPacketSelect.SelectType type, int id) {
         KShopUpgradeProduct item = (KShopUpgradeProduct)KShop.Instance.GetProductByID (id);
         KNetPacket.Send (() => {
