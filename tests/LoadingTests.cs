@@ -1,15 +1,20 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
+/// <summary>The loading scene between the item shop's start and the level chosen on the map.</summary>
 public class LoadingTests
 {
 	[Fact]
-	public void TheLoadingSceneOpensTheLoadingWidget()
+	public void TheItemShopsStartShowsTheLoadingProgressThenTheLevelChosenOnTheMap()
 	{
-		TestGame.Start("loading");
-		KLoadingWidget widget = Object.FindObjectsOfType<KLoadingWidget>().Single();
-		Assert.Equal("正在加载...", widget.GetGOById("label").GetComponent<UILabel>().text);
-		Assert.Contains("KLoadingWidget", Program.Screen());
+		ShopTests.MainScreen(30000);
+		TestGame.Click("KBottomWidget/startButton");
+		TestGame.Click("lock/level 2");
+		TestGame.Click("KBottomWidget/startButton");
+		TestGame.Click("KBottomWidget/startButton");
+		Program.Frames(58);
+		Assert.Equal("正在加载...50%", Program.Find("KLoadingWidget/label").GetComponent<UILabel>().text);
+		Program.Frames(15);
+		Assert.Equal("level 2", Application.loadedLevelName);
 	}
 }

@@ -53,7 +53,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void TheItemShopSellsPropsAndItsStartSpendsALifeAndLoadsTheLevel()
+	public void TheItemShopSellsPropsAndItsStartSpendsALife()
 	{
 		ItemShop(1000, 5);
 		TestGame.Click("KItemItem/0");
@@ -62,8 +62,6 @@ public class MapTests
 		Assert.Contains("numLabel \"1\"", Program.Screen());
 		TestGame.Click("KBottomWidget/startButton");
 		Assert.Equal(4, KLife.Life);
-		Program.Frames(60);
-		Assert.Equal("level 1", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -52,11 +52,13 @@ public class PickTests
 		Assert.True(Owned("Player_03") && Owned("Player_04") && !Owned("Player_13"));
 		Assert.Equal("Player_03", KUser.selectPlayer);
 		TestGame.Click("trigger");
+		Program.Frames(30);
 		Assert.Equal("level 1", Application.loadedLevelName);
 		Assert.True(KUser.hasFile);
 
 		TestGame.Restart("main");
 		TestGame.Click("startButton");
+		TestGame.Click("confirmButton");
 		Assert.Equal("main", Application.loadedLevelName);
 		Assert.Single(Object.FindObjectsOfType<KDailyBonusWidget>());
 	}

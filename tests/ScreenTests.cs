@@ -13,6 +13,7 @@ public class ScreenTests
 		KUser.gameGuided = true;
 		KUser.selectPlayer = "Player_04";
 		TestGame.Click("startButton");
+		TestGame.Click("confirmButton");
 		TestGame.Click("getButton");
 		TestGame.Click("okButton");
 		Assert.NotNull(Program.Find("UIRoot/KMainWidget"));
@@ -60,20 +61,20 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void TheNoticeShowsTheServersTextClearsItsMarkAndGoesBackToTheTitleScreen()
+	public void TheLoginsNoticeMarksTheTitleShowsTheServersTextAndOnceReadIsNotMarkedAgain()
 	{
-		MainScreen();
-		TestGame.Click("returnButton");
-		KNGUIConfigs.hasNewNoticeText = true;
-		KUser.gameNotice = "新版本上线";
-		Program.Frames(1);
+		TestGame.NewSave();
+		TestGame.Start("main");
+		KUser.gameGuided = true;
+		TestGame.Restart("main");
 		Assert.True(Shown("noticeButton/new"));
 		TestGame.Click("noticeButton");
-		Assert.Equal("新版本上线", Text("KNoticeWidget/contentLabel"));
-		Assert.False(KNGUIConfigs.hasNewNoticeText);
+		Assert.Equal(GameServer.Notice().text, Text("KNoticeWidget/contentLabel"));
 		TestGame.Click("confirmButton");
 		Assert.True(Shown("UIRoot/KIndexWidget"));
 		Assert.False(Shown("UIRoot/KNoticeWidget"));
+		TestGame.Restart("main");
+		Assert.False(Shown("noticeButton/new"));
 	}
 
 	[Fact]
@@ -277,11 +278,11 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void TheAboutScreenOpenedByNameShowsTheVersionAndScrollsTheCredits()
+	public void TheAboutButtonShowsTheVersionScrollsTheCreditsAndReturnsToTheMainScreen()
 	{
 		MainScreen();
-		Object.FindObjectOfType<KMainWidget>().Close();
-		KNGUIController.Instance.CreateWidget("KAboutWidget");
+		TestGame.Click("aboutButton");
+		Assert.False(Shown("UIRoot/KMainWidget"));
 		Assert.Equal("爸爸去哪儿2 v " + KConfig.Instance.versionName, Text("about/version"));
 		Assert.False(Shown("about/tele"));
 		Transform credits = Program.Find("about/credits").transform;
@@ -290,7 +291,7 @@ public class ScreenTests
 		Assert.True(credits.position.y > y);
 		TestGame.Click("KAboutWidget/Button");
 		Assert.False(Shown("UIRoot/KAboutWidget"));
-		Assert.True(Shown("UIRoot/KMainWidget"));
+		Assert.Single(Object.FindObjectsOfType<KMainWidget>());
 	}
 
 	[Fact]

@@ -68,6 +68,7 @@ public class ServicesTests
 	{
 		ReturningPlayer();
 		TestGame.Click("startButton");
+		TestGame.Click("confirmButton");
 		TestGame.Click("getButton");
 		TestGame.Click("okButton");
 		KLife.endlessLife = 2;
@@ -92,6 +93,7 @@ public class ServicesTests
 	{
 		ReturningPlayer();
 		TestGame.Click("startButton");
+		TestGame.Click("confirmButton");
 		Assert.Equal("第1天", MarkedDay);
 		TestGame.Click("getButton");
 		TestGame.Click("okButton");

@@ -15,6 +15,7 @@ public class ShopTests
 		KShop.Instance.BuyProductByID(3, 1);
 		KUser.selectPlayer = "Player_03";
 		TestGame.Click("startButton");
+		TestGame.Click("confirmButton");
 		TestGame.Click("getButton");
 		TestGame.Click("okButton");
 		KGameState.Coin = coins;

@@ -20,6 +20,7 @@ public static class TestGame
 		string dir = Application.persistentDataPath;
 		System.IO.Directory.Delete(dir, true);
 		ForgetLoadedSave();
+		KUser.accountLogin = false;
 	}
 
 	static void ForgetLoadedSave()

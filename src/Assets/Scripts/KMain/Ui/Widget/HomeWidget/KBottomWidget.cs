@@ -53,6 +53,7 @@ public class KBottomWidget : KNGUIWidget {
         UIEventListener.Get(shareButtonAndroid).onClick += ClickShare;
         UIEventListener.Get(inviteButton).onClick += ClickInvite;
         UIEventListener.Get(feedbackButton).onClick += ClickFeedback;
+        UIEventListener.Get(aboutButton).onClick += ClickAbout;
     }
 
     public override void Close() {
@@ -61,6 +62,7 @@ public class KBottomWidget : KNGUIWidget {
         UIEventListener.Get(shareButtonAndroid).onClick -= ClickShare;
         UIEventListener.Get(inviteButton).onClick -= ClickInvite;
         UIEventListener.Get(feedbackButton).onClick -= ClickFeedback;
+        UIEventListener.Get(aboutButton).onClick -= ClickAbout;
     }
 
     public void ShowBuy(KShopProduct.MoneyType type, string price) {
@@ -151,6 +153,11 @@ public class KBottomWidget : KNGUIWidget {
 
     private void ClickFeedback(GameObject button) {
         KPlatform.Instance.Feedback();
+    }
+
+    private void ClickAbout(GameObject button) {
+        FindObjectOfType<KMainWidget>().Close();
+        KNGUIController.Instance.CreateWidget("KAboutWidget");
     }
 
     public override void OnEnable() {

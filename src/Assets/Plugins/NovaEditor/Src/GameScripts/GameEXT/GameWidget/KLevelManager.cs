@@ -25,6 +25,6 @@ public class KLevelManager : MonoBehaviour {
     }
 
     public void StartLevel () {
-        Application.LoadLevel (loadLevelName);
+        Application.LoadLevel ("loading");
     }
 }

@@ -31,9 +31,16 @@ public static class KUINetwork {
         Answer (paid);
     }
 
+    //登录时服务器发来公告，比上次收到的新时标为新公告
     public static void Login () {
         KNetPacket.Send (() => {
             KUser.accountLogin = GameServer.Send ("Login " + KGameState.UID);
+            var notice = GameServer.Notice ();
+            KUser.gameNotice = notice.text;
+            if (notice.date > KNGUIConfigs.NoticeDate) {
+                KNGUIConfigs.hasNewNoticeText = true;
+                KNGUIConfigs.NoticeDate = notice.date;
+            }
             Answer (KUser.accountLogin);
         });
     }
