@@ -34,9 +34,6 @@ public static class TestGame
 		Program.Quit();
 		ForgetLoadedSave();
 		KUser.accountLogin = false;
-		if (KIGameMode.Instance != null)
-			KIGameMode.Instance.setEnable(false); // a new start has no run, nor its handlers
-		KIGameMode.Instance = null;
 		Start(scene);
 	}
 
@@ -48,6 +45,9 @@ public static class TestGame
 
 	public static void Start(string scene)
 	{
+		if (KIGameMode.Instance != null)
+			KIGameMode.Instance.setEnable(false); // a new start has no run, nor its handlers
+		KIGameMode.Instance = null;
 		PlayerLoop.Reset();
 		Scenes.Register();
 		PlayerLoop.LoadLevelNow(scene);

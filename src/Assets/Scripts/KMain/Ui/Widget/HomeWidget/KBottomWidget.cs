@@ -156,7 +156,8 @@ public class KBottomWidget : KNGUIWidget {
     }
 
     private void ClickAbout(GameObject button) {
-        FindObjectOfType<KMainWidget>().Close();
+        foreach (KNGUIWidget widget in FindObjectsOfType<KNGUIWidget>())
+            widget.Close();
         KNGUIController.Instance.CreateWidget("KAboutWidget");
     }
 
