@@ -197,6 +197,27 @@ public class PickupTests : System.IDisposable
 	}
 
 	[Fact]
+	public void EachDifficultyStageRaisesWhatAHitCostsAndTheNextRunStartsFromTheCharactersOwn()
+	{
+		KPlayer player = Run();
+		float Hit()
+		{
+			player.hpLossPerSecond = 0;
+			float hp = player.hpCur;
+			Put<KItemObstacle>(0, 6).itemName = "stone";
+			Program.Frames(25);
+			return hp - player.hpCur;
+		}
+		GM.AddDist(1500); // level 1: 500 m costs 20, 1500 m 25, 3000 m 30
+		Program.Frames(2);
+		Assert.Equal(25, Hit());
+		GM.AddDist(1500);
+		Program.Frames(1);
+		player = Run();
+		Assert.Equal(20, Hit());
+	}
+
+	[Fact]
 	public void HpDrainsEachSecondExceptWhileBigFlashingFastOnARopePausedOrInAMiniGame()
 	{
 		KPlayer player = Run();

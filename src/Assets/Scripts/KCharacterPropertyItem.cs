@@ -58,5 +58,6 @@ public class KCharacterPropertyItem : KPurchasingItem
 	public void SetHitLoss (float hitLoss)
 	{
 		hpHitLossRatio = hitLoss;
+		KIGameMode.Instance.UpdatePlayerHitLossRatio ();
 	}
 }

@@ -179,7 +179,7 @@ public class KIGameMode
 		KPlayer.Instance.kPlayerController.speed = KPlayer.Instance.playerPro.playerSpeed;
 		KPlayer.Instance.hpMax = KPlayer.Instance.playerPro.maxHP * (1 + hpUpper);
 		KPlayer.Instance.hpLossPerSecond = KPlayer.Instance.playerPro.hpLossPerSecond;
-		KPlayer.Instance.hpHitLossRatio = KPlayer.Instance.playerPro.hpHitLossRatio;
+		KPlayer.Instance.hpHitLossRatio = KPlayer.Instance.playerPro.hpHitLossRatio = KPlayer.Instance.playerPro.init_hpHitLossRatio;
 		skillValue1 = KPlayer.Instance.playerPro.GetPlayerMajorSkillValue();
 		skillValue2 = KPlayer.Instance.playerPro.GetPlayerMajorSkillValue2();
 	}
