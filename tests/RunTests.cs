@@ -55,6 +55,44 @@ public class RunTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheBonusFlightKeepsItsLiftOverTheSlopesAndRopesAndEndsOnTheTrack()
+	{
+		KPlayerController pc = Run();
+		Transform player = pc.transform;
+		Program.Swipe("right"); // to the bonus item on the right lane at 30 m
+		for (int i = 0; i < 100 && pc.moveType != MoveType.SuperMan; i++)
+			Program.Frames(1);
+		Program.Swipe("left"); // its coins lie 101 m above the middle lane
+		pc.ChangeMoveMode(MoveType.Rope, true); // as a single-track ropeway piece does
+		float low = 100;
+		for (int i = 0; i < 1000 && KMiniGameManager.Instance.isInMiniGame; i++, Program.Frames(1))
+			low = Mathf.Min(low, player.position.y);
+		Assert.True(low > 99.5f && KGameManager.Instance.gameCoin >= 40, "down to " + low + ", " + KGameManager.Instance.gameCoin + " coins");
+		Assert.Equal((MoveType.Run, 0f), (pc.moveType, player.position.y));
+	}
+
+	[Fact]
+	public void TheTiltSteersDownTheStairsAndTheRunGoesOnOnALane()
+	{
+		KPlayerController pc = Run();
+		Input.acceleration = new Vector3(0.3f, 0, -1);
+		try
+		{
+			for (int i = 0; i < 1500 && pc.moveType != MoveType.Slider; i++)
+				Program.Frames(1);
+			Program.Frames(30);
+			Assert.True(KIMove.realPos > 3, "steered to " + KIMove.realPos);
+			for (int i = 0; i < 200 && pc.moveType == MoveType.Slider; i++)
+				Program.Frames(1);
+			Assert.Equal((MoveType.Run, 0f), (pc.moveType, KIMove.realPos));
+		}
+		finally
+		{
+			Input.acceleration = Vector3.zero;
+		}
+	}
+
+	[Fact]
 	public void DistanceScoresItsWholeUnitsEachTenAndKeepsTheRestAndTheTableSpeedsTheGameUp()
 	{
 		TestGame.NewSave();

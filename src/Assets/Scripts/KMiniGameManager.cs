@@ -30,7 +30,6 @@ public class KMiniGameManager : MonoBehaviour
 	#region MiniGame
 	public void startMiniGame(float duration, MiniGameType miniGameType)
 	{
-		isInMiniGame = true;
 		_miniGameType = miniGameType;
 		switch (miniGameType)
 		{
@@ -44,6 +43,7 @@ public class KMiniGameManager : MonoBehaviour
 				KPlayer.Instance.kPlayerController.ChangeMoveMode(KPlayerController.MoveType.SuperMan, true);
 				break;
 		}
+		isInMiniGame = true;
 		KBGMPlayManager.Instance.PlayBGMusic("miniGame");
 	}
 
@@ -55,6 +55,13 @@ public class KMiniGameManager : MonoBehaviour
 			KPlayer.Instance.kPlayerController.readMoveState();
 		}
 		KPlayer.Instance.kPlayerController.ChangeMoveMode(KPlayerController.MoveType.Run, true);
+		// back on the track: the height of the track line below, then the runner where the run puts it
+		KPlayerController pc = KPlayer.Instance.kPlayerController;
+		Vector3 from = pc._pFrom;
+		from.y = pc.movePosition.y;
+		pc.movePosition.y = pc._pFrom.y + pc.moveDir.y * Vector3.Dot(pc.movePosition - from, pc.moveDir) / (1 - pc.moveDir.y * pc.moveDir.y);
+		pc.transformHelper.position = pc.movePosition;
+		KPlayer.Instance._transform.position = pc.movePosition + pc.transformHelper.right * KIMove.realPos;
 		KBGMPlayManager.Instance.PlayBGMusic("BGM01");
 		KIGameMode.Instance.BackFromMiniGame();
 	}

@@ -44,6 +44,10 @@ public class KMoveSlider : KIMove
 		}
 		KPC.transformHelper.position = KPC.movePosition;
 		KPC.transformHelper.forward = KPC.moveDir;
+		if (KPC.kIMove != this)
+		{
+			return;
+		}
 		if (changeWayAble)
 		{
 			if (!pauseCtrl)

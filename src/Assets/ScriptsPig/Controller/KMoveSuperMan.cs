@@ -28,7 +28,9 @@ public class KMoveSuperMan : KMoveRun
 	public override void FixedUpdate()
 	{
 		KPC.CheckGround(false);
+		KPC.transformHelper.position -= Vector3.up * 100f;
 		MoveForward();
+		KPC.movePosition.y = KPC._pFrom.y + KPC.moveDir.y * Vector3.Dot(KPC.movePosition - KPC._pFrom, KPC.moveDir) + 100f;
 		UpdateHelper();
 		if (turning && Mathf.Abs(Vector3.Dot(KPC._transform.position - KPC.transformHelper.position, KPC.transformHelper.right) - realPos) < 0.5f)
 		{

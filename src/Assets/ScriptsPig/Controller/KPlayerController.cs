@@ -261,7 +261,7 @@ public class KPlayerController : kMoveController
 		{
 			KIGameMode.Instance.RemoveSkillEffect(KIGameMode.SkillEffectName.RidePig);
 		}
-		if (!force)
+		if (!force || (type != MoveType.None && KMiniGameManager.Instance.isInMiniGame))
 		{
 			switch (moveType)
 			{
