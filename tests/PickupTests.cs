@@ -290,6 +290,18 @@ public class PickupTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheHoleOnTheStairsOfLevel1KillsAndTheRevivePetBringsTheRunnerBack()
+	{
+		Run(clear: false, pet: "Pet_03");
+		for (int i = 0; i < 1500 && Mode.state != -2; i++)
+			Program.Frames(1);
+		Assert.Equal((KPlayerController.MoveType.Slider, 0f), (KPlayer.Instance.kPlayerController.moveType, KPlayer.Instance.hpCur));
+		for (int i = 0; i < 400 && Mode.state != 1; i++)
+			Program.Frames(1);
+		Assert.Equal((1, 1), (Mode.state, KPet.Instance.countRelationshipSkill));
+	}
+
+	[Fact]
 	public void TheSkillReleasesOnlyWhenCooledDownAndCoolsAgainAfterItsEffect()
 	{
 		KPlayer player = Run("Player_01");
