@@ -197,6 +197,27 @@ public class PickupTests : System.IDisposable
 	}
 
 	[Fact]
+	public void EachDifficultyStageRaisesWhatAHitCostsAndTheNextRunStartsFromTheCharactersOwn()
+	{
+		KPlayer player = Run();
+		float Hit()
+		{
+			player.hpLossPerSecond = 0;
+			float hp = player.hpCur;
+			Put<KItemObstacle>(0, 6).itemName = "stone";
+			Program.Frames(25);
+			return hp - player.hpCur;
+		}
+		GM.AddDist(1500); // level 1: 500 m costs 20, 1500 m 25, 3000 m 30
+		Program.Frames(2);
+		Assert.Equal(25, Hit());
+		GM.AddDist(1500);
+		Program.Frames(1);
+		player = Run();
+		Assert.Equal(20, Hit());
+	}
+
+	[Fact]
 	public void HpDrainsEachSecondExceptWhileBigFlashingFastOnARopePausedOrInAMiniGame()
 	{
 		KPlayer player = Run();
@@ -266,6 +287,18 @@ public class PickupTests : System.IDisposable
 		Assert.Equal((1, 1), (Mode.state, KPet.Instance.countRelationshipSkill));
 		Fall();
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<KGameEndWidget>());
+	}
+
+	[Fact]
+	public void TheHoleOnTheStairsOfLevel1KillsAndTheRevivePetBringsTheRunnerBack()
+	{
+		Run(clear: false, pet: "Pet_03");
+		for (int i = 0; i < 1500 && Mode.state != -2; i++)
+			Program.Frames(1);
+		Assert.Equal((KPlayerController.MoveType.Slider, 0f), (KPlayer.Instance.kPlayerController.moveType, KPlayer.Instance.hpCur));
+		for (int i = 0; i < 400 && Mode.state != 1; i++)
+			Program.Frames(1);
+		Assert.Equal((1, 1), (Mode.state, KPet.Instance.countRelationshipSkill));
 	}
 
 	[Fact]
