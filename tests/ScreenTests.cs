@@ -220,6 +220,7 @@ public class ScreenTests
 			Reopen();
 			Assert.Equal(text, Text("KBottomWidget/addLabel"));
 		}
+		KLife.endlessLife = 600; // KConfig keeps a 0 over the default 600
 	}
 
 	[Fact]
