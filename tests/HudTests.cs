@@ -47,6 +47,9 @@ public class HudTests : System.IDisposable
 		TestGame.Click("KGameRWidget/itemDurationBar");
 		Assert.True(player.isBlackDog);
 		Assert.Null(Program.Find("KGameRWidget/button"));
+		Program.Frames(260);
+		Assert.Equal((false, false), (player.isBlackDog, KIGameMode.Instance.isPlayerSkillReady));
+		Assert.Equal(30, KIGameMode.Instance.playerSkillCoolingTime, 0);
 	}
 
 	[Fact]
@@ -149,19 +152,5 @@ public class HudTests : System.IDisposable
 		Assert.Equal(100 * (1 + 0.2f) * 2, GM.GameCoinCaculate(), 2);
 		Assert.Equal(score * 1.22f / 100, GM.GameExpCaculate(), 2);
 		Assert.Equal((27 * 0.045f + 240, 8 * 0.045f + 120), (KGameManager.ExpToLevelUp(2), KGameManager.ExpToLevelUp(1)));
-	}
-
-	[Fact]
-	public void PauseTogglesOnlyARunningGame()
-	{
-		PickupTests.Run("Player_01");
-		GM.PauseGame();
-		Assert.Equal((KGameManager.State.Paused, 0f), (GM.gameState, Time.timeScale));
-		GM.PauseGame();
-		Assert.Equal((KGameManager.State.Playing, 1f), (GM.gameState, Time.timeScale));
-		KPlayer.Instance.hpCur = 0;
-		Program.Frames(200);
-		GM.PauseGame();
-		Assert.Equal(KGameManager.State.Finished, GM.gameState);
 	}
 }

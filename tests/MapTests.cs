@@ -65,6 +65,23 @@ public class MapTests
 	}
 
 	[Fact]
+	public void PropsFromTheItemShopStartTheRunWithASprintAndTheSuperBoxsEffect()
+	{
+		ItemShop(500, 5);
+		KGameState.Stone = 1000;
+		TestGame.Click("KItemItem/0");
+		while (KPurchasingItemManager.Instance.CheckSuperBoxType() != KPurchasingSuperBox.superBoxEffectType.HitLossDecrease)
+			TestGame.Click("KItemItem/3");
+		TestGame.Click("KBottomWidget/startButton");
+		for (int i = 0; i < 2000 && !(KIGameMode.Instance != null && KIGameMode.Instance.state == 1); i++)
+			Program.Frames(1);
+		KPlayer player = KPlayer.Instance;
+		Assert.Equal((true, 30f, 1), (player.isSpeedUp, KFuncMagnet.Instance.attractRadius, KGameManager.Instance.ReadOjbectNum(KGameManager.startSprintKey)));
+		Assert.True(player.hpHitLossRatio < player.playerPro.init_hpHitLossRatio);
+		KIGameMode.Instance.setEnable(false);
+	}
+
+	[Fact]
 	public void WithNoLifeLeftTheItemShopRefusesToStart()
 	{
 		ItemShop(0, 0);

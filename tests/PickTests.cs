@@ -18,6 +18,8 @@ public class PickTests
 		TestGame.NewSave();
 		KIGameMode.Instance = null; // as on a first start, before any run
 		TestGame.Start("main");
+		Assert.Equal("cover01", KSoundManager.Instance.musicName);
+		Assert.True(KUser.accountLogin);
 		TestGame.Click("startButton");
 		Assert.Equal("pickCharacher", Application.loadedLevelName);
 		Program.Frames(100);

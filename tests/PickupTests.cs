@@ -58,10 +58,11 @@ public class PickupTests : System.IDisposable
 	{
 		Run();
 		Put<KItemMagnet>(0, 4).attractDuration = 2;
-		KItemCoin side = Put<KItemCoin>(3.9f, 20);
+		KItemCoin side = Put<KItemCoin>(3.9f, 20), beyond = Put<KItemCoin>(7.8f, 20), held = Put<KItemCoin>(3.9f, 22);
+		held.canBeAbsorbedWithMagnet = false;
 		Program.Frames(60);
 		Assert.Equal((5f, true), (KFuncMagnet.Instance.attractRadius, KPlayer.Instance.isMagnet));
-		Assert.False(side.gameObject.activeSelf);
+		Assert.Equal((false, true, true), (side.gameObject.activeSelf, beyond.gameObject.activeSelf, held.gameObject.activeSelf));
 		Program.Frames(60);
 		Assert.Equal((0f, false), (KFuncMagnet.Instance.attractRadius, KPlayer.Instance.isMagnet));
 		side = Put<KItemCoin>(3.9f, 4);
@@ -299,33 +300,6 @@ public class PickupTests : System.IDisposable
 		for (int i = 0; i < 400 && Mode.state != 1; i++)
 			Program.Frames(1);
 		Assert.Equal((1, 1), (Mode.state, KPet.Instance.countRelationshipSkill));
-	}
-
-	[Fact]
-	public void TheSkillReleasesOnlyWhenCooledDownAndCoolsAgainAfterItsEffect()
-	{
-		KPlayer player = Run("Player_01");
-		Assert.False(Mode.ReleasePlayerSkill(KSkillItem.playerSkillType.ReleaseBlackDog));
-		Mode.playerSkillCoolingTime = 0.1f;
-		Program.Frames(10);
-		Assert.True(Mode.isPlayerSkillReady);
-		Assert.True(Mode.ReleasePlayerSkill(KSkillItem.playerSkillType.ReleaseBlackDog));
-		Assert.True(player.isBlackDog);
-		Program.Frames(260);
-		Assert.Equal((false, false), (player.isBlackDog, Mode.isPlayerSkillReady));
-		Assert.Equal(30, Mode.playerSkillCoolingTime, 0);
-	}
-
-	[Fact]
-	public void TheMagnetReachesItemsWithinItsRadiusAndThePlayersAndLeavesTheOthers()
-	{
-		Run();
-		Mode.Magnet(5, 5);
-		KItemCoin inReach = Put<KItemCoin>(7.2f, 10), beyond = Put<KItemCoin>(7.8f, 10), held = Put<KItemCoin>(3.9f, 10);
-		held.canBeAbsorbedWithMagnet = false;
-		Program.Frames(40);
-		Assert.Equal((false, true, true), (inReach.gameObject.activeSelf, beyond.gameObject.activeSelf, held.gameObject.activeSelf));
-		Assert.Equal(1, GM.gameCoin);
 	}
 
 	[Fact]

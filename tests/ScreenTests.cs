@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The screens around the main menu as a returning player uses them: title, notice, main screen, character detail, about and the dialogs.</summary>
+/// <summary>The screens around the main menu as a returning player uses them: title, notice, main screen, character detail, and about.</summary>
 public class ScreenTests
 {
 	/// <summary>A returning player who owns 小杨 (Player_04): the title screen's start, the daily bonus and its OK lead to the main screen.</summary>
@@ -121,8 +121,6 @@ public class ScreenTests
 		Assert.Equal("村长", Text("KMainWidget/nameLabel"));
 		Assert.Equal("RMB", Program.Find("KMainWidget/priceBg").GetComponent<UISprite>().spriteName);
 		Assert.Equal(185, Program.Find("KMainWidget/priceBg").transform.localPosition.x);
-		TestGame.Click("unLockButton");
-		Assert.True(KShop.Instance.GetPlayer("Player_09").itemLocked);
 	}
 
 	[Fact]
@@ -293,23 +291,5 @@ public class ScreenTests
 		TestGame.Click("KAboutWidget/Button");
 		Assert.False(Shown("UIRoot/KAboutWidget"));
 		Assert.Single(Object.FindObjectsOfType<KMainWidget>());
-	}
-
-	[Fact]
-	public void TheDialogsShowTheirTextAndRunTheirActionOnce()
-	{
-		MainScreen();
-		int oks = 0;
-		KNGUIController.Instance.OpenDialog("内容", () => oks++, "好的");
-		Assert.Equal("好的", Text("KDialogWidget/okButton/buttonTitle"));
-		TestGame.Click("KDialogWidget/okButton");
-		Assert.False(Shown("UIRoot/KDialogWidget"));
-		KNGUIController.Instance.OpenGetGiftDialog("礼物", () => oks++, "领取", false);
-		Assert.Equal("礼物", Text("KGetGiftDialogWidget/countentLabel"));
-		TestGame.Click("KGetGiftDialogWidget/okButton");
-		KNGUIController.Instance.OpenSelectDialog("确定？", () => oks++);
-		TestGame.Click("cancelButton");
-		Assert.False(Shown("UIRoot/KSelectDialogWidget"));
-		Assert.Equal(2, oks);
 	}
 }

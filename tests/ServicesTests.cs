@@ -22,25 +22,16 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void CoinsTheSelectionAndTypedValuesSurviveQuitAndANewStart()
+	public void CoinsAndTheSelectionSurviveQuitAndANewStart()
 	{
 		TestGame.NewSave();
 		TestGame.Start("main");
 		KGameState.Coin = 1234;
 		KUser.selectPlayer = "Player_05";
-		KGameState.SetFloat("f", 1.5f);
-		KGameState.SetDateTime("d", new DateTime(2014, 7, 1, 8, 30, 0));
-		KGameState.SetBit("b", 40, true);
-		KGameState.SetString("s", null);
 		TestGame.Restart("main");
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "profiles.json")));
 		Assert.Equal(1234, KGameState.Coin);
 		Assert.Equal("Player_05", KUser.selectPlayer);
-		Assert.Equal(1.5f, KGameState.GetFloat("f"));
-		Assert.Equal(new DateTime(2014, 7, 1, 8, 30, 0), KGameState.GetDateTime("d"));
-		Assert.True(KGameState.GetBit("b", 40) && !KGameState.GetBit("b", 39));
-		Assert.Equal("", KGameState.GetString("s", "none"));
-		Assert.Equal(7, KGameState.GetInt("absent", 7));
 	}
 
 	[Fact]

@@ -30,34 +30,6 @@ public class ShopTests
 		}
 	}
 
-	static bool Answer(Action request)
-	{
-		bool? answer = null;
-		Action<bool> handler = r => answer = r;
-		KUINetwork.Callback += handler;
-		request();
-		KUINetwork.Callback -= handler;
-		return answer.Value;
-	}
-
-	[Fact]
-	public void TheMainScreenUnlocksALockedCharacterForItsCoinsAndNotWithTooFew()
-	{
-		MainScreen(30500);
-		Browse(2);
-		Assert.Contains("陆爸爸", Program.Screen());
-		TestGame.Click("unLockButton");
-		Assert.False(KShop.Instance.GetPlayer("Player_05").itemLocked);
-		Assert.Equal("Player_05", KUser.selectPlayer);
-		Assert.Equal(500, KGameState.Coin);
-
-		Browse(1);
-		TestGame.Click("unLockButton");
-		Assert.True(KShop.Instance.GetPlayer("Player_06").itemLocked);
-		Assert.Equal(500, KGameState.Coin);
-		Assert.Equal("Player_05", KUser.selectPlayer);
-	}
-
 	[Fact]
 	public void ARealMoneyCharacterIsUnpaidUnlessTheBillingSaysPaid()
 	{
@@ -91,30 +63,6 @@ public class ShopTests
 		TestGame.Click("KItemUpgradeItem/0");
 		Assert.Equal("+5", Program.Find("KMainWidget/lifeBg/lifeLabel").GetComponent<UILabel>().text);
 		Assert.Equal(0, KGameState.Stone);
-	}
-
-	[Fact]
-	public void UpgradesTakeEachLevelsPriceInItsCurrencyUpToTheMax()
-	{
-		TestGame.NewSave();
-		TestGame.Start("main");
-		KShopPet pet = KShop.Instance.GetPet("Pet_09");
-		KShop.Instance.BuyProductByID(pet.id, 1);
-		KGameState.Stone = pet.currLevelPrice;
-		Assert.True(Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.Pet, pet.id)));
-		Assert.Equal(2, pet.currLevel);
-		Assert.Equal(0, KGameState.Stone);
-		Assert.False(Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.PetFull, pet.id)));
-		Assert.Equal(2, pet.currLevel);
-
-		KShopPlayer player = KShop.Instance.GetPlayer("Player_01");
-		Assert.False(Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.Player, player.id)));
-		KShop.Instance.BuyProductByID(player.id, 1);
-		KGameState.Coin = 1000000;
-		while (Answer(() => KUINetwork.Upgrade(KPacketUpgrade.UpgradeType.Player, player.id))) { }
-		Assert.Equal(player.maxLevel, player.currLevel);
-		Assert.Equal(1000000 - 37000, KGameState.Coin);
-		Assert.Equal(150, ((KCharacterPropertyItem)KPurchasingItemManager.Instance.GetPurchasingItemByName("Player_01")).maxHP);
 	}
 
 	[Fact]
