@@ -17,7 +17,7 @@ public class GiftTests : IDisposable
 	}
 
 	// a run of 小杨 in level 1 that ends: the game-end screen, its figures skipped
-	static void GameEnd()
+	internal static void GameEnd()
 	{
 		TestGame.NewSave();
 		TestGame.Start("main");

@@ -12,16 +12,8 @@ public class MissionTests
 	[Fact]
 	public void TheFirstFinishedRunIsPaidOnTheRewardScreenAndTheGuideGoesOnToTheCharacter()
 	{
-		TestGame.NewSave();
-		TestGame.Start("main");
-		KShop.Instance.BuyProductByID(4, 1);
-		KUser.selectPlayer = "Player_04";
-		TestGame.Start("level 1");
-		Program.Frames(100);
-		KNGUIController.Instance.ExitGame();
+		GiftTests.GameEnd();
 		KGameManager.Instance.gameTimeScale = 1; // sends the finished state again
-		TestGame.Click("endButton");
-		Program.Frames(200);
 		TestGame.Click("KBottomWidget/returnButton");
 		TestGame.Click("rewardButton/hand");
 		Assert.Equal(("完成1次奔跑", "1/1 完成", "x200"), (Text("grid/1/descriptionLabel"), Text("grid/1/progressLabel"), Text("grid/1/bonusLabel")));
