@@ -85,7 +85,6 @@ namespace Holoville.HOTween
 		public TweenParms Ease(EaseType easeType) { ease = easeType; return this; }
 		public TweenParms Delay(float seconds) { delay = seconds; return this; }
 		public TweenParms UpdateType(UpdateType type) { updateType = type; return this; }
-		public TweenParms Loops(int count) { return Loops(count, loopType); }
 		public TweenParms Loops(int count, LoopType type) { loops = count == 0 ? 1 : count; loopType = type; return this; }
 		public TweenParms OnUpdate(TweenDelegate.TweenCallback callback) { onUpdate = callback; return this; }
 		public TweenParms OnComplete(TweenDelegate.TweenCallback callback) { onComplete = callback; return this; }

@@ -107,8 +107,6 @@ public class UIDragScrollView : MonoBehaviour { }
 public class UIAnchor : MonoBehaviour
 {
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
-
-	public Side side = Side.Center;
 }
 
 public class UIEventListener : MonoBehaviour

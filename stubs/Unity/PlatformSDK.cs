@@ -10,7 +10,6 @@ public static class PlatformSDK
 	public static readonly Dictionary<string, string> settings = ReadSettings();
 	/// <summary>What the game asked of the SDK, in order.</summary>
 	public static readonly List<string> requests = new List<string>();
-	public static bool smsEnabled;
 	/// <summary>Whether a real-money payment goes through: only tests set it.</summary>
 	public static bool paid;
 
@@ -27,7 +26,6 @@ public static class PlatformSDK
 
 	public static void SetSmsEnabled(bool enabled)
 	{
-		smsEnabled = enabled;
 		Request("sms billing " + (enabled ? "on" : "off"));
 	}
 

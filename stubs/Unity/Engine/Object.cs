@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return _id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
@@ -31,7 +30,6 @@ namespace UnityEngine
 			if (!IsNull(obj)) PlayerLoop.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj)
 		{
 			if (IsNull(obj)) return;
@@ -118,7 +116,6 @@ namespace UnityEngine
 		{
 			get { return _active && !destroyed && (_transform.parent == null ? inScene : _transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -191,29 +188,15 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => !(c as Component).destroyed); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren<Component>(false).FirstOrDefault(type.IsInstanceOfType); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Tree().Where(g => includeInactive || g.activeInHierarchy || (!g.inScene && g.activeSelf)).SelectMany(g => g.components.OfType<T>()).ToArray();
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = _transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			bool found = false;
@@ -221,18 +204,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour m && !m.destroyed) found |= m.Send(method, value);
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name);
-		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
-		{
-			foreach (GameObject g in Tree()) if (g.activeInHierarchy) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public static GameObject Find(string path)
-		{
-			foreach (GameObject root in Scene.roots.ToArray())
-				foreach (GameObject g in root.Tree())
-					if (g.activeInHierarchy && (g.name == path || g.transform.Path() == path.TrimStart('/'))) return g;
-			return null;
 		}
 	}
 
@@ -246,17 +217,11 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return go.tag == t; }
 		[Obsolete] public bool active { get { return go.activeSelf; } set { go.SetActive(value); } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method, object value = null) { go.BroadcastMessage(method, value); }
 
 		internal virtual void DestroyComponent()
 		{
@@ -292,7 +257,6 @@ namespace UnityEngine
 				else if (!value && enabledState) { enabledState = false; Send("OnDisable"); }
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledState; } }
 
 		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 
@@ -325,40 +289,16 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.Start(this, routine); }
-		public Coroutine StartCoroutine(string method) { return StartCoroutine(method, null); }
-		public Coroutine StartCoroutine(string method, object value)
-		{
-			MethodInfo m = FindMessage(GetType(), method);
-			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, args));
-			c.method = method;
-			return c;
-		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { PlayerLoop.coroutines.Where(c => c.owner == this && c.stack.Contains(routine)).ToList().ForEach(c => c.done = true); }
-		public void StopCoroutine(string method) { PlayerLoop.coroutines.Where(c => c.owner == this && c.method == method).ToList().ForEach(c => c.done = true); }
-		public void StopAllCoroutines() { PlayerLoop.coroutines.Where(c => c.owner == this).ToList().ForEach(c => c.done = true); }
 
-		public void Invoke(string method, float time) { InvokeRepeating(method, time, 0f); }
-		public void InvokeRepeating(string method, float time, float repeatRate)
+		public void Invoke(string method, float time)
 		{
-			PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate });
+			PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = method, at = Time.time + time });
 		}
-		public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string method) { PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == method); }
-		public bool IsInvoking(string method) { return PlayerLoop.invokes.Exists(i => i.owner == this && i.method == method); }
 		public static void print(object message) { Debug.Log(message); }
-	}
-
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }

@@ -50,7 +50,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] LoadAll(string path, Type type)
 		{
@@ -59,8 +58,6 @@ namespace UnityEngine
 			return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
 				.Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null && type.IsInstanceOfType(o)).ToArray();
 		}
-
-		public static void UnloadUnusedAssets() { }
 
 		static string Find(string path)
 		{
@@ -103,7 +100,6 @@ namespace UnityEngine
 	{
 		public readonly string text;
 		public TextAsset(string text) { this.text = text; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	// Reads the prefab text format into a GameObject tree kept out of the scene.

@@ -14,7 +14,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName = "";
-		public static bool runInBackground, isPlaying = true;
+		public static bool runInBackground;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		/// <summary>Save folder: the GAME_DATA_PATH setting, else a folder in the user's data directory.</summary>
 		public static string persistentDataPath
@@ -29,8 +29,6 @@ namespace UnityEngine
 		}
 		public static void LoadLevel(string name) { PlayerLoop.RequestLevel(name); }
 		public static event Action quitting;
-		public static void Quit() { quitting?.Invoke(); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class Debug
@@ -40,14 +38,11 @@ namespace UnityEngine
 		public static void LogWarning(object m) { output.WriteLine("Warning: " + m); }
 		public static void LogError(object m) { output.WriteLine("Error: " + m); }
 		public static void LogException(Exception e) { output.WriteLine("Exception: " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}
@@ -60,11 +55,8 @@ namespace UnityEngine
 		public static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch GetTouch(int i) { return touchList[i]; }
-		public static Touch[] touches { get { return touchList.ToArray(); } }
-		public static bool GetMouseButton(int b) { return mouseHeld[b]; }
 		public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
 		public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
-		public static bool GetKeyDown(KeyCode k) { return false; }
 		internal static void EndFrame()
 		{
 			Array.Clear(mouseDown, 0, 3);
@@ -73,12 +65,10 @@ namespace UnityEngine
 			for (int i = 0; i < touchList.Count; i++) { Touch t = touchList[i]; t.phase = TouchPhase.Stationary; touchList[i] = t; }
 		}
 	}
-	public enum KeyCode { Escape, Home }
 
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static int sleepTimeout;
 	}
 
 	/// <summary>A real HTTP request (POST when a form is given); honours the http_proxy setting.</summary>
@@ -86,12 +76,6 @@ namespace UnityEngine
 	{
 		readonly Task<string> _task;
 		public readonly string url;
-		public WWW(string url) : this(url, (WWWForm)null) { }
-		public WWW(string url, WWWForm form)
-		{
-			this.url = url;
-			_task = Fetch(url, form == null ? null : new FormUrlEncodedContent(form.fields));
-		}
 		public WWW(string url, byte[] postData)
 		{
 			this.url = url;
@@ -109,14 +93,6 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !isDone; } }
 		public string error { get { return !isDone || _task.Status == TaskStatus.RanToCompletion ? null : (_task.Exception?.InnerException?.Message ?? "canceled"); } }
 		public string text { get { return isDone && error == null ? _task.Result : ""; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-	}
-	public class WWWForm
-	{
-		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value)); }
-		public void AddField(string name, int value) { AddField(name, value.ToString()); }
 	}
 
 	public struct LayerMask
@@ -129,9 +105,6 @@ namespace UnityEngine
 			if (i < 0) { _names.Add(name); i = _names.Count - 1; }
 			return i;
 		}
-		public static string LayerToName(int layer) { return layer < _names.Count ? _names[layer] : ""; }
-		public static int GetMask(params string[] names) { return names.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
-		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 
@@ -140,12 +113,11 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 		internal virtual bool Raycast(Ray ray, float max, out RaycastHit hit) { hit = default(RaycastHit); return false; }
 	}
 
