@@ -98,10 +98,9 @@ namespace Holoville.HOTween
 
 	public class TweenEvent
 	{
-		public readonly Tweener tween;
 		public readonly object[] parms;
 
-		internal TweenEvent(Tweener tween, object[] parms) { this.tween = tween; this.parms = parms; }
+		internal TweenEvent(object[] parms) { this.parms = parms; }
 	}
 
 	public class Sequence { }
@@ -163,7 +162,7 @@ namespace Holoville.HOTween
 			if (!end) return;
 			dead = true;
 			if (_p.onComplete != null) _p.onComplete();
-			if (_p.onCompleteWParms != null) _p.onCompleteWParms(new TweenEvent(this, _p.completeParms));
+			if (_p.onCompleteWParms != null) _p.onCompleteWParms(new TweenEvent(_p.completeParms));
 		}
 	}
 
@@ -252,12 +251,10 @@ namespace Holoville.HOTween.Plugins
 	public class PlugVector3Path
 	{
 		internal readonly Vector3[] path;
-		internal readonly PathType pathType;
 
 		public PlugVector3Path(Vector3[] path, PathType pathType)
 		{
 			this.path = path;
-			this.pathType = pathType;
 		}
 	}
 }

@@ -27,9 +27,7 @@ namespace UnityEngine
 
 	public class Texture : Object { public int width, height; }
 	public class Texture2D : Texture { }
-	public class Material : Object
-	{
-	}
+	public class Material : Object { }
 
 	public class Renderer : Component
 	{
@@ -55,7 +53,7 @@ namespace UnityEngine
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 	public struct AnimatorStateInfo
 	{
-		public int nameHash, fullPathHash, shortNameHash;
+		public int nameHash;
 		public float normalizedTime, length;
 	}
 
@@ -63,7 +61,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
-		readonly Dictionary<int, int> _ints = new Dictionary<int, int>();
 		AnimatorStateInfo _state;
 		public float speed = 1f;
 		public bool applyRootMotion;
@@ -81,10 +78,10 @@ namespace UnityEngine
 		}
 		public void SetFloat(int id, float v) { _floats[id] = v; }
 		public float GetFloat(int id) { float v; return _floats.TryGetValue(id, out v) ? v : 0f; }
-		public void SetInteger(int id, int v) { _ints[id] = v; }
+		public void SetInteger(int id, int v) { }
 		public void Play(int hash, int layer = -1, float normalizedTime = 0f)
 		{
-			_state = new AnimatorStateInfo { nameHash = hash, shortNameHash = hash, fullPathHash = hash, normalizedTime = normalizedTime, length = 1f };
+			_state = new AnimatorStateInfo { nameHash = hash, normalizedTime = normalizedTime, length = 1f };
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return _state; }
 		void Update() { _state.normalizedTime += Time.deltaTime * speed / Math.Max(_state.length, 0.01f); }
@@ -92,19 +89,16 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public string current;
-		public bool Play(string name) { current = name; isPlaying = true; return true; }
+		public bool Play(string name) { return true; }
 	}
 	public class AnimationClip : Object { public float length; }
 
 	public struct Particle { public Vector3 position; public float size; }
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
 		public int maxParticles = 1000;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Emit(int count) { }
 	}
 

@@ -169,7 +169,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random _rng = new System.Random();
-		public static float value { get { return (float)_rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)_rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }
 	}

@@ -177,17 +177,14 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad;
+		public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup;
 		public static float timeScale = 1f, fixedDeltaTime = 0.02f;
-		public static int frameCount;
 		internal static void Advance(float dt)
 		{
-			frameCount++;
 			unscaledDeltaTime = dt;
 			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			timeSinceLevelLoad += deltaTime;
 		}
 	}
 }

@@ -2,20 +2,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
-
 	public static class Application
 	{
 		public static string loadedLevelName = "";
 		public static bool runInBackground;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		/// <summary>Save folder: the GAME_DATA_PATH setting, else a folder in the user's data directory.</summary>
 		public static string persistentDataPath
 		{
@@ -28,7 +23,6 @@ namespace UnityEngine
 			}
 		}
 		public static void LoadLevel(string name) { PlayerLoop.RequestLevel(name); }
-		public static event Action quitting;
 	}
 
 	public static class Debug
@@ -71,20 +65,18 @@ namespace UnityEngine
 		public static int width = 1280, height = 720;
 	}
 
-	/// <summary>A real HTTP request (POST when a form is given); honours the http_proxy setting.</summary>
+	/// <summary>A real HTTP POST request; honours the http_proxy setting.</summary>
 	public class WWW : CustomYieldInstruction
 	{
 		readonly Task<string> _task;
-		public readonly string url;
 		public WWW(string url, byte[] postData)
 		{
-			this.url = url;
 			_task = Fetch(url, new ByteArrayContent(postData) { Headers = { { "Content-Type", "application/x-www-form-urlencoded" } } });
 		}
 		static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		static async Task<string> Fetch(string url, HttpContent body)
 		{
-			HttpResponseMessage r = body == null ? await _client.GetAsync(url) : await _client.PostAsync(url, body);
+			HttpResponseMessage r = await _client.PostAsync(url, body);
 			string text = await r.Content.ReadAsStringAsync();
 			if (!r.IsSuccessStatusCode) throw new HttpRequestException(((int)r.StatusCode) + " " + r.ReasonPhrase);
 			return text;
@@ -112,7 +104,6 @@ namespace UnityEngine
 	{
 		public Vector3 point, normal;
 		public float distance;
-		public Collider collider;
 	}
 
 	public class Collider : Component
@@ -150,7 +141,6 @@ namespace UnityEngine
 			Vector3 n = Vector3.zero;
 			if (axis >= 0) n[axis] = sign;
 			hit.normal = axis >= 0 ? transform.TransformDirection(n).normalized : -ray.direction;
-			hit.collider = this;
 			return true;
 		}
 	}
