@@ -146,6 +146,15 @@ public class PickupTests : System.IDisposable
 		Assert.Equal((1, 1), (GM.ReadOjbectNum(KGameManager.appleKey), GM.ReadOjbectNum(KGameManager.soccerKey)));
 		Assert.Equal(55, player.hpCur, 0);
 		Assert.Equal("1", Program.Find("footballLabel").GetComponent<UILabel>().text);
+		// the player's own effect shows for an item without a collect effect, and for one whose collect effect has just shown
+		KFx Fx(string name) => Resources.Load<KFx>("Prefabs/Fx/Fx_Item/" + name);
+		KItemScoreItem apple = Put<KItemScoreItem>(0, 4), star = Put<KItemScoreItem>(0, 8), orange = Put<KItemScoreItem>(0, 8.5f);
+		(apple.particleFxForPlayer, orange.particleFxForPlayer) = (Fx("eatApple"), Fx("eatOrange"));
+		star.collectFxPrefab = orange.collectFxPrefab = Fx("starFx");
+		apple.durationOfParticle = orange.durationOfParticle = 1;
+		Program.Frames(30);
+		Assert.NotNull(Program.Find("eatApple(Clone)"));
+		Assert.NotNull(Program.Find("eatOrange(Clone)"));
 	}
 
 	[Theory]
@@ -262,7 +271,7 @@ public class PickupTests : System.IDisposable
 		Die();
 		Program.Frames(5);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<KGameEndWidget>());
-		Assert.Equal(KGameManager.State.Finished, GM.gameState);
+		Assert.Equal((KGameManager.State.Finished, KPlayerController.MoveType.None), (GM.gameState, player.kPlayerController.moveType));
 	}
 
 	[Fact]

@@ -132,7 +132,7 @@ public class RunTests : System.IDisposable
 		Assert.Equal(KTrack.Index.Right, pc.curTrackIndex);
 		Next(MoveType.Run, true, "Middle");
 		Next(MoveType.Wave, true, "Middle");
-		Next(MoveType.Rope, false, "Middle");
+		Next(MoveType.Rope, false, "Right"); // three ropes: the player keeps to the lane's own
 		Assert.Equal(0, KIMove.realPos);
 		Next(MoveType.Run, true, "Middle");
 		pc.way = 0;

@@ -119,21 +119,17 @@ public class KItemCollectable : KItem
 				if(Time.time - __lastTime > 0.1f){
 					__timestamps[collectFxPrefab.name] = Time.time;
 					KSpawnPool.Spawn<KFx>(collectFxPrefab, _transform.position, _transform.rotation); 
-			if (CollectedEvent != null)
-			{
-				CollectedEvent(this);
-			}
 				}
 			}
 			else{
 				__timestamps.Add(collectFxPrefab.name,Time.time);
 				KSpawnPool.Spawn<KFx>(collectFxPrefab, _transform.position, _transform.rotation); 
-			if (CollectedEvent != null)
-			{
-				CollectedEvent(this);
 			}
 			}
-			}
+		if (CollectedEvent != null)
+		{
+			CollectedEvent(this);
+		}
 		
 		if(_propFx != null){
 			Destroy(_propFx.gameObject);

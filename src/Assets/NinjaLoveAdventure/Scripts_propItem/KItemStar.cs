@@ -83,7 +83,7 @@ public class KItemStar : KItemCollectable
 		
 		if(player) 
 		{
-			if((player.PlayerPosition - transform.position).magnitude < distanceForBonusChange && !_isBonusStatusNow && KFuncBonusStar.Instance.isStarBonusOn)
+			if((player.PlayerPosition - transform.position).magnitude < distanceForBonusChange && !_isBonusStatusNow && KFuncBonusStar.Instance && KFuncBonusStar.Instance.isStarBonusOn)
 			{
 				ExchangeToBonusStar();
 			}

@@ -290,6 +290,7 @@ public class KPlayerController : kMoveController
 		switch (type)
 		{
 		case MoveType.None:
+			moveType = type;
 			return;
 		case MoveType.Run:
 			kIMove = kMoveRun;
@@ -416,7 +417,10 @@ public class KPlayerController : kMoveController
 							break;
 						}
 					}
-					kTrackCur = KTerrain.Instance.GetTrackByIndex(KTrack.Index.Middle);
+					else
+					{
+						kTrackCur = KTerrain.Instance.GetTrackByIndex(KTrack.Index.Middle);
+					}
 					break;
 				}
 				case KPiece.Type.Bil:
