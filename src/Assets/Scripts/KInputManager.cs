@@ -112,6 +112,7 @@ public class KInputManager : MonoBehaviour
                     OnTap(_currentSwipe.endPoint);
                 }
                 _lastTapTime = Time.time;
+                _currentSwipe.started = false;
             }
             if (OnTouchMoveEvent != null)
             {
@@ -120,7 +121,7 @@ public class KInputManager : MonoBehaviour
         }
        
         //move
-        if (_currentSwipe.started)
+        if (_currentSwipe.started && Input.touchCount == 0)
         {
             if (OnTouchMoveEvent != null)
             {
@@ -140,6 +141,7 @@ public class KInputManager : MonoBehaviour
                 _currentSwipe.started = true;
                 _currentSwipe.touched = true;
                 _currentSwipe.beginPoint = touch.position;
+                _currentSwipe.lastPoint = touch.position;
                 _currentSwipe.beginTime = Time.time;
             }
             if (OnTouchMoveEvent != null)
@@ -151,11 +153,11 @@ public class KInputManager : MonoBehaviour
                 else
                 {
                     Vector3 curPos = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 2));
-                    Vector3 lastPos = Camera.main.ScreenToWorldPoint(new Vector3(_currentSwipe.beginPoint.x, _currentSwipe.beginPoint.y, 2));
+                    Vector3 lastPos = Camera.main.ScreenToWorldPoint(new Vector3(_currentSwipe.lastPoint.x, _currentSwipe.lastPoint.y, 2));
                     Vector3 deltaPos = curPos - lastPos;
                     float dotValue = Vector3.Dot(deltaPos, Vector3.right);
                     OnTouchMoveEvent(dotValue);
-                    _currentSwipe.beginPoint = touch.position;
+                    _currentSwipe.lastPoint = touch.position;
                 }
             }
         }
@@ -256,6 +258,7 @@ public class KInputManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        HandleAccelerometer();
         HandleTouch();
         HandleMouse();
     }

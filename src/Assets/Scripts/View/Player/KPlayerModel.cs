@@ -245,6 +245,7 @@ public class KPlayerModel : MonoBehaviour
                     if (materials.ContainsKey(smr))
                     {
                         smr.material = materials[smr];
+                        materials.Remove(smr);
                     } 
                 }
                 return;
@@ -256,11 +257,7 @@ public class KPlayerModel : MonoBehaviour
         for (int i = 0, count = smrs.Length; i < count; i++)
         {
             smr = smrs[i];
-            if (materials.ContainsKey(smr))
-            {
-                materials[smr] = smr.material;
-            }
-            else
+            if (!materials.ContainsKey(smr))
             {
                 materials.Add(smr, smr.material);
             }
