@@ -34,8 +34,8 @@ public static class Program
 
 	public static void Quit()
 	{
-		foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-			b.gameObject.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(b => b.gameObject).Distinct())
+			go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
 		PlayerLoop.Reset();
 	}
 

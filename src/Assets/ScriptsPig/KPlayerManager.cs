@@ -143,6 +143,14 @@ public class KPlayerManager : MonoBehaviour
 			{
 				return "Player_04";
 			}
+			if (fatherName == "Player_05")
+			{
+				return "Player_06";
+			}
+			if (fatherName == "Player_07")
+			{
+				return "Player_08";
+			}
 			return null;
 		}
 		return "Player_02";

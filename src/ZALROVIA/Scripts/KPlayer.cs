@@ -225,7 +225,8 @@ public class KPlayer : MonoBehaviour
                             prefab = KGameSource.Instance.GetPlayerModuleByName(KGameSource.Instance.getGenderByName(playerName) + name);
                         break;
                     default:
-                        prefab = KGameSource.Instance.GetPlayerModuleByName(name);
+                        if (prefab == null)
+                            prefab = KGameSource.Instance.GetPlayerModuleByName(name);
                         break;
                 }
                 if (prefab)

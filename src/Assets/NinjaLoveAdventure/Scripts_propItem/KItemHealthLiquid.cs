@@ -68,7 +68,7 @@ public class KItemHealthLiquid : KItemCollectable {
 			}
 		}
 		
-		if(_shadow!=null&&rayCastIgnore<=0){
+		if(_shadow!=null&&--rayCastIgnore<=0){
 			rayCastIgnore = 5;
 			if(Physics.Raycast(transform.position,Vector3.down,out raycaseHit,60f,KGameManager.layerMaskTerr.value)){
 				_shadow.transform.position = new Vector3(transform.position.x,raycaseHit.point.y +0.02f,transform.position.z);

@@ -11,7 +11,7 @@ public class KShowAPlayer : MonoBehaviour
     void Start()
     {
         string[] playerNames = KPlayerManager.Instance.getAllPlayerNames(true);
-        for (int i = 1; i < playerNames.Length; i++)
+        for (int i = 0, count = playerNames.Length; i < count; i++)
         {
             int randomIndex = UnityEngine.Random.Range(0, playerNames.Length);
             playerName = playerNames[randomIndex];
@@ -19,9 +19,13 @@ public class KShowAPlayer : MonoBehaviour
             Array.Copy(playerNames, newPlayerNames, randomIndex);
             Array.Copy(playerNames, randomIndex + 1, newPlayerNames, randomIndex, playerNames.Length - randomIndex - 1);
             playerNames = newPlayerNames;
+            if (KPlayer.Instance != null && KPlayer.Instance.playerName == playerName)
+            {
+                playerName = string.Empty;
+            }
             foreach (string key in playerState.Keys)
             {
-                if ((KPlayer.Instance != null && KPlayer.Instance.playerName == playerName) || (key == playerName && playerState[key]))
+                if (key == playerName && playerState[key])
                 {
                     playerName = string.Empty;
                     break;

@@ -60,7 +60,7 @@ public class kMoveController : MonoBehaviour {
 	float x2;
 	float y2;
 
-	private static float layYMin = 0;
+	private float layYMin = 0;
     static float deltaH;
     static bool getGroundHidden;
     static bool getGround;
