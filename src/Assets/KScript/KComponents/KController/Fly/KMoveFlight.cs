@@ -74,25 +74,25 @@ public class KMoveFlight : KIMove
         if (Input.acceleration.x > 0.1f)
         {
             accelerationX += KPC.flySpeedSide;
-            accelerationX = Mathf.Max(-accMax, accelerationX);
+            accelerationX = Mathf.Min(accMax, accelerationX);
         }
         else if (Input.acceleration.x < -0.1f)
         {
             accelerationX -= KPC.flySpeedSide;
-            accelerationX = Mathf.Min(accMax, accelerationX);
+            accelerationX = Mathf.Max(-accMax, accelerationX);
         }
 
         if (Input.acceleration.y > -0.2f)
         {
             accelerationY -= KPC.flySpeedSide;
-            accelerationY = Mathf.Min(accMax, accelerationY);
+            accelerationY = Mathf.Max(-accMax, accelerationY);
         }
         else
         {
             if (Input.acceleration.y < -0.4f)
             {
                 accelerationY += KPC.flySpeedSide;
-                accelerationY = Mathf.Max(-accMax, accelerationY);
+                accelerationY = Mathf.Min(accMax, accelerationY);
             }
         }
 
