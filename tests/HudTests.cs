@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,22 @@ public class HudTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TwoHpGainsAndTwoFootballsInASecondEachFlyUpAndGo()
+	{
+		KPlayer player = PickupTests.Run();
+		player.hpCur = 50;
+		PickupTests.Put<KItemHealthLiquid>(0, 4);
+		PickupTests.Put<KItemHealthLiquid>(0, 6);
+		PickupTests.Put<KItemScoreItem>(0, 8).typeOfScoreItem = KItemScoreItem.ScoreItemType.ScoreItem_Soccer;
+		PickupTests.Put<KItemScoreItem>(0, 10).typeOfScoreItem = KItemScoreItem.ScoreItemType.ScoreItem_Soccer;
+		Program.Frames(20);
+		Assert.Equal(2, Object.FindObjectsOfType<UILabel>().Count(l => l.name == "addLife"));
+		Program.Frames(100);
+		Assert.Equal((null, null), (Program.Find("KGameTLWidget/addLife"), Program.Find("KGameTLWidget/sprite")));
+		Assert.Equal("2", Label("footballLabel"));
+	}
+
+	[Fact]
 	public void AnEffectsTimerBarCountsDownItsLastSecondsAndGoes()
 	{
 		PickupTests.Run();
@@ -33,6 +50,18 @@ public class HudTests : System.IDisposable
 		Assert.InRange(bar.value, 0.3f, 0.4f);
 		Assert.Equal("2", Label("KGameLWidget/itemCountLabel(Clone)"));
 		Program.Frames(80);
+		Assert.Null(Program.Find("KGameLWidget/itemDurationBar(Clone)"));
+	}
+
+	[Fact]
+	public void AMiniGameTakenDuringASpeedUpEndsEveryEffectAndItsBar()
+	{
+		KPlayer player = PickupTests.Run();
+		KIGameMode.Instance.Magnet(5);
+		KIGameMode.Instance.SpeedUp(5);
+		PickupTests.Put<KItemMiniGame1>(0, 4);
+		Program.Frames(20);
+		Assert.Equal((true, false, false), (KMiniGameManager.Instance.isInMiniGame, player.isMagnet, player.isSpeedUp));
 		Assert.Null(Program.Find("KGameLWidget/itemDurationBar(Clone)"));
 	}
 

@@ -161,7 +161,7 @@ public class KGameTLWidget : KNGUIWidget
 		
 		KNGUIUtils.SetSprite(ref _footballSprite,"137",true,KNGUIUtils.Instance.globalAtlas);
 		_footballSprite.gameObject.transform.localScale = new Vector3(2,2,2);
-		HOTween.To(_footballSprite.transform,1.0f,new TweenParms().Prop("localPosition",_footballBg.transform.localPosition).Prop("localScale",new Vector3(0.5f,0.5f,0.5f)).OnComplete(CollectFootballComplete));
+		HOTween.To(_footballSprite.transform,1.0f,new TweenParms().Prop("localPosition",_footballBg.transform.localPosition).Prop("localScale",new Vector3(0.5f,0.5f,0.5f)).OnComplete(CollectFootballComplete,_footballSprite));
 		return;
 	}
 	
@@ -172,8 +172,8 @@ public class KGameTLWidget : KNGUIWidget
 		_addLifeLabel.text = "+" + ((int)life).ToString();
 		Vector3 _tempVector3 = _addLifeLabel.transform.localPosition;
 		_tempVector3.y += 150;
-		HOTween.To(_addLifeLabel.transform,1.5f,new TweenParms().Prop("localPosition",_tempVector3).Ease(EaseType.EaseOutQuart).OnComplete(AddLifeComplete));
-		HOTween.To(_addLifeLabel,1.5f,new TweenParms().Prop("alpha",0f).Ease(EaseType.EaseInOutQuart).OnComplete(AddLifeComplete));
+		HOTween.To(_addLifeLabel.transform,1.5f,new TweenParms().Prop("localPosition",_tempVector3).Ease(EaseType.EaseOutQuart).OnComplete(AddLifeComplete,_addLifeLabel));
+		HOTween.To(_addLifeLabel,1.5f,new TweenParms().Prop("alpha",0f).Ease(EaseType.EaseInOutQuart).OnComplete(AddLifeComplete,_addLifeLabel));
 	}
 	//MinusLife FadeOut Function
 	private void MinusLife(float life)
@@ -182,8 +182,8 @@ public class KGameTLWidget : KNGUIWidget
 		_minusLifeLabel.text = ((int)life).ToString();
 		Vector3 _tempVector3 = _minusLifeLabel.transform.localPosition;
 		_tempVector3.y += 150;
-		HOTween.To(_minusLifeLabel.transform,1.5f,new TweenParms().Prop("localPosition",_tempVector3).Ease(EaseType.EaseOutQuart).OnComplete(MinusLifeComplete));
-		HOTween.To(_minusLifeLabel,1.5f,new TweenParms().Prop("alpha",0f).Ease(EaseType.EaseInOutQuart).OnComplete(MinusLifeComplete));
+		HOTween.To(_minusLifeLabel.transform,1.5f,new TweenParms().Prop("localPosition",_tempVector3).Ease(EaseType.EaseOutQuart).OnComplete(MinusLifeComplete,_minusLifeLabel));
+		HOTween.To(_minusLifeLabel,1.5f,new TweenParms().Prop("alpha",0f).Ease(EaseType.EaseInOutQuart).OnComplete(MinusLifeComplete,_minusLifeLabel));
 	}
 	
 	private void HPChangeEvent(float life)
@@ -196,27 +196,29 @@ public class KGameTLWidget : KNGUIWidget
 		}
 	}
 	
-	private void AddLifeComplete()
+	private void AddLifeComplete(TweenEvent data)
 	{
-		if(_addLifeLabel.gameObject != null)
+		UILabel label = (UILabel)data.parms[0];
+		if(label != null)
 		{
-			Destroy(_addLifeLabel.gameObject);
+			Destroy(label.gameObject);
 		}
 	}
 	
-	private void MinusLifeComplete()
+	private void MinusLifeComplete(TweenEvent data)
 	{
-		if(_minusLifeLabel.gameObject != null)
+		UILabel label = (UILabel)data.parms[0];
+		if(label != null)
 		{
-			Destroy(_minusLifeLabel.gameObject);
+			Destroy(label.gameObject);
 		}
 	}
 	
 	//Football CallBack Function
-	private void CollectFootballComplete()
+	private void CollectFootballComplete(TweenEvent data)
 	{
 		_footballNum += 1;
-		Destroy(_footballSprite.gameObject);
+		Destroy(((UISprite)data.parms[0]).gameObject);
 	}
 	
 	public override void OnEnable ()
@@ -251,8 +253,8 @@ public class KGameTLWidget : KNGUIWidget
 				{
 					_currLife = _currPlayer.hpMax;
 				}
+				_maxLife = _currPlayer.hpMax;
 			}
-			_maxLife = _currPlayer.hpMax;
 			if((_currLife - (int)_currLife) > 0)
 			{
 				_currLife = (int)_currLife + 1;

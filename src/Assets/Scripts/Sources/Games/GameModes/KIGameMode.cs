@@ -65,7 +65,6 @@ public class KIGameMode
 	}
 	private List<TimerItem> timerItems = new List<TimerItem>();
 	private TimerItem timerItem;
-	private int timerItemI;
 	private TimerItemParticle timerItemParticle;
 	private TimerItemSkillEffect timerItemSkillEffect;
 	private Dictionary<SkillEffectName, TimerItemSkillEffect> skillEffects = new Dictionary<SkillEffectName, TimerItemSkillEffect>();
@@ -331,7 +330,7 @@ public class KIGameMode
 	}
 	public virtual void RemoveAllParticle()
 	{
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
 			timerItem = timerItems[timerItemI];
@@ -1020,7 +1019,6 @@ public class KIGameMode
 			timerItems.Add(timerItemSkillEffect);
 			skillEffects.Add(skillEffectName, timerItemSkillEffect);
 			lastList = timerItems;
-			UpdateTimers();
 		}
 	}
 
@@ -1426,9 +1424,10 @@ public class KIGameMode
 		{
 			KFuncMagnet.Instance.ResetMagnetFunc();
 		}
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
+			if (timerItemI >= timerItems.Count) continue;
 			timerItem = timerItems[timerItemI];
 			if (timerItem is TimerItemSkillEffect)
 			{
@@ -1439,7 +1438,7 @@ public class KIGameMode
 	}
 	public virtual void RemoveSkillEffect(SkillEffectName name)
 	{
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
 			timerItem = timerItems[timerItemI];
@@ -1616,9 +1615,10 @@ public class KIGameMode
 	#endregion
 	public virtual void UpdateTimers()
 	{
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
+			if (timerItemI >= timerItems.Count) continue;
 			timerItem = timerItems[timerItemI];
 			timerItem.time -= Time.deltaTime;
 			if (timerItem.time <= 0)
