@@ -95,6 +95,20 @@ public class HudTests : System.IDisposable
 	}
 
 	[Fact]
+	public void PastTheLastSpeedStageTheRunKeepsItsPaceAndAGiantPotionStillSlowsTime()
+	{
+		KPlayer player = PickupTests.Run();
+		GM.AddDist(999999 - GM.gameDist); // the last stage of the online game_difficulty: 1.5 times as fast
+		Program.Frames(20);
+		Assert.Equal(1.5f, Time.timeScale);
+		PickupTests.Put<KItemGiantLiquid>(0, 4);
+		for (int i = 0; i < 50 && !player.isBigger; i++)
+			Program.Frames(1);
+		Program.Frames(5);
+		Assert.InRange(Time.timeScale, 0.3f, 1.4f);
+	}
+
+	[Fact]
 	public void TheDistanceMilestoneShowsWhenReached()
 	{
 		PickupTests.Run();

@@ -87,7 +87,7 @@ public sealed class KGameManager : MonoBehaviour
 	public float _fiexdTimeScale = -1;
 
 	#region gameMode 
-	private ArrayList _difficultyArray;
+	private ArrayList _difficultyArray = new ArrayList();
 	private int _currentDifficultyIndex;
 	private int _nextDifficultyDistance;
 	private int _nextDifficultyHitLoss;
@@ -97,7 +97,7 @@ public sealed class KGameManager : MonoBehaviour
 	public float difficultyDistanceRatio{
 		get{
 			float ratio = 0;
-			if (_nextDifficultyDistance - _difficultyDist != 0) {
+			if (_nextDifficultyDistance - _currentStartDifficultyDist != 0) {
 				ratio = (_difficultyDist - _currentStartDifficultyDist) / (_nextDifficultyDistance - _currentStartDifficultyDist);
 			}
 			ratio = Mathf.Min( Mathf.Max(ratio, 0), 1);
@@ -527,12 +527,14 @@ public sealed class KGameManager : MonoBehaviour
 		_difficultyDist += dist;
 		
 		
-		if (_gameDist >= disAndScale.distence) {
+		if (disAndScale != null && _gameDist >= disAndScale.distence) {
 			gameTimeScale = disAndScale.timeScale;
 			
 			if (disAndScaleI < dis2ScaleConfigLength) {
 				disAndScaleI++;
 				disAndScale = dis2ScaleConfig [disAndScaleI];
+			} else {
+				disAndScale = null;
 			}
 		}
 	}
@@ -726,7 +728,7 @@ public sealed class KGameManager : MonoBehaviour
 	{
 		if (_timeScaleFadeDuration > 0) {
 			if (_timeScaleFadeTimer > 0) {
-				_timeScaleFadeTimer -= 0.04f;
+				_timeScaleFadeTimer -= Time.unscaledDeltaTime;
 				if (_timeScaleFadeTimer <= 0) {
 					_timeScaleFadeTimer = 0;
 				}
@@ -738,7 +740,7 @@ public sealed class KGameManager : MonoBehaviour
 						timeScale = Mathf.Lerp (1, _timeScaleTarget, 1 - _timeScaleFadeTimer / _timeScaleFadeDuration);
 				}
 			} else if (_timeScaleFadeType == 2) {
-				_timeScaleFadeTimer -= 0.04f;
+				_timeScaleFadeTimer -= Time.unscaledDeltaTime;
 				if (_timeScaleFadeTimer <= -_timeScaleFadeDuration) {
 					timeScale = 1;
 					_timeScaleFadeDuration = 0;
@@ -1025,6 +1027,10 @@ public sealed class KGameManager : MonoBehaviour
 
 	private void getNextDifficultyValue()
 	{
+		if (_currentDifficultyIndex >= _difficultyArray.Count) {
+			_currentDifficultyIndex = -1;
+			return;
+		}
 		Hashtable tempDifficulty = _difficultyArray[_currentDifficultyIndex] as Hashtable;
 		if(tempDifficulty != null){
 			_nextDifficultyDistance = (int)tempDifficulty["distance"];
