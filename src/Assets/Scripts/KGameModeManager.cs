@@ -12,6 +12,7 @@ public class KGameModeManager : MonoBehaviour
 
     private void Awake()
     {
+        Instance = this;
         kGameModeRelay = new KGameModeRelay();
         kIGameMode = kGameModeRelay;
     }

@@ -101,6 +101,9 @@ public class KGameModeRelay : KIGameMode
 		KPlayer.Instance.hpCur = KPlayer.Instance.hpMax;
 
 		if (skipFeature) {
+			foreach (var item in otherPlayer.Values) {
+				GameObject.Destroy(item.gameObject);
+			}
 			StartRun ();		
 		} else {
 			if (target == null) {

@@ -121,13 +121,14 @@ public class KGameLWidget : KNGUIWidget {
 						barArr[i].label.gameObject.SetActive(false);
 					}
 					Destroy(barArr[i].slider.gameObject);
+					Destroy(barArr[i].label.gameObject);
 					barArr.RemoveAt(i);
 					if(barArr.Count == 0)
 					{
 						return;
 					}
 					RefreshBar();
-					if(i>0){i--;}
+					i--;
 				}
 			}
 		}

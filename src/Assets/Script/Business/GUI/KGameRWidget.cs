@@ -21,7 +21,7 @@ public class KGameRWidget : KNGUIWidget {
 	public void Skill(KSkillItem.playerSkillType type,float duration,float totalDuration)
 	{
 		if (barArr.Count == 0) {
-			AddBar(type,duration);
+			AddBar(type,duration,totalDuration);
 		}else{
 			for(int i=0;i<barArr.Count;i++){
 				if(barArr[i].type == type){
@@ -30,15 +30,16 @@ public class KGameRWidget : KNGUIWidget {
 					return;
 				}
 			}
-			AddBar (type, duration);
+			AddBar (type, duration, totalDuration);
 		}
 	}
 	
-	private void AddBar(KSkillItem.playerSkillType type,float duration)
+	private void AddBar(KSkillItem.playerSkillType type,float duration,float totalDuration)
 	{
 		SkillDurationBar itemDrBar = new SkillDurationBar();
 		itemDrBar.type = type;
 		itemDrBar.duration = duration;
+		itemDrBar.totalDuration = totalDuration;
 		UIEventListener.Get(_itemDurationBar.gameObject).onClick += ClickIcon;
 		_itemDurationBar.gameObject.SetActive(true);
 		itemDrBar.slider = _itemDurationBar;

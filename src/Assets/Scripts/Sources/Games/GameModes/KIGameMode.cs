@@ -286,7 +286,7 @@ public class KIGameMode
 	{
 		if (player.hpCur < player.hpMax)
 		{
-			player.hpCur += player.playerPro.hpRecoverPerSecond;
+			player.hpCur = Mathf.Min(player.hpCur + player.playerPro.hpRecoverPerSecond, player.hpMax);
 		}
 		else
 		{
@@ -1185,7 +1185,7 @@ public class KIGameMode
 						AddSkillEffect(SkillEffectName.PetSkill_BonusStar_2, 1.0f);
 						break;
 					case SkillEffectName.PetSkill_BonusStar_2:
-						KPet.Instance.StopFX("petSkill_Transform");
+						KPet.Instance.StopFX("petSkill_BonusStar");
 						KPet.Instance.kPetModel.PlayAnimation(KPetModel.AnimatorState.RunMode);
 						KPet.Instance.posType = KPet.PosType.Right;
 						break;
@@ -1231,7 +1231,7 @@ public class KIGameMode
 						AddSkillEffect(SkillEffectName.PetSkill_Football_2, 1f);
 						break;
 					case SkillEffectName.PetSkill_Football_2:
-						KPet.Instance.StopFX("petSkill_Football");
+						KPet.Instance.StopFX("petSkill_Transform");
 						KPet.Instance.kPetModel.PlayAnimation(KPetModel.AnimatorState.RunMode);
 						KPet.Instance.posType = KPet.PosType.Right;
 						break;
@@ -1239,7 +1239,7 @@ public class KIGameMode
 						AddSkillEffect(SkillEffectName.PetSkill_BonusCoinBigger_2, 1f);
 						break;
 					case SkillEffectName.PetSkill_BonusCoinBigger_2:
-						KPet.Instance.StopFX("petSkill_Bigger");
+						KPet.Instance.StopFX("petSkill_BonusStar");
 						KPet.Instance.kPetModel.PlayAnimation(KPetModel.AnimatorState.RunMode);
 						KPet.Instance.posType = KPet.PosType.Right;
 						break;
@@ -1401,7 +1401,7 @@ public class KIGameMode
 						state = 1;
 						break;
 					case SkillEffectName.MiniGame_Flight2:
-						KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame3, 0);
+						KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, 0);
 						KMiniGameManager.Instance.MiniGameEnd();
 						Flash(2f);
 						IgnoreHole(2f);
