@@ -65,7 +65,6 @@ public class KIGameMode
 	}
 	private List<TimerItem> timerItems = new List<TimerItem>();
 	private TimerItem timerItem;
-	private int timerItemI;
 	private TimerItemParticle timerItemParticle;
 	private TimerItemSkillEffect timerItemSkillEffect;
 	private Dictionary<SkillEffectName, TimerItemSkillEffect> skillEffects = new Dictionary<SkillEffectName, TimerItemSkillEffect>();
@@ -287,7 +286,7 @@ public class KIGameMode
 	{
 		if (player.hpCur < player.hpMax)
 		{
-			player.hpCur += player.playerPro.hpRecoverPerSecond;
+			player.hpCur = Mathf.Min(player.hpCur + player.playerPro.hpRecoverPerSecond, player.hpMax);
 		}
 		else
 		{
@@ -331,7 +330,7 @@ public class KIGameMode
 	}
 	public virtual void RemoveAllParticle()
 	{
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
 			timerItem = timerItems[timerItemI];
@@ -1020,7 +1019,6 @@ public class KIGameMode
 			timerItems.Add(timerItemSkillEffect);
 			skillEffects.Add(skillEffectName, timerItemSkillEffect);
 			lastList = timerItems;
-			UpdateTimers();
 		}
 	}
 
@@ -1187,7 +1185,7 @@ public class KIGameMode
 						AddSkillEffect(SkillEffectName.PetSkill_BonusStar_2, 1.0f);
 						break;
 					case SkillEffectName.PetSkill_BonusStar_2:
-						KPet.Instance.StopFX("petSkill_Transform");
+						KPet.Instance.StopFX("petSkill_BonusStar");
 						KPet.Instance.kPetModel.PlayAnimation(KPetModel.AnimatorState.RunMode);
 						KPet.Instance.posType = KPet.PosType.Right;
 						break;
@@ -1233,7 +1231,7 @@ public class KIGameMode
 						AddSkillEffect(SkillEffectName.PetSkill_Football_2, 1f);
 						break;
 					case SkillEffectName.PetSkill_Football_2:
-						KPet.Instance.StopFX("petSkill_Football");
+						KPet.Instance.StopFX("petSkill_Transform");
 						KPet.Instance.kPetModel.PlayAnimation(KPetModel.AnimatorState.RunMode);
 						KPet.Instance.posType = KPet.PosType.Right;
 						break;
@@ -1241,7 +1239,7 @@ public class KIGameMode
 						AddSkillEffect(SkillEffectName.PetSkill_BonusCoinBigger_2, 1f);
 						break;
 					case SkillEffectName.PetSkill_BonusCoinBigger_2:
-						KPet.Instance.StopFX("petSkill_Bigger");
+						KPet.Instance.StopFX("petSkill_BonusStar");
 						KPet.Instance.kPetModel.PlayAnimation(KPetModel.AnimatorState.RunMode);
 						KPet.Instance.posType = KPet.PosType.Right;
 						break;
@@ -1403,7 +1401,7 @@ public class KIGameMode
 						state = 1;
 						break;
 					case SkillEffectName.MiniGame_Flight2:
-						KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame3, 0);
+						KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, 0);
 						KMiniGameManager.Instance.MiniGameEnd();
 						Flash(2f);
 						IgnoreHole(2f);
@@ -1426,9 +1424,10 @@ public class KIGameMode
 		{
 			KFuncMagnet.Instance.ResetMagnetFunc();
 		}
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
+			if (timerItemI >= timerItems.Count) continue;
 			timerItem = timerItems[timerItemI];
 			if (timerItem is TimerItemSkillEffect)
 			{
@@ -1439,7 +1438,7 @@ public class KIGameMode
 	}
 	public virtual void RemoveSkillEffect(SkillEffectName name)
 	{
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
 			timerItem = timerItems[timerItemI];
@@ -1616,9 +1615,10 @@ public class KIGameMode
 	#endregion
 	public virtual void UpdateTimers()
 	{
-		timerItemI = timerItems.Count;
+		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
+			if (timerItemI >= timerItems.Count) continue;
 			timerItem = timerItems[timerItemI];
 			timerItem.time -= Time.deltaTime;
 			if (timerItem.time <= 0)
