@@ -56,12 +56,35 @@ public class MapTests
 	public void TheItemShopSellsPropsAndItsStartSpendsALife()
 	{
 		ItemShop(1000, 5);
+		KLife.Life = 0;
+		Program.Frames(1);
+		KLife.Life = 5;
+		Program.Frames(1);
+		Assert.Equal("+5", Program.Find("KBottomWidget/lifeLabel").GetComponent<UILabel>().text);
 		TestGame.Click("KItemItem/0");
 		Assert.Equal(1, KShop.Instance.GetProductByID(201).currentCount);
 		Assert.Equal(500, KGameState.Coin);
 		Assert.Contains("numLabel \"1\"", Program.Screen());
 		TestGame.Click("KBottomWidget/startButton");
 		Assert.Equal(4, KLife.Life);
+	}
+
+	[Fact]
+	public void ALevelWithTheSuperBoxFirstAndThreePropsOpensItsItemShopAndSellsTheBox()
+	{
+		KLevel level = KLevelManager.Instance.levels[0];
+		KShopProp[] items = level.bringItems;
+		try {
+			level.bringItems = new[] { items[3], items[0], items[1] };
+			ItemShop(0, 5);
+			KGameState.Stone = 5;
+			TestGame.Click("B/Panel/KItemItem/0");
+			KShopSuperBox box = (KShopSuperBox)items[3];
+			Assert.Equal(1, box.currentCount);
+			Assert.Equal(KPurchasingItemManager.Instance.CurrentSuperBoxDescription(box.currIndex), Program.Find("KBottomWidget/addLabel").GetComponent<UILabel>().text);
+		} finally {
+			level.bringItems = items;
+		}
 	}
 
 	[Fact]

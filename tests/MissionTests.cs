@@ -44,6 +44,18 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void AMissionLineWithAPropRewardGivesThePropWhenPaid()
+	{
+		TestGame.NewSave();
+		TestGame.Start("main");
+		KMission mission = new GameObject().AddComponent<KMission>();
+		mission.FromString("8,1,achievement,使用1次省心起跑,startSprint,省心起跑x1,0,0,0,201,startSprint");
+		mission.currValue = 1;
+		mission.rewarded = true;
+		Assert.Equal(1, KShop.Instance.GetProductByID(201).currentCount);
+	}
+
+	[Fact]
 	public void TheDailyMissionStartsAgainTheNextDay()
 	{
 		TestGame.NewSave();

@@ -241,6 +241,12 @@ public class ScreenTests
 		Program.Frames(1);
 		Assert.Equal("+3", Text("KMainWidget/lifeBg/lifeLabel"));
 		Assert.Equal("65", Program.Find("KMainWidget/lifeBg/life").GetComponent<UISprite>().spriteName);
+		KLife.Life = 0;
+		Program.Frames(1);
+		KLife.Life = 3;
+		Program.Frames(1);
+		Assert.Equal("+3", Text("KMainWidget/lifeBg/lifeLabel"));
+		Assert.Equal("65", Program.Find("KMainWidget/lifeBg/life").GetComponent<UISprite>().spriteName);
 	}
 
 	[Fact]

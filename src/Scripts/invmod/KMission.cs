@@ -99,7 +99,7 @@ public class KMission:MonoBehaviour
 			if (_bonusItem.propID != 0) {
 				KShopProduct o = KShop.Instance.GetProductByID(_bonusItem.propID);
 				if (o)
-					list.Add(o.itemDisplayName + "x1");
+					list.Add(o.itemDisplayName + "x" + _bonusItem.propCount);
 			}
 			return list.ToArray(typeof(string)) as string[]; 
 		}
@@ -174,6 +174,7 @@ public class KMission:MonoBehaviour
 		_bonusItem.stone = KUtils.ToInt(data[7]);
 		_bonusItem.exp = KUtils.ToInt(data[8]);
 		_bonusItem.propID = KUtils.ToInt(data[9]);
+		_bonusItem.propCount = 1;
 
 		gameObject.name = data[0];
 	}

@@ -396,11 +396,11 @@ public class KCharacterDetailWidget : KNGUIWidget
     {
         if (_tw != null)
         {
-            UIEventListener.Get(_bw.returnButton).onClick -= ClickReturn;
             _tw.Close();
         }
         if (_bw != null)
         {
+            UIEventListener.Get(_bw.returnButton).onClick -= ClickReturn;
             _bw.Close();
         }
 
@@ -481,7 +481,7 @@ public class KCharacterDetailWidget : KNGUIWidget
 
     private void OpenSuNingWeb()
     {
-        KNGUIController.OpenSuningWeb(1001, currPlayer.currLevel * 2 * 100);
+        KNGUIController.OpenSuningWeb(1001, _suningMoney * 100);
     }
 
     #region implemented abstract members of KNGUIWidget

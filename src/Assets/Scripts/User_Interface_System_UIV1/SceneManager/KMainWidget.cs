@@ -837,6 +837,7 @@ public class KMainWidget : KNGUIWidget
 		}
 		
 		if(KUser.gameLife == 0){
+			_life = 0;
 			_lifeSprite.spriteName = "117";
 			_lifeLabel.text = KLife.Instance.ToString();
 		}

@@ -129,6 +129,8 @@ public class KBottomWidget : KNGUIWidget {
     public void HideShare() {
         shareButton.SetActive(false);
         shareLabel.SetActive(false);
+        shareButtonAndroid.SetActive(false);
+        shareLabelAndroid.gameObject.SetActive(false);
     }
 
     public void ShowLife() {
@@ -211,6 +213,7 @@ public class KBottomWidget : KNGUIWidget {
         }
 
         if (KUser.gameLife == 0 && KLife.Instance != null) {
+            _life = 0;
             life.GetComponent<UISprite>().spriteName = "117";
             lifeLabel.text = KLife.Instance.ToString();
         }

@@ -345,7 +345,7 @@ public class KPetDetailWidget : KNGUIWidget {
     }
     private void OpenSuNingWeb()
     {
-        KNGUIController.OpenSuningWeb(1001,currPet.currLevel*2*100);
+        KNGUIController.OpenSuningWeb(1001,_suningMoney*100);
     }
     #endregion
 

@@ -106,9 +106,9 @@ public class KItemWidget : KNGUIWidget
     }
   }
   private void SuperBox(){
-    KShopSuperBox superBox = (KShopSuperBox)_propArr[3];//超级箱子必须在编号3
-    if(superBox.currIndex > 0 && superBox.currentCount > 0){
-      KSoundManager.PlayAudio(KNGUIUtils.UISoundPath + "/superBox");
+    KShopSuperBox superBox = _propArr[_superBoxIndex] as KShopSuperBox;//超级箱子的编号在打开时记下
+    if(superBox != null && superBox.currIndex > 0 && superBox.currentCount > 0){
+      KSoundManager.PlayAudio(KNGUIUtils.UISoundPath + "superBox");
       GameObject target = Resources.Load(KNGUIUtils.FXPath + "openBoxFX") as GameObject;
       GameObject effect =  TransformUtils.Instantiate(target, _bw.labelBg.transform);
       KNGUIUtils.RefreshRQByWidget(_itemArr[0].buyButton.GetComponent<UIWidget>(), RenderQueueModifier.RenderType.FRONT, effect);
@@ -150,7 +150,7 @@ public class KItemWidget : KNGUIWidget
   public void BuyCallback(bool result){
     KUINetwork.Callback -= this.BuyCallback;//不要重复监听
     if(result){
-      if(_currBuy == _superBoxIndex){//超级箱子必须在编号3
+      if(_currBuy == _superBoxIndex){//超级箱子
         SuperBox();
       }else{
         Refresh();
