@@ -206,6 +206,7 @@ public class KGameState : MonoBehaviour
 		Save ();
 		
 		// Load the latest data
+		g_persistentProfiles = null;
 		Load ();
 		
 		// Save the latest data

@@ -40,7 +40,7 @@ public class KDailyBonusWidget : KNGUIWidget
                 {
                     if (award.coin != 0)
                     {
-                        iconName = "coinPack2";
+                        iconName = "coinPack3";
                     }
                     else if (award.stone != 0)
                     {
@@ -64,6 +64,7 @@ public class KDailyBonusWidget : KNGUIWidget
 
     private void ClickGet(GameObject button)
     {
+        KUINetwork.Callback -= GetCallback;
         KUINetwork.Callback += GetCallback;
         KUINetwork.Reward(KPacketReward.RewardType.DaySign);
     }

@@ -107,8 +107,8 @@ public class KPickCharacterController : KNGUIController
 			HOTween.To(Camera.main.transform, pathCamera.camera.durationTime, HoTweenConfig.GetTweenParms(pathCamera.camera).Prop("position", camera.MakePlugVector3Path()).OnUpdate(onCameraUpdate).OnComplete(onCameraComplete));
 			if (pathCamera.animationTarget) {
 				HOTween.To(this.target, pathCamera.target.durationTime, HoTweenConfig.GetTweenParms(pathCamera.target).Prop("position", target.MakePlugVector3Path()));
-				DestroyObject(pathCamera.gameObject);
 			}
+			DestroyObject(pathCamera.gameObject);
 			
 
 

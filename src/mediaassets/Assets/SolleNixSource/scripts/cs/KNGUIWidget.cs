@@ -13,10 +13,8 @@ public class IgnoreMonoBehaviour {
       return 0;
     }
     int valueLength = 0;
-    System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
-    byte[] bytes =  asciiEncoding.GetBytes(str);
-    for(int i = 0; i <= bytes.Length - 1; i++) { 
-      if(bytes[i] == 63){
+    for(int i = 0; i <= str.Length - 1; i++) { 
+      if(str[i] >= 0x4e00 && str[i] <= 0x9fa5){
         valueLength +=2;
       }else{
         valueLength += 1;

@@ -186,7 +186,7 @@ public class KPetWidget : KNGUIWidget
 	{
 		base.OnEnable ();
 		_stakeButton = GetGOById("stakeButton");
-		_stakeTitle = GetGOById("stakeButton");
+		_stakeTitle = GetGOById("stakeTitle");
 		_handbookButton = GetGOById("handbookButton");
 		_icon = transform.Find("T/border/icon").GetComponent<UISprite>();
 		_eggIcon = transform.Find("T/icon").GetComponent<UISprite>();

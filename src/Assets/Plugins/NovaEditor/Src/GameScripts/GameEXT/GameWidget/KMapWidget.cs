@@ -114,6 +114,7 @@ public class KMapWidget : KNGUIWidget {
 
         if (name == string.Empty) {
             Select (KLevelManager.Instance.loadLevelName);
+            return;
         }
 
         Select (name);
