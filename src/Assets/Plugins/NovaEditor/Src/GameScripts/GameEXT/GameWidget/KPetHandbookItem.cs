@@ -48,17 +48,32 @@ public class KPetHandbookItem : KNGUIWidget
 
     public void RefreshItem(int index, bool lockFlag)
     {
-        float alpha = lockFlag ? 0.5f : 1f;
-        itemArr[index].nameLabel.styleIndex = lockFlag ? LockedNameLS : UnlockedNameLS;
-        itemArr[index].nameLabel.Refresh();
-        itemArr[index].contentLabel.styleIndex = lockFlag ? LockedContentLS : UnlockedContentLS;
-        itemArr[index].contentLabel.Refresh();
+        if (lockFlag)
+        {
+            itemArr[index].nameLabel.styleIndex = LockedNameLS;
+            itemArr[index].nameLabel.Refresh();
+            itemArr[index].contentLabel.styleIndex = LockedContentLS;
+            itemArr[index].contentLabel.Refresh();
 
-        TweenAlpha.Begin(itemArr[index].go, 0, alpha);
-        TweenAlpha.Begin(itemArr[index].levelIcon.gameObject, 0, alpha);
-        TweenAlpha.Begin(itemArr[index].nameLabel.gameObject, 0, alpha);
-        TweenAlpha.Begin(itemArr[index].icon.gameObject, 0, alpha);
-        TweenAlpha.Begin(itemArr[index].contentLabel.gameObject, 0, alpha);
+            TweenAlpha.Begin(itemArr[index].go, 0, 0.5f);
+            TweenAlpha.Begin(itemArr[index].levelIcon.gameObject, 0, 0.5f);
+            TweenAlpha.Begin(itemArr[index].nameLabel.gameObject, 0, 0.5f);
+            TweenAlpha.Begin(itemArr[index].icon.gameObject, 0, 0.5f);
+            TweenAlpha.Begin(itemArr[index].contentLabel.gameObject, 0, 0.5f);
+        }
+        else
+        {
+            itemArr[index].nameLabel.styleIndex = UnlockedNameLS;
+            itemArr[index].nameLabel.Refresh();
+            itemArr[index].contentLabel.styleIndex = UnlockedContentLS;
+            itemArr[index].contentLabel.Refresh();
+
+            TweenAlpha.Begin(itemArr[index].go, 0, 1f);
+            TweenAlpha.Begin(itemArr[index].levelIcon.gameObject, 0, 1f);
+            TweenAlpha.Begin(itemArr[index].nameLabel.gameObject, 0, 1f);
+            TweenAlpha.Begin(itemArr[index].icon.gameObject, 0, 1f);
+            TweenAlpha.Begin(itemArr[index].contentLabel.gameObject, 0, 1f);
+        }
 
         itemArr[index].bg.SetActive(!lockFlag);
         itemArr[index].bg1.SetActive(lockFlag);
