@@ -175,6 +175,43 @@ public class PickupTests : System.IDisposable
 			Assert.Equal((KPlayerController.MoveType.Run, false, 1, true), (player.kPlayerController.moveType, KMiniGameManager.Instance.isInMiniGame, Mode.state, player.isFlash));
 	}
 
+	[Fact]
+	public void TheTiltSteersTheFlightWithinItsBoundsSoItTurnsBackAtOnce()
+	{
+		KPlayer player = Run();
+		Put<KItemMiniGame2>(0, 4);
+		Program.Frames(20);
+		Vector3 start = player.transform.position;
+		try
+		{
+			Input.acceleration = new Vector3(0.3f, 0, -1); // right, and upright: down
+			Program.Frames(300);
+			Assert.True(player.transform.position.x > start.x + 30 && player.transform.position.y < start.y - 30, "flown to " + player.transform.position);
+			Input.acceleration = new Vector3(-0.3f, -0.6f, -1); // left, and tilted back: up
+			Program.Frames(120);
+			Assert.True(player.transform.position.x < start.x && player.transform.position.y > start.y, "turned to " + player.transform.position);
+		}
+		finally
+		{
+			Input.acceleration = new Vector3(0, 0, -1);
+		}
+	}
+
+	[Fact]
+	public void TheWingSkillTurnsThePlayerWhiteAndBackToItsOwnMaterial()
+	{
+		KPlayer player = Run();
+		SkinnedMeshRenderer body = player.kPlayerModel.gameObject.AddComponent<SkinnedMeshRenderer>();
+		Material own = body.material;
+		Mode.AddSkillEffect(KIGameMode.SkillEffectName.PlayerSkill_Wing, 10);
+		Program.Frames(12);
+		Assert.NotEqual(own, body.material);
+		player.kPlayerModel.changeMaterial("white"); // white once more before it is put back
+		Program.Frames(10);
+		Mode.SpeedUp(1); // ends the skill while the player scales back
+		Assert.Equal(own, body.material);
+	}
+
 	[Theory]
 	[InlineData(Type.Normal, "stone", "", 1, 20, 0, "broken")]
 	[InlineData(Type.Normal, "stone", "flash", 1, 0, 0, "broken")]

@@ -163,6 +163,53 @@ public class RunTests : System.IDisposable
 		Change(MoveType.Flight2, MoveType.Flight2, false);
 		Change(MoveType.Rope, MoveType.Flight2, false);
 		Change(MoveType.Run, MoveType.Run, true, true);
+		KIGameMode.Instance.RidePig(5); // the pig rides on over the next run piece, until its time is up
+		Change(MoveType.Run, MoveType.Ride, true);
+		Assert.True(KPlayer.Instance.isRidePig);
+	}
+
+	[Fact]
+	public void TheInputManagerTellsADragOnceAFrameSeesASwipeThatStopsBeforeItEndsAndFollowsTheTilt()
+	{
+		KPlayerController pc = Run();
+		var moves = new System.Collections.Generic.List<float>();
+		System.Action<float> listen = moves.Add;
+		KInputManager.OnTouchMoveEvent += listen;
+		// a finger, seen also as the mouse as on a device
+		void Frame(Vector2 at, TouchPhase phase)
+		{
+			Input.touchList.Clear();
+			Input.touchList.Add(new Touch { position = at, phase = phase });
+			Input.mousePosition = at;
+			(Input.mouseHeld[0], Input.mouseDown[0], Input.mouseUp[0]) = (phase != TouchPhase.Ended, phase == TouchPhase.Began, phase == TouchPhase.Ended);
+			PlayerLoop.RunFrame();
+		}
+		try
+		{
+			Vector2 from = new Vector2(Screen.width / 2, Screen.height / 2), to = from + new Vector2(-300, 0);
+			Frame(from, TouchPhase.Began);
+			Frame(to, TouchPhase.Moved);
+			Assert.Equal(2, moves.Count); // one move told a frame
+			Assert.NotEqual(0, moves[1]);
+			Frame(to, TouchPhase.Ended); // lifted where it stopped
+			Assert.Equal(-1, pc.way);
+			Frame(from, TouchPhase.Began); // a tap, then the mouse moves with no button down
+			Frame(from, TouchPhase.Ended);
+			moves.Clear();
+			Input.mousePosition = to;
+			Program.Frames(2);
+			Assert.DoesNotContain(moves, m => m != 0);
+			KInputManager.currInputType = KInputManager.inputType.acceleration;
+			Input.acceleration = new Vector3(0.6f, 0, -0.8f);
+			Program.Frames(60);
+			Assert.True(KInputManager.acceleration.x > 0.55f, "tilt read as " + KInputManager.acceleration);
+		}
+		finally
+		{
+			KInputManager.OnTouchMoveEvent -= listen;
+			KInputManager.currInputType = KInputManager.inputType.touch;
+			Input.acceleration = new Vector3(0, 0, -1);
+		}
 	}
 
 	[Fact]

@@ -225,6 +225,28 @@ public class KPlayerController : kMoveController
 		{
 			return;
 		}
+		if (!force || (type != MoveType.None && KMiniGameManager.Instance.isInMiniGame))
+		{
+			switch (moveType)
+			{
+			case MoveType.SuperMan:
+			case MoveType.Flight2:
+				return;
+			case MoveType.Skid:
+			case MoveType.Ride:
+				if (type != MoveType.Rope && type != MoveType.Wave)
+				{
+					return;
+				}
+				break;
+			case MoveType.Wave:
+				if (type != MoveType.Rope)
+				{
+					return;
+				}
+				break;
+			}
+		}
 		if (kPlayer.isGym)
 		{
 			KIGameMode.Instance.RemoveSkillEffect(KIGameMode.SkillEffectName.PlayerSkill_Gym);
@@ -260,28 +282,6 @@ public class KPlayerController : kMoveController
 		if (kPlayer.isRidePig)
 		{
 			KIGameMode.Instance.RemoveSkillEffect(KIGameMode.SkillEffectName.RidePig);
-		}
-		if (!force || (type != MoveType.None && KMiniGameManager.Instance.isInMiniGame))
-		{
-			switch (moveType)
-			{
-			case MoveType.SuperMan:
-			case MoveType.Flight2:
-				return;
-			case MoveType.Skid:
-			case MoveType.Ride:
-				if (type != MoveType.Rope && type != MoveType.Wave)
-				{
-					return;
-				}
-				break;
-			case MoveType.Wave:
-				if (type != MoveType.Rope)
-				{
-					return;
-				}
-				break;
-			}
 		}
 		if (kIMove != null)
 		{

@@ -245,7 +245,6 @@ public class KPlayerModel : MonoBehaviour
                     if (materials.ContainsKey(smr))
                     {
                         smr.material = materials[smr];
-                        materials.Remove(smr);
                     } 
                 }
                 return;
