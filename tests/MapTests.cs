@@ -82,6 +82,10 @@ public class MapTests
 			KShopSuperBox box = (KShopSuperBox)items[3];
 			Assert.Equal(1, box.currentCount);
 			Assert.Equal(KPurchasingItemManager.Instance.CurrentSuperBoxDescription(box.currIndex), Program.Find("KBottomWidget/addLabel").GetComponent<UILabel>().text);
+			level.bringItems = new[] { items[0], items[1] }; // no box: the first prop is counted as any other
+			ItemShop(1000, 5);
+			TestGame.Click("KItemItem/0");
+			Assert.Contains("numLabel \"1\"", Program.Screen());
 		} finally {
 			level.bringItems = items;
 		}

@@ -337,7 +337,7 @@ public class KMainWidget : KNGUIWidget
 		KShopPlayer player = _playerArr[_currIndex];
 		if(!player.itemLocked){
 			Close ();
-			KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "/mainButton");
+			KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "mainButton");
 			KCharacterDetailWidget.currPlayer = _playerArr[_currIndex];
 			KNGUIController.Instance.CreateWidget ("KCharacterDetailWidget", false, true);
 		}else{
@@ -349,14 +349,14 @@ public class KMainWidget : KNGUIWidget
 	private void ClickPet (GameObject button)
 	{
 		Close ();
-		KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "/mainButton");
+		KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "mainButton");
 		KNGUIController.Instance.CreateWidget ("KPetWidget", false, true);
 	}
 	
 	private void ClickPetCollider(GameObject button){
 		if(!KUtils.IsNullOrEmpty(currPet)){
 			Close ();
-			KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "/mainButton");
+			KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "mainButton");
 			KPetDetailWidget.currPet = KShop.Instance.GetPet(currPet);
 			KNGUIController.Instance.CreateWidget("KPetDetailWidget", false, true);
 		}
@@ -364,7 +364,7 @@ public class KMainWidget : KNGUIWidget
 	
 	private void ClickItem (GameObject button)
 	{
-		KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "/mainButton");
+		KSoundManager.PlayAudio (KNGUIUtils.UISoundPath + "mainButton");
 		KNGUIController.OpenItemUpgrade ();
 	}
 	

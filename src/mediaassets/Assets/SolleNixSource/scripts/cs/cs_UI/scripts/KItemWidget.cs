@@ -14,7 +14,7 @@ public class KItemWidget : KNGUIWidget
   private int _currBuy = 0;//购买的道具编号
   private bool _inGame = false;//开始游戏了
   private float _inGameTS = -1;//开始游戏的时间
-  private int _superBoxIndex;//超级箱子的编号
+  private int _superBoxIndex = -1;//超级箱子的编号
   private GameObject _buyFx;
   private GameObject buyFx;
   
@@ -106,7 +106,7 @@ public class KItemWidget : KNGUIWidget
     }
   }
   private void SuperBox(){
-    KShopSuperBox superBox = _propArr[_superBoxIndex] as KShopSuperBox;//超级箱子的编号在打开时记下
+    KShopSuperBox superBox = _superBoxIndex < 0 ? null : _propArr[_superBoxIndex] as KShopSuperBox;//超级箱子的编号在打开时记下
     if(superBox != null && superBox.currIndex > 0 && superBox.currentCount > 0){
       KSoundManager.PlayAudio(KNGUIUtils.UISoundPath + "superBox");
       GameObject target = Resources.Load(KNGUIUtils.FXPath + "openBoxFX") as GameObject;
