@@ -22,7 +22,7 @@ public class HudTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TwoHpGainsAndTwoFootballsInASecondEachFlyUpAndGo()
+	public void TwoHpGainsTwoLossesAndTwoFootballsInASecondEachFlyUpAndGo()
 	{
 		KPlayer player = PickupTests.Run();
 		player.hpCur = 50;
@@ -35,6 +35,12 @@ public class HudTests : System.IDisposable
 		Program.Frames(100);
 		Assert.Equal((null, null), (Program.Find("KGameTLWidget/addLife"), Program.Find("KGameTLWidget/sprite")));
 		Assert.Equal("2", Label("footballLabel"));
+		KIGameMode.Instance.AddLife(-10, true);
+		Program.Frames(10);
+		KIGameMode.Instance.AddLife(-10, true);
+		Assert.Equal(2, Object.FindObjectsOfType<UILabel>().Count(l => l.name == "minusLife"));
+		Program.Frames(100);
+		Assert.Null(Program.Find("KGameTLWidget/minusLife"));
 	}
 
 	[Fact]

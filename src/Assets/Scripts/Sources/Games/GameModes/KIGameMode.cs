@@ -99,6 +99,7 @@ public class KIGameMode
 	public float jumpSpeedAddOnce = 0;
 	private KSkillItem.playerSkillType playerSkillLose = KSkillItem.playerSkillType.None;
 	private float bonusTimeLose = -1;
+	private Action<float> miniGameLose;
 
 	public bool isSuper = false;
 	public int pigHitCount = 0;
@@ -471,6 +472,7 @@ public class KIGameMode
 		if (KPlayer.Instance.kPlayerController.moveType == KPlayerController.MoveType.Rope)
 		{
 			bonusTimeLose = duration;
+			miniGameLose = BonusTime;
 			return;
 		}
 		bonusTimeLose = -1;
@@ -494,8 +496,10 @@ public class KIGameMode
 		if (KPlayer.Instance.kPlayerController.moveType == KPlayerController.MoveType.Rope)
 		{
 			bonusTimeLose = duration;
+			miniGameLose = Flight;
 			return;
 		}
+		bonusTimeLose = -1;
 		KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, duration);
 		PauseGame(false, false);
         Transform x = KPlayer.Instance._transform;
@@ -517,8 +521,10 @@ public class KIGameMode
 		if (KPlayer.Instance.kPlayerController.moveType == KPlayerController.MoveType.Rope)
 		{
 			bonusTimeLose = duration;
+			miniGameLose = Flight2;
 			return;
 		}
+		bonusTimeLose = -1;
 		KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, duration);
 		PauseGame(false, false);
         Transform x = KPlayer.Instance._transform;
@@ -540,8 +546,10 @@ public class KIGameMode
 		if (KPlayer.Instance.kPlayerController.moveType == KPlayerController.MoveType.Rope)
 		{
 			bonusTimeLose = duration;
+			miniGameLose = Gold;
 			return;
 		}
+		bonusTimeLose = -1;
 		PauseGame(false, false);
         Transform x = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
@@ -1656,7 +1664,7 @@ public class KIGameMode
 	{
 		if (bonusTimeLose > 0)
 		{
-			BonusTime(bonusTimeLose);
+			miniGameLose(bonusTimeLose);
 			return;
 		}
 		if (playerSkillLose != KSkillItem.playerSkillType.None)
