@@ -72,6 +72,18 @@ public class HudTests : System.IDisposable
 	}
 
 	[Fact]
+	public void AnEffectEndingInTheTimersLoopTakesNoTimeFromTheOthers()
+	{
+		KPlayer player = PickupTests.Run();
+		KIGameMode.Instance.SpeedUp(0.1f); // its end adds the flash and the hole cover from inside the loop
+		KIGameMode.Instance.Magnet(1.01f);
+		Program.Frames(49);
+		Assert.True(player.isMagnet);
+		Program.Frames(1);
+		Assert.False(player.isMagnet);
+	}
+
+	[Fact]
 	public void TheSkillButtonLightsWhenCooledDownAndReleasesTheSkill()
 	{
 		KPlayer player = PickupTests.Run("Player_01");

@@ -65,6 +65,7 @@ public class KIGameMode
 	}
 	private List<TimerItem> timerItems = new List<TimerItem>();
 	private TimerItem timerItem;
+	private bool timersUpdating;
 	private TimerItemParticle timerItemParticle;
 	private TimerItemSkillEffect timerItemSkillEffect;
 	private Dictionary<SkillEffectName, TimerItemSkillEffect> skillEffects = new Dictionary<SkillEffectName, TimerItemSkillEffect>();
@@ -1027,6 +1028,10 @@ public class KIGameMode
 			timerItems.Add(timerItemSkillEffect);
 			skillEffects.Add(skillEffectName, timerItemSkillEffect);
 			lastList = timerItems;
+			if (!timersUpdating)
+			{
+				UpdateTimers();
+			}
 		}
 	}
 
@@ -1623,6 +1628,7 @@ public class KIGameMode
 	#endregion
 	public virtual void UpdateTimers()
 	{
+		timersUpdating = true;
 		int timerItemI = timerItems.Count;
 		while (timerItemI-- > 0)
 		{
@@ -1636,6 +1642,7 @@ public class KIGameMode
 			}
 
 		}
+		timersUpdating = false;
 	}
 
 	public virtual void updateFlash()
