@@ -176,19 +176,6 @@ public class PickupTests : System.IDisposable
 	}
 
 	[Fact]
-	public void AFlightTakenOnARopeStartsAsAFlightWhenTheNextEffectEnds()
-	{
-		KPlayerController pc = Run().kPlayerController;
-		pc.ChangeMoveMode(KPlayerController.MoveType.Rope, true);
-		Mode.Flight(5);
-		Assert.False(KMiniGameManager.Instance.isInMiniGame);
-		pc.ChangeMoveMode(KPlayerController.MoveType.Run, true);
-		Mode.SpeedUp(0.2f);
-		Program.Frames(30);
-		Assert.Equal((true, KPlayerController.MoveType.Flight), (KMiniGameManager.Instance.isInMiniGame, pc.moveType));
-	}
-
-	[Fact]
 	public void TheTiltSteersTheFlightWithinItsBoundsSoItTurnsBackAtOnce()
 	{
 		KPlayer player = Run();

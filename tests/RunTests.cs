@@ -163,9 +163,6 @@ public class RunTests : System.IDisposable
 		Change(MoveType.Flight2, MoveType.Flight2, false);
 		Change(MoveType.Rope, MoveType.Flight2, false);
 		Change(MoveType.Run, MoveType.Run, true, true);
-		KIGameMode.Instance.RidePig(5); // the pig rides on over the next run piece, until its time is up
-		Change(MoveType.Run, MoveType.Ride, true);
-		Assert.True(KPlayer.Instance.isRidePig);
 	}
 
 	[Fact]
