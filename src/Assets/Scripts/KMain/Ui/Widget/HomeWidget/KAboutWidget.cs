@@ -1,5 +1,4 @@
 using Holoville.HOTween;
-using Mibetix;
 using UnityEngine;
 
 public class KAboutWidget : KNGUIWidget {

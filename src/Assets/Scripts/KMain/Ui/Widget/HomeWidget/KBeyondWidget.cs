@@ -1,5 +1,4 @@
 using Holoville.HOTween;
-using Mibetix;
 using System.Collections.Generic;
 using UnityEngine;
 

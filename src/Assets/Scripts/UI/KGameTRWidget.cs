@@ -1,5 +1,4 @@
 using UnityEngine;
-using KMiniJSON;
 using Holoville.HOTween;
 using Holoville.HOTween.Easing;
 using Holoville.HOTween.Core;
