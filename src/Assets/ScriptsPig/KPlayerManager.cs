@@ -14,20 +14,20 @@ public class KPlayerManager : MonoBehaviour
 
 		public KPlayer SpawnPlayer()
 		{
-			if ((bool)playerObj)
+			if (playerObj)
 			{
 				playerObj.gameObject.SetActive(true);
 			}
-			else if ((bool)playerPrefab)
+			else if (playerPrefab)
 			{
-				playerObj = (UnityEngine.Object.Instantiate(playerPrefab) as KPlayer);
+				playerObj = UnityEngine.Object.Instantiate(playerPrefab);
 			}
 			return playerObj;
 		}
 
 		public bool DespawnPlayer()
 		{
-			if ((bool)playerObj)
+			if (playerObj)
 			{
 				playerObj.gameObject.SetActive(false);
 				return true;
