@@ -165,12 +165,12 @@ public class KPlayerController : kMoveController
 
 	public void Start()
 	{
-		if ((Object)transformHelper == (Object)null)
+		if (transformHelper == null)
 		{
 			transformHelper = new GameObject("moveHelper").transform;
 		}
 		base.gameObject.layer = 2;
-		shadow = ((Object.Instantiate(shadowPrefab) as GameObject).transform as Transform);
+		shadow = Object.Instantiate(shadowPrefab).transform;
 	}
 
 	public void OnDisable()
@@ -323,7 +323,7 @@ public class KPlayerController : kMoveController
 			kIMove = kMoveRide;
 			break;
 		}
-		if ((bool)shadow)
+		if (shadow)
 		{
 			if (kIMove == kMoveSuperMan || kIMove == kMoveRope || kIMove == kMoveWave || kIMove == kMoveFlight || kIMove == kMoveFlight2)
 			{
@@ -349,7 +349,7 @@ public class KPlayerController : kMoveController
 
 	public override void NextTrack()
 	{
-		if ((Object)kTrackCur == (Object)null)
+		if (kTrackCur == null)
 		{
 			kTrackCur = KTerrain.Instance.GetTrackByIndex(KTrack.Index.Middle);
 		}
@@ -470,7 +470,7 @@ public class KPlayerController : kMoveController
 				Debug.LogError("TranslateNextPiece失败！" + curTrackIndex);
 			}
 		}
-		if ((Object)kTrackCur != (Object)null)
+		if (kTrackCur != null)
 		{
 			_pCount = kTrackCur.trackPoints.Length;
 			_pTo = kTrackCur.trackPoints[0];
