@@ -516,12 +516,8 @@ public class KPlayerController : kMoveController
 			}
 			if (shadowVisible)
 			{
-				Transform transform = kPlayer.kPlayerModel.bip.transform;
-				Vector3 position = transform.position;
-				float x = position.x;
-				float num = yMin + 0.02f;
-				Vector3 position2 = transform.position;
-				shadow.position = new Vector3(x, num, position2.z);
+				Transform bip = kPlayer.kPlayerModel.bip.transform;
+				shadow.position = new Vector3(bip.position.x, yMin + 0.02f, bip.position.z);
 			}
 			else
 			{
