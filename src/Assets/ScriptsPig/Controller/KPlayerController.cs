@@ -14,7 +14,7 @@ public class KPlayerController : kMoveController
 		Wave = 7,
 		Flight = 8,
 		Flight2 = 9,
-		Ride = 0xA
+		Ride = 10
 	}
 
 	public class MoveState
