@@ -362,7 +362,7 @@ public class KPlayerModel : MonoBehaviour
 
         if (_suitNumber < clothesModels.Length)
         {
-            _suitGameObj = TransformUtils.Instantiate(clothesModels[_suitNumber], transform) as GameObject;
+            _suitGameObj = TransformUtils.Instantiate(clothesModels[_suitNumber], transform);
             if (_suitGameObj)
             {
                 _suitGameObj.AddComponent<KAnimationPoint>();
@@ -410,7 +410,7 @@ public class KPlayerModel : MonoBehaviour
     {
         if (clothesModels != null && clothesModels.Length > 0 && number < clothesModels.Length)
         {
-            GameObject cloth = Object.Instantiate(clothesModels[number]) as GameObject;
+            GameObject cloth = Object.Instantiate(clothesModels[number]);
             if (cloth)
             {
                 Animator anim = cloth.GetComponent<Animator>();
