@@ -19,43 +19,43 @@ public class KPlayerControllerRunner : MonoBehaviour
 		pos = position;
 		dir = direction;
 		Vector3[] trackPoints = track.trackPoints;
-		Vector3 vector = trackPoints[trackSegment];
-		Vector3 vector2 = trackPoints[trackSegment + 1];
-		Vector3 lhs = vector2 - vector;
-		float magnitude = lhs.magnitude;
-		lhs /= magnitude;
-		Vector3 vector3 = speed * Time.deltaTime * dir;
+		Vector3 pointFrom = trackPoints[trackSegment];
+		Vector3 pointTo = trackPoints[trackSegment + 1];
+		Vector3 segmentDir = pointTo - pointFrom;
+		float segmentLength = segmentDir.magnitude;
+		segmentDir /= segmentLength;
+		Vector3 step = speed * Time.deltaTime * dir;
 		pos = base.transform.position;
 		pos.y = preY;
-		pos += vector3;
-		Vector3 rhs = pos - vector;
-		float num = Vector3.Dot(rhs, lhs);
-		int num2 = trackSegment;
-		while (num > magnitude)
+		pos += step;
+		Vector3 offset = pos - pointFrom;
+		float distance = Vector3.Dot(offset, segmentDir);
+		int startSegment = trackSegment;
+		while (distance > segmentLength)
 		{
-			num -= magnitude;
+			distance -= segmentLength;
 			trackSegment++;
 			if (trackSegment >= trackPoints.Length - 1)
 			{
 				trackSegment = 0;
 			}
-			vector = trackPoints[trackSegment];
-			vector2 = trackPoints[trackSegment + 1];
-			lhs = vector2 - vector;
-			magnitude = lhs.magnitude;
-			lhs /= magnitude;
-			rhs = pos - vector;
-			num = Vector3.Dot(rhs, lhs);
-			if (num2 == trackSegment)
+			pointFrom = trackPoints[trackSegment];
+			pointTo = trackPoints[trackSegment + 1];
+			segmentDir = pointTo - pointFrom;
+			segmentLength = segmentDir.magnitude;
+			segmentDir /= segmentLength;
+			offset = pos - pointFrom;
+			distance = Vector3.Dot(offset, segmentDir);
+			if (startSegment == trackSegment)
 			{
 				break;
 			}
 		}
-		Vector3 vector4 = lhs * num;
-		vector4 += vector;
-		dir = lhs;
-		pos = vector4;
-		return num;
+		Vector3 point = segmentDir * distance;
+		point += pointFrom;
+		dir = segmentDir;
+		pos = point;
+		return distance;
 	}
 
 	private void Start()
