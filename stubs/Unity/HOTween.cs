@@ -62,7 +62,7 @@ namespace Holoville.HOTween
 		{
 			foreach (Tweener t in _tweens.ToArray())
 			{
-				try { t.Update(t._p.updateType == UpdateType.TimeScaleIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime); }
+				try { t.Update(t._parms.updateType == UpdateType.TimeScaleIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime); }
 				catch (System.Exception e) { t.dead = true; Debug.LogException(e); }
 			}
 			_tweens.RemoveAll(t => t.dead);
@@ -110,7 +110,7 @@ namespace Holoville.HOTween
 		internal readonly object target;
 		internal bool dead;
 		readonly float _duration;
-		internal readonly TweenParms _p;
+		internal readonly TweenParms _parms;
 		readonly List<TweenProp> _props = new List<TweenProp>();
 		float _elapsed;
 		bool _started, _paused;
@@ -119,7 +119,7 @@ namespace Holoville.HOTween
 		{
 			this.target = target;
 			_duration = duration;
-			_p = parms;
+			_parms = parms;
 			foreach (KeyValuePair<string, object> kv in parms.props) _props.Add(new TweenProp(kv.Key, kv.Value));
 		}
 
@@ -129,7 +129,7 @@ namespace Holoville.HOTween
 
 		public void Complete()
 		{
-			if (!dead && _p.loops > 0) Goto(_duration * _p.loops);
+			if (!dead && _parms.loops > 0) Goto(_duration * _parms.loops);
 		}
 
 		internal void Update(float dt)
@@ -137,7 +137,7 @@ namespace Holoville.HOTween
 			if (dead || _paused) return;
 			if (target is UnityEngine.Object o && o == null) { dead = true; return; }
 			_elapsed += dt;
-			if (_elapsed >= _p.delay) Goto(_elapsed - _p.delay);
+			if (_elapsed >= _parms.delay) Goto(_elapsed - _parms.delay);
 		}
 
 		void Goto(float t)
@@ -147,22 +147,22 @@ namespace Holoville.HOTween
 				_started = true;
 				foreach (TweenProp prop in _props) prop.Startup(target);
 			}
-			bool end = _duration <= 0f || (_p.loops > 0 && t >= _duration * _p.loops);
+			bool end = _duration <= 0f || (_parms.loops > 0 && t >= _duration * _parms.loops);
 			float pos;
-			if (end) pos = _p.loopType == LoopType.Yoyo && _p.loops % 2 == 0 ? 0f : 1f;
+			if (end) pos = _parms.loopType == LoopType.Yoyo && _parms.loops % 2 == 0 ? 0f : 1f;
 			else
 			{
 				int loop = (int)(t / _duration);
 				pos = t / _duration - loop;
-				if (_p.loopType == LoopType.Yoyo && loop % 2 == 1) pos = 1f - pos;
+				if (_parms.loopType == LoopType.Yoyo && loop % 2 == 1) pos = 1f - pos;
 			}
-			float e = EaseCurve.Evaluate(_p.ease, pos);
+			float e = EaseCurve.Evaluate(_parms.ease, pos);
 			foreach (TweenProp prop in _props) prop.Apply(target, e);
-			if (_p.onUpdate != null) _p.onUpdate();
+			if (_parms.onUpdate != null) _parms.onUpdate();
 			if (!end) return;
 			dead = true;
-			if (_p.onComplete != null) _p.onComplete();
-			if (_p.onCompleteWParms != null) _p.onCompleteWParms(new TweenEvent(_p.completeParms));
+			if (_parms.onComplete != null) _parms.onComplete();
+			if (_parms.onCompleteWParms != null) _parms.onCompleteWParms(new TweenEvent(_parms.completeParms));
 		}
 	}
 
