@@ -281,7 +281,7 @@ namespace UnityEngine
 			object r;
 			try { r = m.Invoke(this, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return true; }
-			if (r is IEnumerator e2 && this is MonoBehaviour mb) mb.StartCoroutine(e2);
+			if (r is IEnumerator routine && this is MonoBehaviour mb) mb.StartCoroutine(routine);
 			return true;
 		}
 	}
