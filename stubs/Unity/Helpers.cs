@@ -7,7 +7,7 @@ public static class TransformUtils
 {
 	public static GameObject Instantiate(GameObject prefab, Transform parent)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		Attach(go.transform, prefab.transform, parent);
 		return go;
 	}
