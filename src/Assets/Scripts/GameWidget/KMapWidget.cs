@@ -8,8 +8,8 @@ public class KMapWidget : KNGUIWidget {
     private UIScrollView _normalMapScrollView;
     private UIGrid _nomalMapGrid;
 
-    private KTopWidget _tw;
-    private KBottomWidget _bw;
+    private KTopWidget _topWidget;
+    private KBottomWidget _bottomWidget;
 
     //当前选中的关卡编号
     private int _currentSelect = -1;
@@ -24,8 +24,8 @@ public class KMapWidget : KNGUIWidget {
     private KSelectMapLevelItem[] _mapLevelItems;
 
     public override void Open () {
-        _tw = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
-        _bw = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
+        _topWidget = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
+        _bottomWidget = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
 
         base.Open ();
 
@@ -35,8 +35,8 @@ public class KMapWidget : KNGUIWidget {
     public override void OpenCompleted () {
         base.OpenCompleted ();
 
-        UIEventListener.Get (_bw.returnButton).onClick += ClickReturn;
-        UIEventListener.Get (_bw.startButton).onClick += ClickStart;
+        UIEventListener.Get (_bottomWidget.returnButton).onClick += ClickReturn;
+        UIEventListener.Get (_bottomWidget.startButton).onClick += ClickStart;
     }
 
     // 创建普通地图的 item
@@ -88,11 +88,11 @@ public class KMapWidget : KNGUIWidget {
     }
 
     public override void Close () {
-        UIEventListener.Get (_bw.returnButton).onClick -= ClickReturn;
-        UIEventListener.Get (_bw.startButton).onClick -= ClickStart;
+        UIEventListener.Get (_bottomWidget.returnButton).onClick -= ClickReturn;
+        UIEventListener.Get (_bottomWidget.startButton).onClick -= ClickStart;
 
-        _bw.Close ();
-        _tw.Close ();
+        _bottomWidget.Close ();
+        _topWidget.Close ();
 
         base.Close ();
     }

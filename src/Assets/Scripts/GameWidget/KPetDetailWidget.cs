@@ -50,8 +50,8 @@ public class KPetDetailWidget : KNGUIWidget {
 
     private UITexture _petS;
 
-    private KTopWidget _tw;
-    private KBottomWidget _bw;
+    private KTopWidget _topWidget;
+    private KBottomWidget _bottomWidget;
 
     private bool _unLock;
 
@@ -65,11 +65,11 @@ public class KPetDetailWidget : KNGUIWidget {
     public override void Open () {
         base.Open ();
 
-        _tw = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
-        _bw = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
+        _topWidget = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
+        _bottomWidget = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
 
-        if (_bw != null) {
-            _bw.startButton.SetActive (false);
+        if (_bottomWidget != null) {
+            _bottomWidget.startButton.SetActive (false);
         }
 
         // 创建 3D 宠物模型
@@ -126,10 +126,10 @@ public class KPetDetailWidget : KNGUIWidget {
     public override void OpenCompleted () {
         base.OpenCompleted ();
 
-        if (_bw != null) {
+        if (_bottomWidget != null) {
             UIEventListener.Get (_upgradeButton).onClick += ClickUpgrade;
-            UIEventListener.Get (_bw.returnButton).onClick += ClickReturn;
-            UIEventListener.Get (_bw.redButton).onClick += ClickStake;
+            UIEventListener.Get (_bottomWidget.returnButton).onClick += ClickReturn;
+            UIEventListener.Get (_bottomWidget.redButton).onClick += ClickStake;
         }
 
         Refresh ();
@@ -153,7 +153,7 @@ public class KPetDetailWidget : KNGUIWidget {
         _currLLabel1.text = "等级信息";
         //用户未持有宠物
         if (currPet.itemLocked) {
-            _bw.ShowRedButton ("获取宠物");
+            _bottomWidget.ShowRedButton ("获取宠物");
 
             _notGetSprite.SetActive (true);
             _getSprite.SetActive (false);
@@ -186,7 +186,7 @@ public class KPetDetailWidget : KNGUIWidget {
 
             //已解锁宠物并达到最大等级
             if (!currPet.canUpgrade) {
-                _bw.HideBuyFullButton ();
+                _bottomWidget.HideBuyFullButton ();
 
                 if (KUser.selectPetIsUpgradeFull) {
                     _buyFullTexture.gameObject.SetActive (true);
@@ -219,10 +219,10 @@ public class KPetDetailWidget : KNGUIWidget {
             } else {
 
                 //用户未达到解锁宠物可升级的最大等级
-                _bw.ShowBuyFullButton ("购买后自带省心起跑道具效果");
-                _bw.ShowButtonFX (_bw.redButton.transform);
-                UIEventListener.Get (_bw.redButton).onClick = null;
-                UIEventListener.Get (_bw.redButton).onClick += ClickBuyFull;
+                _bottomWidget.ShowBuyFullButton ("购买后自带省心起跑道具效果");
+                _bottomWidget.ShowButtonFX (_bottomWidget.redButton.transform);
+                UIEventListener.Get (_bottomWidget.redButton).onClick = null;
+                UIEventListener.Get (_bottomWidget.redButton).onClick += ClickBuyFull;
 
                 _notGetSprite.SetActive (false);
                 _getSprite.SetActive (true);
@@ -263,8 +263,8 @@ public class KPetDetailWidget : KNGUIWidget {
     #region ui 事件
     //关闭时同时关闭顶部和底部栏
     public override void Close () {
-        _tw.Close ();
-        _bw.Close ();
+        _topWidget.Close ();
+        _bottomWidget.Close ();
 
         base.Close ();
     }

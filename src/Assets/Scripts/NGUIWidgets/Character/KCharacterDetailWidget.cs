@@ -45,8 +45,8 @@ public class KCharacterDetailWidget : KNGUIWidget
 
     private UISprite[] _greenBar;
 
-    private KTopWidget _tw;
-    private KBottomWidget _bw;
+    private KTopWidget _topWidget;
+    private KBottomWidget _bottomWidget;
 
     private float nowLife;
     private float maxLife;
@@ -86,7 +86,7 @@ public class KCharacterDetailWidget : KNGUIWidget
 
         if (KIGameMode.Instance == null || !KIGameMode.Instance.isInGame)
         {
-            _tw = KNGUIController.Instance.CreateWidget("KTopWidget") as KTopWidget;
+            _topWidget = KNGUIController.Instance.CreateWidget("KTopWidget") as KTopWidget;
             _petButton.SetActive(true);
         }
         else
@@ -94,10 +94,10 @@ public class KCharacterDetailWidget : KNGUIWidget
             _petButton.SetActive(false);
         }
 
-        _bw = KNGUIController.Instance.CreateWidget("KBottomWidget") as KBottomWidget;
-        if (_bw != null)
+        _bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget") as KBottomWidget;
+        if (_bottomWidget != null)
         {
-            _bw.startButton.SetActive(false);
+            _bottomWidget.startButton.SetActive(false);
         }
 
         _nameLabel.text = currPlayer.itemDisplayName;
@@ -167,9 +167,9 @@ public class KCharacterDetailWidget : KNGUIWidget
         UIEventListener.Get(_upgradeButton).onClick += ClickUpgrade;
         UIEventListener.Get(_maxLevelButton).onClick += ClickBuyFull;
         UIEventListener.Get(_petButton).onClick += OpenPet;
-        if (_bw != null)
+        if (_bottomWidget != null)
         {
-            UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+            UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
         }
         RefreshGuide();
         _openCompleted = true;
@@ -197,7 +197,7 @@ public class KCharacterDetailWidget : KNGUIWidget
                 Destroy(mark.gameObject);
                 Destroy(hand.gameObject);
                 KNGUIConfigs.MainQuestStep = 0;
-                KNGUIUtils.AddForceGuide(_bw.returnButton.GetComponentInChildren<UISprite>().gameObject, _bw.returnButton, 40f, 35f, ClickReturn);
+                KNGUIUtils.AddForceGuide(_bottomWidget.returnButton.GetComponentInChildren<UISprite>().gameObject, _bottomWidget.returnButton, 40f, 35f, ClickReturn);
             }
         }
     }
@@ -394,14 +394,14 @@ public class KCharacterDetailWidget : KNGUIWidget
 
     public override void Close()
     {
-        if (_tw != null)
+        if (_topWidget != null)
         {
-            _tw.Close();
+            _topWidget.Close();
         }
-        if (_bw != null)
+        if (_bottomWidget != null)
         {
-            UIEventListener.Get(_bw.returnButton).onClick -= ClickReturn;
-            _bw.Close();
+            UIEventListener.Get(_bottomWidget.returnButton).onClick -= ClickReturn;
+            _bottomWidget.Close();
         }
 
         base.Close();
