@@ -300,7 +300,7 @@ public class KPetDetailWidget : KNGUIWidget {
 
         if (result) {
             GameObject fx = Resources.Load (KNGUIUtils.FXPath + "upgradeLevelFx") as GameObject;
-            GameObject go = TransformUtils.Instantiate (fx, this._modelAnchor) as GameObject;
+            GameObject go = TransformUtils.Instantiate (fx, this._modelAnchor);
 
             KNGUIUtils.RefreshRQByWidget (this._petS.GetComponent<UIWidget>(), RenderQueueModifier.RenderType.FRONT, go);
 

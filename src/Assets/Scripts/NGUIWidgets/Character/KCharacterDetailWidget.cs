@@ -437,7 +437,7 @@ public class KCharacterDetailWidget : KNGUIWidget
         if (result)
         {
             GameObject fxPrefab = Resources.Load(KNGUIUtils.FXPath + "upgradeLevelFx") as GameObject;
-            GameObject fxGo = TransformUtils.Instantiate(fxPrefab, _modelAnchor) as GameObject;
+            GameObject fxGo = TransformUtils.Instantiate(fxPrefab, _modelAnchor);
             KNGUIUtils.RefreshRQByWidget(_playerS.GetComponent<UIWidget>(), RenderQueueModifier.RenderType.FRONT, fxGo);
             KSoundManager.PlayAudio(Resources.Load(KNGUIUtils.UISoundPath + "upgrade") as AudioClip);
 
