@@ -96,13 +96,11 @@ public class KPetDetailWidget : KNGUIWidget {
             _iconNameLabel.text = "所有角色";
             if (currPet.itemName == "Pet_09")
             {
-                string tempStr = KPurchasingItemManager.Instance.RelationshipDescriptionForPetAndPlayer("Pet_09", "All_Player");
-                _iconAbiLabel.text = tempStr;
+                _iconAbiLabel.text = KPurchasingItemManager.Instance.RelationshipDescriptionForPetAndPlayer("Pet_09", "All_Player");
             }
             else if (currPet.itemName == "Pet_10")
             {
-                string tempStr = KPurchasingItemManager.Instance.RelationshipDescriptionForPetAndPlayer("Pet_10", "All_Player");
-                _iconAbiLabel.text = tempStr;
+                _iconAbiLabel.text = KPurchasingItemManager.Instance.RelationshipDescriptionForPetAndPlayer("Pet_10", "All_Player");
             }
         }
         else {
