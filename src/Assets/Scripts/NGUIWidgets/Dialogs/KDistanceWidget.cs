@@ -46,8 +46,8 @@ public class KDistanceWidget : KNGUIWidget
         _distanceLabel.text = distance.ToString();
         Holoville.HOTween.HOTween.Kill(transform);
         int rand = UnityEngine.Random.Range(1, 6);
-        string skill = "lirui_cool"+rand.ToString();
-        KSoundManager.PlayAudio((AudioClip)Resources.Load(KNGUIUtils.UISoundPath + skill));
+        string soundName = "lirui_cool"+rand.ToString();
+        KSoundManager.PlayAudio((AudioClip)Resources.Load(KNGUIUtils.UISoundPath + soundName));
         KAnimationEffectConfig.Instance.StartAnimationByName("distanceWidgetShow", transform);
     }
     /// <summary>
@@ -55,8 +55,7 @@ public class KDistanceWidget : KNGUIWidget
     /// </summary>
     private void Hide()
     {
-        int num = KDistanceWidgetCfg.Instance.distance.Length - 1;
-        if (KGameManager.Instance.gameDist > KDistanceWidgetCfg.Instance.distance[num])
+        if (KGameManager.Instance.gameDist > KDistanceWidgetCfg.Instance.distance[KDistanceWidgetCfg.Instance.distance.Length - 1])
         {
             Close();
             return;
