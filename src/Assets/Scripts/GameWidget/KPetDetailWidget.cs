@@ -83,7 +83,7 @@ public class KPetDetailWidget : KNGUIWidget {
 
         KShopItem[] players = KShop.Instance.GetGroupItems ("player");
 
-        KShopPlayer[] opItems = new KShopPlayer[players.Length];
+        KShopPlayer[] shopPlayers = new KShopPlayer[players.Length];
 
         if (playerName == string.Empty) {
             _icon.gameObject.SetActive (false);
@@ -106,12 +106,12 @@ public class KPetDetailWidget : KNGUIWidget {
         else {
             _icon.gameObject.SetActive(true);
 
-            for (int i = 0; i < opItems.Length; i++) {
-                opItems[i] = players[i] as KShopPlayer;
+            for (int i = 0; i < shopPlayers.Length; i++) {
+                shopPlayers[i] = players[i] as KShopPlayer;
 
-                if (opItems[i].itemName == playerName) {
-                    KNGUIUtils.SetIcon (ref _icon, opItems[i].iconName, false);
-                    _iconNameLabel.text = opItems[i].itemDisplayName;
+                if (shopPlayers[i].itemName == playerName) {
+                    KNGUIUtils.SetIcon (ref _icon, shopPlayers[i].iconName, false);
+                    _iconNameLabel.text = shopPlayers[i].itemDisplayName;
                     _iconAbiLabel.text = currPet.relationDescription;
                     break;
                 }
