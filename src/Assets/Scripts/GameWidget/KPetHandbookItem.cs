@@ -30,10 +30,10 @@ public class KPetHandbookItem : KNGUIWidget
         base.Open();
     }
 
-    public void InitItem(int index, int Aindex)
+    public void InitItem(int index, int petIndex)
     {
         itemArr[index] = new Item();
-        itemArr[index].indexInItem = Aindex;
+        itemArr[index].indexInItem = petIndex;
         itemArr[index].levelIcon = transform.Find(index.ToString() + "/numbg").GetComponent<UISprite>();
         itemArr[index].nameLabel = GetGOById("nameLabel" + index.ToString()).GetComponent<KNGUILabel>();
         itemArr[index].contentLabel = GetGOById("contentLabel" + index.ToString()).GetComponent<KNGUILabel>();
@@ -43,7 +43,7 @@ public class KPetHandbookItem : KNGUIWidget
         itemArr[index].bg = transform.Find(index.ToString() + "/bg").gameObject;
         itemArr[index].bg1 = transform.Find(index.ToString() + "/bg1").gameObject;
         itemArr[index].icon = transform.Find(index.ToString() + "/icon").GetComponent<UISprite>();
-        itemArr[index].go.name = Aindex.ToString();
+        itemArr[index].go.name = petIndex.ToString();
     }
 
     public void RefreshItem(int index, bool lockFlag)
