@@ -40,7 +40,7 @@ public class KCharacterDetailWidget : KNGUIWidget
     private UISprite _skillSprite;
     private UISprite _skillSprite2;
     private UISprite _hpSprite;
-    private Transform transform1;
+    private Transform _hpRow;
     private UILabel _rightTitle;
 
     private UISprite[] _greenBar;
@@ -110,10 +110,10 @@ public class KCharacterDetailWidget : KNGUIWidget
 
         petList = KPurchasingItemManager.Instance.PetNameArrayForRelationshipPlayer(currPlayer.itemName);
         KShopItem[] pets = KShop.Instance.GetGroupItems("pet");
-        KShopPet[] _pets = new KShopPet[pets.Length];
-        for (int j = 0; j < _pets.Length; j++)
+        KShopPet[] shopPets = new KShopPet[pets.Length];
+        for (int j = 0; j < shopPets.Length; j++)
         {
-            _pets[j] = pets[j] as KShopPet;
+            shopPets[j] = pets[j] as KShopPet;
         }
 
         if (petList.Count == 0 || petList.Count > 2)
@@ -129,12 +129,12 @@ public class KCharacterDetailWidget : KNGUIWidget
             _pet1.gameObject.SetActive(true);
             _pet2.gameObject.SetActive(false);
             _pet2Label.text = string.Empty;
-            for (int i = 0; i < _pets.Length; i++)
+            for (int i = 0; i < shopPets.Length; i++)
             {
-                if (_pets[i].itemName == petList[0])
+                if (shopPets[i].itemName == petList[0])
                 {
-                    KNGUIUtils.SetIcon(ref _pet1, _pets[i].iconName);
-                    _pet1Label.text = _pets[i].itemDisplayName;
+                    KNGUIUtils.SetIcon(ref _pet1, shopPets[i].iconName);
+                    _pet1Label.text = shopPets[i].itemDisplayName;
                     break;
                 }
             }
@@ -143,17 +143,17 @@ public class KCharacterDetailWidget : KNGUIWidget
         {
             _pet1.gameObject.SetActive(true);
             _pet2.gameObject.SetActive(true);
-            for (int i = 0; i < _pets.Length; i++)
+            for (int i = 0; i < shopPets.Length; i++)
             {
-                if (_pets[i].itemName == petList[0])
+                if (shopPets[i].itemName == petList[0])
                 {
-                    KNGUIUtils.SetIcon(ref _pet1, _pets[i].iconName);
-                    _pet1Label.text = _pets[i].itemDisplayName;
+                    KNGUIUtils.SetIcon(ref _pet1, shopPets[i].iconName);
+                    _pet1Label.text = shopPets[i].itemDisplayName;
                 }
-                if (_pets[i].itemName == petList[1])
+                if (shopPets[i].itemName == petList[1])
                 {
-                    KNGUIUtils.SetIcon(ref _pet2, _pets[i].iconName);
-                    _pet2Label.text = _pets[i].itemDisplayName;
+                    KNGUIUtils.SetIcon(ref _pet2, shopPets[i].iconName);
+                    _pet2Label.text = shopPets[i].itemDisplayName;
                 }
             }
         }
@@ -504,7 +504,7 @@ public class KCharacterDetailWidget : KNGUIWidget
         _skillSprite = transform.Find("TOP/right/4/sprite").GetComponent<UISprite>();
         _skillSprite2 = transform.Find("TOP/right/5/sprite").GetComponent<UISprite>();
         _hpSprite = transform.Find("TOP/right/1/hp").GetComponent<UISprite>();
-        transform1 = transform.Find("TOP/right/1").transform;
+        _hpRow = transform.Find("TOP/right/1").transform;
         _rightTitle = GetGOById("rightTltle").GetComponent<UILabel>();
         _barLabels = new UILabel[5];
         _bar2Labels = new UILabel[5];
