@@ -24,17 +24,17 @@ public class KCDKItem : KNGUIWidget {
         KUINetwork.Callback -= CDKCallback;
         UIEventListener.Get(_button).onClick += ClickButton;
         if (result) {
-            string[] s = KCDKey.Instance.redeemTexts;
-            int l = s.Length / 2;
-            switch (l) {
+            string[] texts = KCDKey.Instance.redeemTexts;
+            int count = texts.Length / 2;
+            switch (count) {
                 case 1:
-                    KNGUIController.Instance.OpenItemDialog(null, l, s[0], "x" + s[1]);
+                    KNGUIController.Instance.OpenItemDialog(null, count, texts[0], "x" + texts[1]);
                     break;
                 case 2:
-                    KNGUIController.Instance.OpenItemDialog(null, l, s[0], "x" + s[1], s[2], "x" + s[3]);
+                    KNGUIController.Instance.OpenItemDialog(null, count, texts[0], "x" + texts[1], texts[2], "x" + texts[3]);
                     break;
                 case 3:
-                    KNGUIController.Instance.OpenItemDialog(null, l, s[0], "x" + s[1], s[2], "x" + s[3], s[4], "x" + s[5]);
+                    KNGUIController.Instance.OpenItemDialog(null, count, texts[0], "x" + texts[1], texts[2], "x" + texts[3], texts[4], "x" + texts[5]);
                     break;
             }
         }
