@@ -40,13 +40,13 @@ public class KCharacterDetailWidget : KNGUIWidget
     private UISprite _skillSprite;
     private UISprite _skillSprite2;
     private UISprite _hpSprite;
-    private Transform transform1;
+    private Transform _hpRow;
     private UILabel _rightTitle;
 
     private UISprite[] _greenBar;
 
-    private KTopWidget _tw;
-    private KBottomWidget _bw;
+    private KTopWidget _topWidget;
+    private KBottomWidget _bottomWidget;
 
     private float nowLife;
     private float maxLife;
@@ -86,7 +86,7 @@ public class KCharacterDetailWidget : KNGUIWidget
 
         if (KIGameMode.Instance == null || !KIGameMode.Instance.isInGame)
         {
-            _tw = KNGUIController.Instance.CreateWidget("KTopWidget") as KTopWidget;
+            _topWidget = KNGUIController.Instance.CreateWidget("KTopWidget") as KTopWidget;
             _petButton.SetActive(true);
         }
         else
@@ -94,10 +94,10 @@ public class KCharacterDetailWidget : KNGUIWidget
             _petButton.SetActive(false);
         }
 
-        _bw = KNGUIController.Instance.CreateWidget("KBottomWidget") as KBottomWidget;
-        if (_bw != null)
+        _bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget") as KBottomWidget;
+        if (_bottomWidget != null)
         {
-            _bw.startButton.SetActive(false);
+            _bottomWidget.startButton.SetActive(false);
         }
 
         _nameLabel.text = currPlayer.itemDisplayName;
@@ -110,10 +110,10 @@ public class KCharacterDetailWidget : KNGUIWidget
 
         petList = KPurchasingItemManager.Instance.PetNameArrayForRelationshipPlayer(currPlayer.itemName);
         KShopItem[] pets = KShop.Instance.GetGroupItems("pet");
-        KShopPet[] _pets = new KShopPet[pets.Length];
-        for (int j = 0; j < _pets.Length; j++)
+        KShopPet[] shopPets = new KShopPet[pets.Length];
+        for (int j = 0; j < shopPets.Length; j++)
         {
-            _pets[j] = pets[j] as KShopPet;
+            shopPets[j] = pets[j] as KShopPet;
         }
 
         if (petList.Count == 0 || petList.Count > 2)
@@ -129,12 +129,12 @@ public class KCharacterDetailWidget : KNGUIWidget
             _pet1.gameObject.SetActive(true);
             _pet2.gameObject.SetActive(false);
             _pet2Label.text = string.Empty;
-            for (int i = 0; i < _pets.Length; i++)
+            for (int i = 0; i < shopPets.Length; i++)
             {
-                if (_pets[i].itemName == petList[0])
+                if (shopPets[i].itemName == petList[0])
                 {
-                    KNGUIUtils.SetIcon(ref _pet1, _pets[i].iconName);
-                    _pet1Label.text = _pets[i].itemDisplayName;
+                    KNGUIUtils.SetIcon(ref _pet1, shopPets[i].iconName);
+                    _pet1Label.text = shopPets[i].itemDisplayName;
                     break;
                 }
             }
@@ -143,17 +143,17 @@ public class KCharacterDetailWidget : KNGUIWidget
         {
             _pet1.gameObject.SetActive(true);
             _pet2.gameObject.SetActive(true);
-            for (int i = 0; i < _pets.Length; i++)
+            for (int i = 0; i < shopPets.Length; i++)
             {
-                if (_pets[i].itemName == petList[0])
+                if (shopPets[i].itemName == petList[0])
                 {
-                    KNGUIUtils.SetIcon(ref _pet1, _pets[i].iconName);
-                    _pet1Label.text = _pets[i].itemDisplayName;
+                    KNGUIUtils.SetIcon(ref _pet1, shopPets[i].iconName);
+                    _pet1Label.text = shopPets[i].itemDisplayName;
                 }
-                if (_pets[i].itemName == petList[1])
+                if (shopPets[i].itemName == petList[1])
                 {
-                    KNGUIUtils.SetIcon(ref _pet2, _pets[i].iconName);
-                    _pet2Label.text = _pets[i].itemDisplayName;
+                    KNGUIUtils.SetIcon(ref _pet2, shopPets[i].iconName);
+                    _pet2Label.text = shopPets[i].itemDisplayName;
                 }
             }
         }
@@ -167,9 +167,9 @@ public class KCharacterDetailWidget : KNGUIWidget
         UIEventListener.Get(_upgradeButton).onClick += ClickUpgrade;
         UIEventListener.Get(_maxLevelButton).onClick += ClickBuyFull;
         UIEventListener.Get(_petButton).onClick += OpenPet;
-        if (_bw != null)
+        if (_bottomWidget != null)
         {
-            UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+            UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
         }
         RefreshGuide();
         _openCompleted = true;
@@ -197,7 +197,7 @@ public class KCharacterDetailWidget : KNGUIWidget
                 Destroy(mark.gameObject);
                 Destroy(hand.gameObject);
                 KNGUIConfigs.MainQuestStep = 0;
-                KNGUIUtils.AddForceGuide(_bw.returnButton.GetComponentInChildren<UISprite>().gameObject, _bw.returnButton, 40f, 35f, ClickReturn);
+                KNGUIUtils.AddForceGuide(_bottomWidget.returnButton.GetComponentInChildren<UISprite>().gameObject, _bottomWidget.returnButton, 40f, 35f, ClickReturn);
             }
         }
     }
@@ -394,14 +394,14 @@ public class KCharacterDetailWidget : KNGUIWidget
 
     public override void Close()
     {
-        if (_tw != null)
+        if (_topWidget != null)
         {
-            _tw.Close();
+            _topWidget.Close();
         }
-        if (_bw != null)
+        if (_bottomWidget != null)
         {
-            UIEventListener.Get(_bw.returnButton).onClick -= ClickReturn;
-            _bw.Close();
+            UIEventListener.Get(_bottomWidget.returnButton).onClick -= ClickReturn;
+            _bottomWidget.Close();
         }
 
         base.Close();
@@ -437,7 +437,7 @@ public class KCharacterDetailWidget : KNGUIWidget
         if (result)
         {
             GameObject fxPrefab = Resources.Load(KNGUIUtils.FXPath + "upgradeLevelFx") as GameObject;
-            GameObject fxGo = TransformUtils.Instantiate(fxPrefab, _modelAnchor) as GameObject;
+            GameObject fxGo = TransformUtils.Instantiate(fxPrefab, _modelAnchor);
             KNGUIUtils.RefreshRQByWidget(_playerS.GetComponent<UIWidget>(), RenderQueueModifier.RenderType.FRONT, fxGo);
             KSoundManager.PlayAudio(Resources.Load(KNGUIUtils.UISoundPath + "upgrade") as AudioClip);
 
@@ -504,7 +504,7 @@ public class KCharacterDetailWidget : KNGUIWidget
         _skillSprite = transform.Find("TOP/right/4/sprite").GetComponent<UISprite>();
         _skillSprite2 = transform.Find("TOP/right/5/sprite").GetComponent<UISprite>();
         _hpSprite = transform.Find("TOP/right/1/hp").GetComponent<UISprite>();
-        transform1 = transform.Find("TOP/right/1").transform;
+        _hpRow = transform.Find("TOP/right/1").transform;
         _rightTitle = GetGOById("rightTltle").GetComponent<UILabel>();
         _barLabels = new UILabel[5];
         _bar2Labels = new UILabel[5];
