@@ -7,8 +7,8 @@ public class KItemWidget : KNGUIWidget
 {
   private Transform _grid;
   private Transform _BPanel;// bottom panel
-  private KTopWidget _tw;
-  private KBottomWidget _bw;
+  private KTopWidget _topWidget;
+  private KBottomWidget _bottomWidget;
   private KShopProp[] _propArr;
   private KItemItem[] _itemArr;
   private int _currBuy = 0;//购买的道具编号
@@ -20,11 +20,11 @@ public class KItemWidget : KNGUIWidget
   
   public override void Open()
   {
-    _tw = (KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget);
-    _bw = (KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget);
-    if(_bw){
-      _bw.ShowButtonFX(_bw.startButton.transform);
-      _bw.ShowLife();
+    _topWidget = (KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget);
+    _bottomWidget = (KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget);
+    if(_bottomWidget){
+      _bottomWidget.ShowButtonFX(_bottomWidget.startButton.transform);
+      _bottomWidget.ShowLife();
     }
     _propArr = KLevelManager.Instance.loadLevel.bringItems;
     
@@ -63,15 +63,15 @@ public class KItemWidget : KNGUIWidget
     SuperBox();
   }
   public override void Close(){
-    _tw.Close();
-    _bw.Close();
+    _topWidget.Close();
+    _bottomWidget.Close();
     base.Close();
   }
   public override void OpenCompleted()
   {
     base.OpenCompleted();
-    UIEventListener.Get(_bw.returnButton).onClick += this.ClickReturn;
-    UIEventListener.Get(_bw.startButton).onClick += this.ClickStart;
+    UIEventListener.Get(_bottomWidget.returnButton).onClick += this.ClickReturn;
+    UIEventListener.Get(_bottomWidget.startButton).onClick += this.ClickStart;
     for(int i = 0; i < _itemArr.Length; i ++){
       if(!KNGUIConfigs.BuyItem1Guided && _propArr[i].itemName.Equals("startSprint") && !KUser.selectPetIsUpgradeFull){
         KNGUIUtils.AddExclamationMark(_itemArr[i].buyTitle, 50, 20);
@@ -80,7 +80,7 @@ public class KItemWidget : KNGUIWidget
     }
     KMission mission = KNGUIUtils.GetCurrMission();
     if(mission != null && mission.id == 3 && !mission.done && !KNGUIConfigs.mission3Guided ){
-      KNGUIUtils.AddForceGuide(_bw.startButton.GetComponentInChildren<UISprite>().gameObject, _bw.startButton, 120, 40, ClickStart);
+      KNGUIUtils.AddForceGuide(_bottomWidget.startButton.GetComponentInChildren<UISprite>().gameObject, _bottomWidget.startButton, 120, 40, ClickStart);
       KNGUIConfigs.mission3Guided = true;
     }
     
@@ -110,11 +110,11 @@ public class KItemWidget : KNGUIWidget
     if(superBox != null && superBox.currIndex > 0 && superBox.currentCount > 0){
       KSoundManager.PlayAudio(KNGUIUtils.UISoundPath + "superBox");
       GameObject target = Resources.Load(KNGUIUtils.FXPath + "openBoxFX") as GameObject;
-      GameObject effect =  TransformUtils.Instantiate(target, _bw.labelBg.transform);
+      GameObject effect =  TransformUtils.Instantiate(target, _bottomWidget.labelBg.transform);
       KNGUIUtils.RefreshRQByWidget(_itemArr[0].buyButton.GetComponent<UIWidget>(), RenderQueueModifier.RenderType.FRONT, effect);
-      _bw.labelBg.SetActive(true);
-      _bw.addLabel.gameObject.SetActive(true);
-      _bw.addLabel.text = KPurchasingItemManager.Instance.CurrentSuperBoxDescription(superBox.currIndex);
+      _bottomWidget.labelBg.SetActive(true);
+      _bottomWidget.addLabel.gameObject.SetActive(true);
+      _bottomWidget.addLabel.text = KPurchasingItemManager.Instance.CurrentSuperBoxDescription(superBox.currIndex);
     }
   }
   private void ClickStart(GameObject button){
@@ -122,7 +122,7 @@ public class KItemWidget : KNGUIWidget
     KSoundManager.PlayAudio(KNGUIUtils.UISoundPath + "UIShake");
     KGameSource.Instance.PlayVoice(KUser.selectPlayer, "go", false);
     KUINetwork.Callback += this.StartCallback;
-    UIEventListener.Get(_bw.startButton).onClick -= this.ClickStart;
+    UIEventListener.Get(_bottomWidget.startButton).onClick -= this.ClickStart;
     KUINetwork.GameIn();
   }
   private void StartCallback(bool result){
@@ -130,10 +130,10 @@ public class KItemWidget : KNGUIWidget
     if(result){
       KGameEndWidget.tempLevel = KUser.userLevel;
       _inGameTS = Time.time;
-      KAnimationEffectConfig.Instance.StartAnimationByName("lifeLose", _bw.life);
+      KAnimationEffectConfig.Instance.StartAnimationByName("lifeLose", _bottomWidget.life);
       KSoundManager.PlayAudio(Resources.Load(KNGUIUtils.UISoundPath + "feeder_Minus") as AudioClip);
     }else{
-      UIEventListener.Get(_bw.startButton).onClick += this.ClickStart;
+      UIEventListener.Get(_bottomWidget.startButton).onClick += this.ClickStart;
     }
   }
   public void ClickBuy(GameObject button){

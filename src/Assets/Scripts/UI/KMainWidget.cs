@@ -33,8 +33,8 @@ public class KMainWidget : KNGUIWidget
 	
 	private static int _gift1Flag;
 	
-	private KTopWidget _tw;
-	private KBottomWidget _bw;
+	private KTopWidget _topWidget;
+	private KBottomWidget _bottomWidget;
 	private GameObject fx;
 	
 	private int _life = -1;
@@ -87,16 +87,16 @@ public class KMainWidget : KNGUIWidget
 		}
 		KSoundManager.PlayMusic ("Sounds/BGM/prepare03", false);
 		
-		_tw = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
-		_bw = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
+		_topWidget = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
+		_bottomWidget = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
 		
-		if (_bw != null) {
-			_bw.returnButton.SetActive (true);
-			_bw.settingsButton.SetActive (false);
-			_bw.parentCButton.SetActive (true);
+		if (_bottomWidget != null) {
+			_bottomWidget.returnButton.SetActive (true);
+			_bottomWidget.settingsButton.SetActive (false);
+			_bottomWidget.parentCButton.SetActive (true);
 			
 			StartInit ();
-			_bw.ShowButtonFX (_bw.startButton.transform);
+			_bottomWidget.ShowButtonFX (_bottomWidget.startButton.transform);
 		}
 		isOpenMain = true;
 		base.Open ();
@@ -214,10 +214,10 @@ public class KMainWidget : KNGUIWidget
 			KPlatform.Instance.Review();
 			KNGUIConfigs.PlayTime = 0;
 		}
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
-		UIEventListener.Get(_bw.parentCButton).onClick += ClickParentC;
-		UIEventListener.Get (_bw.startButton).onClick += ClickStart;
-		UIEventListener.Get (_bw.buyButton).onClick += ClickBuy;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.parentCButton).onClick += ClickParentC;
+		UIEventListener.Get (_bottomWidget.startButton).onClick += ClickStart;
+		UIEventListener.Get (_bottomWidget.buyButton).onClick += ClickBuy;
 		UIEventListener.Get (_unLockButton).onClick += ClickBuy;
 		UIEventListener.Get (_lifeButton).onClick += ClickLife;
 		UIEventListener.Get (_rankButton).onClick += ClickRank;
@@ -241,12 +241,12 @@ public class KMainWidget : KNGUIWidget
 	
 	public override void Close ()
 	{
-		_tw.Close ();
-		_bw.Close ();
-		UIEventListener.Get (_bw.returnButton).onClick -= ClickReturn;
-		UIEventListener.Get (_bw.parentCButton).onClick -= ClickParentC;
-		UIEventListener.Get (_bw.startButton).onClick -= ClickStart;
-		UIEventListener.Get (_bw.buyButton).onClick -= ClickBuy;
+		_topWidget.Close ();
+		_bottomWidget.Close ();
+		UIEventListener.Get (_bottomWidget.returnButton).onClick -= ClickReturn;
+		UIEventListener.Get (_bottomWidget.parentCButton).onClick -= ClickParentC;
+		UIEventListener.Get (_bottomWidget.startButton).onClick -= ClickStart;
+		UIEventListener.Get (_bottomWidget.buyButton).onClick -= ClickBuy;
 		UIEventListener.Get (_unLockButton).onClick -= ClickBuy;
 		UIEventListener.Get(_playerCollider).onClick -= ClickCharacter;
 		UIEventListener.Get(_petCollider).onClick -= ClickPetCollider;
@@ -273,11 +273,11 @@ public class KMainWidget : KNGUIWidget
 		
 		string mes = string.Empty;
 		if(endlessLife >= 600 && ActivityMultipleExp == 0 && ActivityMultipleCoin == 0){
-			_bw.labelBg.SetActive(false);
-			_bw.addLabel.gameObject.SetActive(false);
+			_bottomWidget.labelBg.SetActive(false);
+			_bottomWidget.addLabel.gameObject.SetActive(false);
 		}else{
-			_bw.labelBg.SetActive(true);
-			_bw.addLabel.gameObject.SetActive(true);
+			_bottomWidget.labelBg.SetActive(true);
+			_bottomWidget.addLabel.gameObject.SetActive(true);
 			if(endlessLife < 600 && endlessLife > 0){
 				mes = "体力恢复速度翻倍";
 			}else if(endlessLife == 0){
@@ -288,7 +288,7 @@ public class KMainWidget : KNGUIWidget
 				mes = "玩游戏得双倍经验";
 			}
 		}
-		_bw.addLabel.text = mes;
+		_bottomWidget.addLabel.text = mes;
 	}
 	
 	private void ClickLife (GameObject button)

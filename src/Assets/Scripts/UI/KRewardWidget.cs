@@ -5,15 +5,15 @@ using UnityEngine;
 /// </summary>
 public class KRewardWidget : KNGUIWidget
 {
-	KTopWidget _tw;
-	KBottomWidget _bw;
+	KTopWidget _topWidget;
+	KBottomWidget _bottomWidget;
 	UIGrid _grid;
 
 	public override void Open ()
 	{
-		_tw = KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget;
-		_bw = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
-		_bw.startButton.SetActive(false);
+		_topWidget = KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget;
+		_bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
+		_bottomWidget.startButton.SetActive(false);
 		foreach (KMission mission in KMissionManager.Instance.missions) {
 			if (mission.category == KMissionManager.soccerCategory) {
 				continue;
@@ -36,13 +36,13 @@ public class KRewardWidget : KNGUIWidget
 	public override void OpenCompleted ()
 	{
 		base.OpenCompleted ();
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
 	}
 
 	public override void Close ()
 	{
-		_tw.Close();
-		_bw.Close();
+		_topWidget.Close();
+		_bottomWidget.Close();
 		base.Close ();
 	}
 

@@ -115,7 +115,7 @@ public class KGameEndWidget : KNGUIWidget {
 	private bool _levelUpFx;						//升级特效标记
 	private bool _isShowLevelUPFx;					//升级特效是否播放过的标记
 
-	private KBottomWidget _bw;
+	private KBottomWidget _bottomWidget;
 
 	private string texturePath = "Textures/UI/texture/";
 
@@ -158,10 +158,10 @@ public class KGameEndWidget : KNGUIWidget {
 		KNGUIConfigs.PlayTime++;
 		KIGameMode.Instance.ExitGame();
 
-		_bw = KNGUIController.Instance.CreateWidget("KBottomWidget") as KBottomWidget;
-		if(_bw!=null){
-			_bw.startButton.gameObject.SetActive(false);
-			_bw.returnButton.gameObject.SetActive(false);
+		_bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget") as KBottomWidget;
+		if(_bottomWidget!=null){
+			_bottomWidget.startButton.gameObject.SetActive(false);
+			_bottomWidget.returnButton.gameObject.SetActive(false);
 		}
 		base.Open();
 
@@ -546,8 +546,8 @@ public class KGameEndWidget : KNGUIWidget {
             {
                 _rankingW = KNGUIController.Instance.CreateWidget("KUpdateRankingWidget");
             }
-            _bw.ShowShare(KShareWidget.shareType.score);
-            _bw.returnButton.gameObject.SetActive(true);
+            _bottomWidget.ShowShare(KShareWidget.shareType.score);
+            _bottomWidget.returnButton.gameObject.SetActive(true);
             if (!_isSet)
             {
                 setClickEvent();
@@ -575,7 +575,7 @@ public class KGameEndWidget : KNGUIWidget {
     {
         UIEventListener.Get(_characterButton).onClick += ClickCharacter;
         UIEventListener.Get(_petButton).onClick += ClickPet;
-        UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+        UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
         _isSet = true;
     }
 
@@ -603,7 +603,7 @@ public class KGameEndWidget : KNGUIWidget {
 
     public override void Close()
     {
-        _bw.Close();
+        _bottomWidget.Close();
         base.Close();
     }
     public override void OnEnable()

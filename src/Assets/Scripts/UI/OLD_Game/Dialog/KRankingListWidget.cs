@@ -3,7 +3,7 @@ using UnityEngine;
 public class KRankingListWidget : KNGUIWidget
 {
 	UnityEngine.Transform _grid;
-	KBottomWidget _bw;
+	KBottomWidget _bottomWidget;
 	UISprite _title;
 	UILabel _scoreLabel;
 
@@ -11,10 +11,10 @@ public class KRankingListWidget : KNGUIWidget
 
 	public override void Open ()
 	{
-		_bw = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
-		if (_bw != null) {
-			_bw.startButton.SetActive(false);
-			_bw.ShowRankAward();
+		_bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
+		if (_bottomWidget != null) {
+			_bottomWidget.startButton.SetActive(false);
+			_bottomWidget.ShowRankAward();
 		}
 		base.Open ();
 
@@ -111,13 +111,13 @@ public class KRankingListWidget : KNGUIWidget
 	{
 		base.OpenCompleted ();
 
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
-		UIEventListener.Get(_bw.rankAwardButton).onClick += ClickAward;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.rankAwardButton).onClick += ClickAward;
 	}
 	
 	public override void Close ()
 	{
-		_bw.Close();
+		_bottomWidget.Close();
 		base.Close ();
 	}
 

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class KEggWidget : KNGUIWidget
 {
-	KTopWidget _tw;
-	KBottomWidget _bw;
+	KTopWidget _topWidget;
+	KBottomWidget _bottomWidget;
 
 	KShopProduct _egg;
 	KShopPet _pet;
@@ -24,9 +24,9 @@ public class KEggWidget : KNGUIWidget
 
 	public override void Open ()
 	{
-		_tw = KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget;
-		_bw = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
-		_bw.startButton.SetActive(false);
+		_topWidget = KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget;
+		_bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
+		_bottomWidget.startButton.SetActive(false);
 		_egg = KShop.Instance.GetProductByID(301);
 		Refresh();
 		base.Open ();
@@ -34,20 +34,20 @@ public class KEggWidget : KNGUIWidget
 
 	void Refresh ()
 	{
-		_bw.ShowBuy(_egg.currMoneyType, free ? "免费" : _egg.currentPrice.ToString());
+		_bottomWidget.ShowBuy(_egg.currMoneyType, free ? "免费" : _egg.currentPrice.ToString());
 	}
 
 	public override void OpenCompleted ()
 	{
 		base.OpenCompleted ();
-		UIEventListener.Get(_bw.buyButton).onClick += ClickDraw;
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.buyButton).onClick += ClickDraw;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
 	}
 
 	public override void Close ()
 	{
-		_tw.Close();
-		_bw.Close();
+		_topWidget.Close();
+		_bottomWidget.Close();
 
 		base.Close ();
 	}

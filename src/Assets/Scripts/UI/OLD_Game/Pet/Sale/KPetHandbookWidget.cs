@@ -4,7 +4,7 @@ public class KPetHandbookWidget : KNGUIWidget
 {
 
 	UnityEngine.Transform _grid;
-	KBottomWidget _bw;
+	KBottomWidget _bottomWidget;
 
 	KShopPet[] petArr;
 
@@ -21,9 +21,9 @@ public class KPetHandbookWidget : KNGUIWidget
 	
 	public override void Open ()
 	{
-		_bw = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
-		if (_bw) {
-			_bw.startButton.SetActive(false);
+		_bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
+		if (_bottomWidget) {
+			_bottomWidget.startButton.SetActive(false);
 		}
 		petArr = KShop.Instance.GetPets();
 		if (petArr != null && petArr.Length > 0) {
@@ -53,12 +53,12 @@ public class KPetHandbookWidget : KNGUIWidget
 	public override void OpenCompleted ()
 	{
 		base.OpenCompleted ();
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
 	}
 	
 	public override void Close ()
 	{
-		_bw.Close();
+		_bottomWidget.Close();
 		
 		base.Close ();
 	}

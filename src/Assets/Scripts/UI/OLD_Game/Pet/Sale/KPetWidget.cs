@@ -16,8 +16,8 @@ public class KPetWidget : KNGUIWidget
 	UISprite _eggIcon;
 	UnityEngine.Transform _grid;
 
-	KTopWidget _tw;
-	KBottomWidget _bw;
+	KTopWidget _topWidget;
+	KBottomWidget _bottomWidget;
 
 	KShopPet[] _petArr;
 
@@ -29,10 +29,10 @@ public class KPetWidget : KNGUIWidget
 	
 	public override void Open ()
 	{
-		_tw = KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget;
-		_bw = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
-		if (_bw) {
-			_bw.startButton.SetActive(false);
+		_topWidget = KNGUIController.Instance.CreateWidget("KTopWidget", false, true) as KTopWidget;
+		_bottomWidget = KNGUIController.Instance.CreateWidget("KBottomWidget", false, true) as KBottomWidget;
+		if (_bottomWidget) {
+			_bottomWidget.startButton.SetActive(false);
 		}
 		_petArr = KShop.Instance.GetPets();
 		if (_petArr != null && _petArr.Length > 0) {
@@ -75,8 +75,8 @@ public class KPetWidget : KNGUIWidget
 
 	public override void Close ()
 	{
-		_tw.Close();
-		_bw.Close();
+		_topWidget.Close();
+		_bottomWidget.Close();
 		
 		base.Close ();
 	}
@@ -113,7 +113,7 @@ public class KPetWidget : KNGUIWidget
 		}
 		UIEventListener.Get(_stakeButton).onClick += ClickStake;
 		UIEventListener.Get(_handbookButton).onClick += ClickHandbook;
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
 	}
 
 	public void ClickUpgrade (GameObject button)
