@@ -30,8 +30,8 @@ public class KPickCharacherWidget : KNGUIWidget
 	private bool _guideOver;
     private string _buttonContent;
 
-	private KShopPlayer p;
-	private KShopPlayer p1;
+	private KShopPlayer _father;
+	private KShopPlayer _child;
 	
 	public override void Open ()
 	{
@@ -74,7 +74,7 @@ public class KPickCharacherWidget : KNGUIWidget
 
     private void cilckSelect(GameObject button)
     {
-        _buttonContent = "确定选择" + p.itemDisplayName + "进行游戏？";
+        _buttonContent = "确定选择" + _father.itemDisplayName + "进行游戏？";
         KNGUIController.Instance.OpenSelectDialog(_buttonContent, selectPlayer);
 
     }
@@ -84,12 +84,12 @@ public class KPickCharacherWidget : KNGUIWidget
 	void selectPlayer ()
 	{
 		pickOver = true;
-		KShop.Instance.BuyProductByID(p.id,1);
-		KShop.Instance.BuyProductByID(p1.id,1);
-		if (p.itemName.Equals("Player_11")) {
+		KShop.Instance.BuyProductByID(_father.id,1);
+		KShop.Instance.BuyProductByID(_child.id,1);
+		if (_father.itemName.Equals("Player_11")) {
 			KShop.Instance.BuyProductByID(13,1);
 		}
-		KUser.selectPlayer = p.itemName;
+		KUser.selectPlayer = _father.itemName;
 
 		KSoundManager.StopAudio(Resources.Load(KNGUIUtils.UISoundPath + "pick5") as AudioClip);
 		KSoundManager.PlayAudio(Resources.Load(KNGUIUtils.UISoundPath + "pick6") as AudioClip);
@@ -159,9 +159,9 @@ public class KPickCharacherWidget : KNGUIWidget
 		_changing = false;
 		_button.SetActive(true);
 		_buttonLabel.gameObject.SetActive(true);
-		p = _playerArr[(_currIndex * 2) + 1];
-		p1 = _playerArr[(_currIndex * 2)];
-		_nameLabel.text = p.itemDisplayName + "家";
+		_father = _playerArr[(_currIndex * 2) + 1];
+		_child = _playerArr[(_currIndex * 2)];
+		_nameLabel.text = _father.itemDisplayName + "家";
 		if (_playerArr != null && _playerArr.Length > 0) {
 			_leftButton.SetActive(true);
 			_rightButton.SetActive(true);
