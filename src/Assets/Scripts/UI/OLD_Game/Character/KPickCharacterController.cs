@@ -28,7 +28,6 @@ public class KPickCharacterController : KNGUIController
 	void playerInit ()
 	{
 		_playerArr = KShop.Instance.GetFamilyPlayers();
-		string _petName = KUser.selectPlayer;
 		if (_playerArr != null && _playerArr.Length > 0) {
 			_playerTrans = new Transform[_playerArr.Length];
 
@@ -79,7 +78,7 @@ public class KPickCharacterController : KNGUIController
 		}
 		PathCamera path = KGameSource.Instance.GetPathCameraByName("pathCamera 8");
 		if (path) {
-			PathCamera pathCamera = Instantiate(path) as PathCamera;
+			PathCamera pathCamera = Instantiate(path);
 			HOPath[] hoPaths = pathCamera.GetComponentsInChildren<HOPath>();
 			HOPath camera = null;
 			HOPath target = null;
