@@ -201,10 +201,10 @@ public class KIndexWidget : KNGUIWidget
       if(model != null){
         float angle = KIndexWidgetCfg.GetAngle();
         go = KNGUIUtils.CreateTransform(_logo, "anchor").gameObject;
-        GameObject go1 = KNGUIUtils.Instance.CreateModel(model, Vector3.zero, new Vector3(0, -180f, 0), KIndexWidgetCfg.Instance.scale, go.transform, "UI").gameObject;
+        GameObject playerModel = KNGUIUtils.Instance.CreateModel(model, Vector3.zero, new Vector3(0, -180f, 0), KIndexWidgetCfg.Instance.scale, go.transform, "UI").gameObject;
         go.transform.localPosition = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0) * KIndexWidgetCfg.Instance.startPointRadius + KIndexWidgetCfg.Instance.logoCentre;
         go.transform.Rotate(Vector3.back, angle * Mathf.Rad2Deg, Space.Self);
-        go1.GetComponent<KPlayerModel>().PlayAnimation(KPlayerModel.AnimatorState.PoseMode, false, 0);
+        playerModel.GetComponent<KPlayerModel>().PlayAnimation(KPlayerModel.AnimatorState.PoseMode, false, 0);
         GameObject target = Resources.Load(KNGUIUtils.FXPath + "indexFx") as GameObject;
         GameObject effect =  TransformUtils.Instantiate(target, _logo);
         if(effect != null){

@@ -32,27 +32,27 @@ public class KItemWidget : KNGUIWidget
     {
       _itemArr = new KItemItem[_propArr.Length];
       for(int i = 0; i < _propArr.Length; i++){        
-        KItemItem kItemItem = (KNGUIController.Instance.CreateWidget("KItemItem", false, true) as KItemItem);        
-        _itemArr[i] = kItemItem;
-        kItemItem.nameLabel.text = _propArr[i].itemDisplayName;//道具名称
-        kItemItem.contentLabel.text = _propArr[i].itemDescription;//道具描述
+        KItemItem item = (KNGUIController.Instance.CreateWidget("KItemItem", false, true) as KItemItem);        
+        _itemArr[i] = item;
+        item.nameLabel.text = _propArr[i].itemDisplayName;//道具名称
+        item.contentLabel.text = _propArr[i].itemDescription;//道具描述
         if(KUser.selectPetIsUpgradeFull && _propArr[i].itemName.Equals("startSprint")){
-          kItemItem.priceLabel.gameObject.SetActive(false);
-          kItemItem.priceBg.gameObject.SetActive(false);
-          kItemItem.buyButton.SetActive(false);
-          kItemItem.buyTitle.SetActive(false);
+          item.priceLabel.gameObject.SetActive(false);
+          item.priceBg.gameObject.SetActive(false);
+          item.buyButton.SetActive(false);
+          item.buyTitle.SetActive(false);
         }else{
-        kItemItem.priceLabel.text = _propArr[i].currentPrice.ToString();//道具价格
-        kItemItem.priceBg.SetMoneyType(_propArr[i].currMoneyType);//道具价格背景
-        kItemItem.buyButton.name = i.ToString();
+        item.priceLabel.text = _propArr[i].currentPrice.ToString();//道具价格
+        item.priceBg.SetMoneyType(_propArr[i].currMoneyType);//道具价格背景
+        item.buyButton.name = i.ToString();
         }
-        KNGUIUtils.SetIcon(ref kItemItem.icon, _propArr[i].iconName);//道具图标
+        KNGUIUtils.SetIcon(ref item.icon, _propArr[i].iconName);//道具图标
         if(_propArr[i].itemName.Equals("superBox")){
           _superBoxIndex = i;
-          kItemItem.transform.parent = _BPanel;
-          kItemItem.transform.localPosition = Vector3.zero;
+          item.transform.parent = _BPanel;
+          item.transform.localPosition = Vector3.zero;
         }else{
-          kItemItem.transform.parent = _grid;
+          item.transform.parent = _grid;
         }
       }
 
