@@ -123,26 +123,26 @@ public class KMainWidget : KNGUIWidget
 		fx = TransformUtils.Instantiate(fx, KNGUIController.Instance.anchorC);
 		
 		_soundTime1 = Time.time;
-		KGameSource gs = new KGameSource();
+		new KGameSource();
 	}
 	
 	public override void OpenCompleted ()
 	{
 		base.OpenCompleted ();
-		bool flag = false; // 是否显示引导
+		bool guideShown = false; // 是否显示引导
 		// 显示主场景第二步引导
 		if (KNGUIConfigs.MainQuestStep == 1) {
 			string achWidget = KNGUIUtils.GetAchWidget2 ();
 			if(!KUtils.IsNullOrEmpty(achWidget)){
 				if(achWidget.Equals("KCharacterDetailWidget")){
 					KNGUIUtils.AddForceGuide(_characterTitle, _characterButton, 90, 30, ClickCharacter);
-					flag = true;
+					guideShown = true;
 				}else if(achWidget.Equals("KPetWidget")){
 					KNGUIUtils.AddForceGuide(_petTitle, _petButton, 75, 25, ClickPet);
-					flag = true;
+					guideShown = true;
 				}else if(achWidget.Equals("KEconomyWidget")){
 					KNGUIUtils.AddForceGuide(_itemTitle, _itemButton, 75, 25, ClickItem);
-					flag = true;
+					guideShown = true;
 				}
 				KNGUIConfigs.MainQuestStep = 2;
 			} else {
@@ -153,7 +153,7 @@ public class KMainWidget : KNGUIWidget
 		// 提示领钻石
 		if(mission != null && mission.id < 3 && mission.done){
 			KNGUIUtils.AddForceGuide(_rewardButton, _rewardButton, 35, 30, ClickReward);
-			flag = true;
+			guideShown = true;
 		} else if(KMissionManager.Instance.HasDailyUnReward()||KMissionManager.Instance.HasAchievementUnReward()){
 			KNGUIUtils.AddExclamationMark(_rewardButton, 35, 30, 0, 0);
 		}
@@ -162,7 +162,7 @@ public class KMainWidget : KNGUIWidget
 			KNGUIUtils.AddExclamationMark(_rankButton, 35, 30, 0, 0);
 		}
 
-		if(!flag){
+		if(!guideShown){
 			// 每天随机第四次弹出一个时间限制的「打包」 （弹出规则：用户第四次进入游戏，去掉过失礼包的限制）
 			int miaoshaRate = KUtils.ToInt(KConfig.Instance.GetOnlineConfig("miaosha"));
 			if(_gift1Flag != KNGUIConfigs.PlayTime && KConfig.Instance.version != KConfig.versionEnum.androidDianxin && miaoshaRate > 0){
@@ -683,8 +683,7 @@ public class KMainWidget : KNGUIWidget
 	private float _durationTime = 2.0f;
 	
 	private void PlayCatSound(){
-		int s = Random.Range(5, 8);
-		_durationTime = s;
+		_durationTime = Random.Range(5, 8);
 		if(KUser.selectPet == "Pet_09"){
 			KGameSource.Instance.PlaySound("football", false);
 			return;
