@@ -62,7 +62,7 @@ public class KGameEndWidget : KNGUIWidget {
 	private float _nowLevel;
 	private float _tempHighScore;
 
-	private int l;
+	private int _levelReached;
 	private float _nowProgress;
 	private float _progress;
 
@@ -80,10 +80,10 @@ public class KGameEndWidget : KNGUIWidget {
 	private float _scoreStartTime;
 
 	private bool _scoreUpdateflag;					//分数更新完毕标记
-	private bool _flag1;							//scoreBg激活完毕标记
-	private bool _flag2;							//玩家等级奖励激活标记
-	private bool _flag3;							//用户得分标签激活标记
-	private bool _flag4;							//用户等级奖励激活标记
+	private bool _scoreBgShown;							//scoreBg激活完毕标记
+	private bool _playerAwardShown;					//玩家等级奖励激活标记
+	private bool _scoreLabelShown;					//用户得分标签激活标记
+	private bool _userAwardShown;					//用户等级奖励激活标记
 	private bool _buttonClickFlag;					//按钮激活完毕标记
 	private bool _activeFlag;						//所有激活动作完成标记
 	private bool _firstFlag;						//玩家等级进度条上升到顶点且升级的标记
@@ -205,7 +205,7 @@ public class KGameEndWidget : KNGUIWidget {
 			_coinLabel.text = KGameManager.Instance.gameCoin.ToString();
 		}
 		
-		l = Mathf.FloorToInt(_nowLevel);
+		_levelReached = Mathf.FloorToInt(_nowLevel);
 		tempL = Mathf.FloorToInt(tempLevel);
 		_levelNum.text = tempL.ToString();
 		_progress = tempLevel - tempL;
@@ -303,10 +303,10 @@ public class KGameEndWidget : KNGUIWidget {
 
 	private void GetLevelData()
 	{
-		if(l< tempL)
+		if(_levelReached< tempL)
 		{
 			return;
-		}else if(l > tempL)
+		}else if(_levelReached > tempL)
 		{
 			if(!_expF)
 			{
@@ -395,15 +395,15 @@ public class KGameEndWidget : KNGUIWidget {
 	private void ActiveOrder()
 	{
 		
-		if( !_flag1 && Time.time - _nowTime > _scoreBgActiveDurationTime)
+		if( !_scoreBgShown && Time.time - _nowTime > _scoreBgActiveDurationTime)
 		{
 			_scoreBg.SetActive(true);
 			_endLabel.gameObject.SetActive(false);
 			_nowTime = Time.time;
-			_flag1 = true;
+			_scoreBgShown = true;
 		}
 		
-		if(!_flag2 && Time.time - _nowTime > activeDurationTime && _scoreBg.activeSelf)
+		if(!_playerAwardShown && Time.time - _nowTime > activeDurationTime && _scoreBg.activeSelf)
 		{
 			_scoreLabel.gameObject.SetActive(true);
 			_awardBg.SetActive (true);
@@ -416,10 +416,10 @@ public class KGameEndWidget : KNGUIWidget {
 			_expPlayerLevelLabel.text = "+" +  (System.Math.Round(temp,2)*100).ToString()+"%";
 			_scoreStartTime = Time.time;
 			_nowTime = Time.time;
-			_flag2 = true;
+			_playerAwardShown = true;
 		}
 		
-		if(!_flag3 && Time.time - _nowTime > activeDurationTime && _scoreUpdateflag)
+		if(!_scoreLabelShown && Time.time - _nowTime > activeDurationTime && _scoreUpdateflag)
 		{
 			if(_tempHighScore < KUser.highScore)
 			{
@@ -456,7 +456,7 @@ public class KGameEndWidget : KNGUIWidget {
                     KAnimationEffectConfig.Instance.StartAnimationByName("rightToptoCenterHit", _endLabel.transform);
 				}
 			}
-			int temp = (int)((float)tempScore / 1248957f * 100 * 4896);
+			int temp = (int)(tempScore / 1248957f * 100 * 4896);
 			_passLabel.text = "已超过全国"+temp+"的玩家";
 			_passLabel.gameObject.SetActive(true);
 			
@@ -465,15 +465,15 @@ public class KGameEndWidget : KNGUIWidget {
                 KAnimationEffectConfig.Instance.StartAnimationByName("rightToptoCenterHit", _passLabel.transform);
             }
 			_nowTime = Time.time;
-			_flag3 = true;
+			_scoreLabelShown = true;
 		}
 		
-		if(_flag3 && Time.time - _nowTime > 0.2f && !_isShowGameOverFx)
+		if(_scoreLabelShown && Time.time - _nowTime > 0.2f && !_isShowGameOverFx)
 		{
 			showGameOverFx();
 		}
 		
-		if(!_flag4 && Time.time - _nowTime > activeDurationTime && _flag3)
+		if(!_userAwardShown && Time.time - _nowTime > activeDurationTime && _scoreLabelShown)
 		{
 			
 			_labelBg.SetActive(true);
@@ -528,10 +528,10 @@ public class KGameEndWidget : KNGUIWidget {
 			_nowTime = Time.time;
 			_lastTime = Time.time;
 			_buttonClickFlag = true;
-			_flag4 = true;
+			_userAwardShown = true;
 		}
 		
-		if(_flag4 && KUser.selectPlayerIsFull && Time.time -_showDoubleCoinTime > 0.5f && !_isSetCoinStartTime)
+		if(_userAwardShown && KUser.selectPlayerIsFull && Time.time -_showDoubleCoinTime > 0.5f && !_isSetCoinStartTime)
 		{
 			_doubleCoinStartTime = Time.time;
 			_isSetCoinStartTime = true;
@@ -563,12 +563,12 @@ public class KGameEndWidget : KNGUIWidget {
     /// </summary>
     private void getLadderScore()
     {
-		int tempInt = KLeaderboard.Instance.myScore - _tempLadderScore;
+		int gainedScore = KLeaderboard.Instance.myScore - _tempLadderScore;
 
 		string path = KLeaderboard.GetLevelIcon(KLeaderboard.Instance.myLevel);
 		KNGUIUtils.SetSprite(ref _ladderSprite,path,true,KNGUIUtils.Instance.globalAtlas);
 		_ladderSprite.gameObject.SetActive(true);
-		_ladderLabel.text = "获得天梯积分："+tempInt;
+		_ladderLabel.text = "获得天梯积分："+gainedScore;
     }
 
     private void setClickEvent()
@@ -676,7 +676,7 @@ public class KGameEndWidget : KNGUIWidget {
 			{
 				ActiveOrder();
 			}
-			if(_flag4 && _levelProgressBar.gameObject.activeSelf && !_finishLevelProBar)
+			if(_userAwardShown && _levelProgressBar.gameObject.activeSelf && !_finishLevelProBar)
 			{
 				if(!_expUpdate)
 				{
