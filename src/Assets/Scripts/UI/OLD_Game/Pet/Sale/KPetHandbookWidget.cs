@@ -27,7 +27,7 @@ public class KPetHandbookWidget : KNGUIWidget
 		}
 		petArr = KShop.Instance.GetPets();
 		if (petArr != null && petArr.Length > 0) {
-			float numRow = (float)((petArr.Length - 1) / 3 + 1);
+			float numRow = (petArr.Length - 1) / 3 + 1;
 			for (int i = 0; i < numRow; i ++) {
 				KPetHandbookItem item = KNGUIController.Instance.CreateWidget("KPetHandbookItem", false, true) as KPetHandbookItem;
 				item.transform.parent = _grid;
