@@ -815,7 +815,7 @@ public class KMainWidget : KNGUIWidget
 	
 	public static int playTime = 0;
 	
-	new private void Update ()
+	private void Update ()
 	{
 		if (_bestScore != KUser.monthScore) {
 			_bestScore = KUser.monthScore;
