@@ -33,8 +33,8 @@ public class KMainWidget : KNGUIWidget
 	
 	private static int _gift1Flag;
 	
-	private KTopWidget _tw;
-	private KBottomWidget _bw;
+	private KTopWidget _topWidget;
+	private KBottomWidget _bottomWidget;
 	private GameObject fx;
 	
 	private int _life = -1;
@@ -87,16 +87,16 @@ public class KMainWidget : KNGUIWidget
 		}
 		KSoundManager.PlayMusic ("Sounds/BGM/prepare03", false);
 		
-		_tw = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
-		_bw = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
+		_topWidget = KNGUIController.Instance.CreateWidget ("KTopWidget", false, true) as KTopWidget;
+		_bottomWidget = KNGUIController.Instance.CreateWidget ("KBottomWidget", false, true) as KBottomWidget;
 		
-		if (_bw != null) {
-			_bw.returnButton.SetActive (true);
-			_bw.settingsButton.SetActive (false);
-			_bw.parentCButton.SetActive (true);
+		if (_bottomWidget != null) {
+			_bottomWidget.returnButton.SetActive (true);
+			_bottomWidget.settingsButton.SetActive (false);
+			_bottomWidget.parentCButton.SetActive (true);
 			
 			StartInit ();
-			_bw.ShowButtonFX (_bw.startButton.transform);
+			_bottomWidget.ShowButtonFX (_bottomWidget.startButton.transform);
 		}
 		isOpenMain = true;
 		base.Open ();
@@ -123,26 +123,26 @@ public class KMainWidget : KNGUIWidget
 		fx = TransformUtils.Instantiate(fx, KNGUIController.Instance.anchorC);
 		
 		_soundTime1 = Time.time;
-		KGameSource gs = new KGameSource();
+		new KGameSource();
 	}
 	
 	public override void OpenCompleted ()
 	{
 		base.OpenCompleted ();
-		bool flag = false; // 是否显示引导
+		bool guideShown = false; // 是否显示引导
 		// 显示主场景第二步引导
 		if (KNGUIConfigs.MainQuestStep == 1) {
 			string achWidget = KNGUIUtils.GetAchWidget2 ();
 			if(!KUtils.IsNullOrEmpty(achWidget)){
 				if(achWidget.Equals("KCharacterDetailWidget")){
 					KNGUIUtils.AddForceGuide(_characterTitle, _characterButton, 90, 30, ClickCharacter);
-					flag = true;
+					guideShown = true;
 				}else if(achWidget.Equals("KPetWidget")){
 					KNGUIUtils.AddForceGuide(_petTitle, _petButton, 75, 25, ClickPet);
-					flag = true;
+					guideShown = true;
 				}else if(achWidget.Equals("KEconomyWidget")){
 					KNGUIUtils.AddForceGuide(_itemTitle, _itemButton, 75, 25, ClickItem);
-					flag = true;
+					guideShown = true;
 				}
 				KNGUIConfigs.MainQuestStep = 2;
 			} else {
@@ -153,7 +153,7 @@ public class KMainWidget : KNGUIWidget
 		// 提示领钻石
 		if(mission != null && mission.id < 3 && mission.done){
 			KNGUIUtils.AddForceGuide(_rewardButton, _rewardButton, 35, 30, ClickReward);
-			flag = true;
+			guideShown = true;
 		} else if(KMissionManager.Instance.HasDailyUnReward()||KMissionManager.Instance.HasAchievementUnReward()){
 			KNGUIUtils.AddExclamationMark(_rewardButton, 35, 30, 0, 0);
 		}
@@ -162,7 +162,7 @@ public class KMainWidget : KNGUIWidget
 			KNGUIUtils.AddExclamationMark(_rankButton, 35, 30, 0, 0);
 		}
 
-		if(!flag){
+		if(!guideShown){
 			// 每天随机第四次弹出一个时间限制的「打包」 （弹出规则：用户第四次进入游戏，去掉过失礼包的限制）
 			int miaoshaRate = KUtils.ToInt(KConfig.Instance.GetOnlineConfig("miaosha"));
 			if(_gift1Flag != KNGUIConfigs.PlayTime && KConfig.Instance.version != KConfig.versionEnum.androidDianxin && miaoshaRate > 0){
@@ -214,10 +214,10 @@ public class KMainWidget : KNGUIWidget
 			KPlatform.Instance.Review();
 			KNGUIConfigs.PlayTime = 0;
 		}
-		UIEventListener.Get(_bw.returnButton).onClick += ClickReturn;
-		UIEventListener.Get(_bw.parentCButton).onClick += ClickParentC;
-		UIEventListener.Get (_bw.startButton).onClick += ClickStart;
-		UIEventListener.Get (_bw.buyButton).onClick += ClickBuy;
+		UIEventListener.Get(_bottomWidget.returnButton).onClick += ClickReturn;
+		UIEventListener.Get(_bottomWidget.parentCButton).onClick += ClickParentC;
+		UIEventListener.Get (_bottomWidget.startButton).onClick += ClickStart;
+		UIEventListener.Get (_bottomWidget.buyButton).onClick += ClickBuy;
 		UIEventListener.Get (_unLockButton).onClick += ClickBuy;
 		UIEventListener.Get (_lifeButton).onClick += ClickLife;
 		UIEventListener.Get (_rankButton).onClick += ClickRank;
@@ -241,12 +241,12 @@ public class KMainWidget : KNGUIWidget
 	
 	public override void Close ()
 	{
-		_tw.Close ();
-		_bw.Close ();
-		UIEventListener.Get (_bw.returnButton).onClick -= ClickReturn;
-		UIEventListener.Get (_bw.parentCButton).onClick -= ClickParentC;
-		UIEventListener.Get (_bw.startButton).onClick -= ClickStart;
-		UIEventListener.Get (_bw.buyButton).onClick -= ClickBuy;
+		_topWidget.Close ();
+		_bottomWidget.Close ();
+		UIEventListener.Get (_bottomWidget.returnButton).onClick -= ClickReturn;
+		UIEventListener.Get (_bottomWidget.parentCButton).onClick -= ClickParentC;
+		UIEventListener.Get (_bottomWidget.startButton).onClick -= ClickStart;
+		UIEventListener.Get (_bottomWidget.buyButton).onClick -= ClickBuy;
 		UIEventListener.Get (_unLockButton).onClick -= ClickBuy;
 		UIEventListener.Get(_playerCollider).onClick -= ClickCharacter;
 		UIEventListener.Get(_petCollider).onClick -= ClickPetCollider;
@@ -273,11 +273,11 @@ public class KMainWidget : KNGUIWidget
 		
 		string mes = string.Empty;
 		if(endlessLife >= 600 && ActivityMultipleExp == 0 && ActivityMultipleCoin == 0){
-			_bw.labelBg.SetActive(false);
-			_bw.addLabel.gameObject.SetActive(false);
+			_bottomWidget.labelBg.SetActive(false);
+			_bottomWidget.addLabel.gameObject.SetActive(false);
 		}else{
-			_bw.labelBg.SetActive(true);
-			_bw.addLabel.gameObject.SetActive(true);
+			_bottomWidget.labelBg.SetActive(true);
+			_bottomWidget.addLabel.gameObject.SetActive(true);
 			if(endlessLife < 600 && endlessLife > 0){
 				mes = "体力恢复速度翻倍";
 			}else if(endlessLife == 0){
@@ -288,7 +288,7 @@ public class KMainWidget : KNGUIWidget
 				mes = "玩游戏得双倍经验";
 			}
 		}
-		_bw.addLabel.text = mes;
+		_bottomWidget.addLabel.text = mes;
 	}
 	
 	private void ClickLife (GameObject button)
@@ -683,8 +683,7 @@ public class KMainWidget : KNGUIWidget
 	private float _durationTime = 2.0f;
 	
 	private void PlayCatSound(){
-		int s = Random.Range(5, 8);
-		_durationTime = s;
+		_durationTime = Random.Range(5, 8);
 		if(KUser.selectPet == "Pet_09"){
 			KGameSource.Instance.PlaySound("football", false);
 			return;
@@ -816,7 +815,7 @@ public class KMainWidget : KNGUIWidget
 	
 	public static int playTime = 0;
 	
-	new private void Update ()
+	private void Update ()
 	{
 		if (_bestScore != KUser.monthScore) {
 			_bestScore = KUser.monthScore;
