@@ -79,9 +79,9 @@ public class KMission:MonoBehaviour
 			if (_bonusItem.exp != 0)
 				list.Add("xp");
 			if (_bonusItem.propID != 0) {
-				KShopProduct o = KShop.Instance.GetProductByID(_bonusItem.propID);
-				if (o)
-					list.Add(o.iconName);
+				KShopProduct product = KShop.Instance.GetProductByID(_bonusItem.propID);
+				if (product)
+					list.Add(product.iconName);
 			}
 			return list.ToArray(typeof(string)) as string[]; 
 		}
@@ -97,9 +97,9 @@ public class KMission:MonoBehaviour
 			if (_bonusItem.exp != 0)
 					list.Add("x" + _bonusItem.exp);
 			if (_bonusItem.propID != 0) {
-				KShopProduct o = KShop.Instance.GetProductByID(_bonusItem.propID);
-				if (o)
-					list.Add(o.itemDisplayName + "x" + _bonusItem.propCount);
+				KShopProduct product = KShop.Instance.GetProductByID(_bonusItem.propID);
+				if (product)
+					list.Add(product.itemDisplayName + "x" + _bonusItem.propCount);
 			}
 			return list.ToArray(typeof(string)) as string[]; 
 		}
