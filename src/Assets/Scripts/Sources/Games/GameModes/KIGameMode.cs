@@ -194,10 +194,10 @@ public class KIGameMode
                 switch (KPet.Instance.petPro.petRelationshipSkill.skillType)
                 {
                     case KSkillItem.petSkillType.IncreaseCoinAcquire:
-                        KGameManager.Instance.extraCoin = (int)Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
+                        KGameManager.Instance.extraCoin = Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
                         break;
                     case KSkillItem.petSkillType.IncreaseScore:
-                        KGameManager.Instance.extraScore = (int)Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
+                        KGameManager.Instance.extraScore = Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
                         break;
                     case KSkillItem.petSkillType.IncreaseBonusTime:
                         KPlayer.Instance.bounsTime = KPet.Instance.petPro.AcquireRelationshipSkillValue();
