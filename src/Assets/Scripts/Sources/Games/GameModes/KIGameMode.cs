@@ -478,11 +478,11 @@ public class KIGameMode
 		}
 		bonusTimeLose = -1;
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         Vector3 pos;
         KPlayer.Instance.kPlayerController.movePosition = pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToBonusTime();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
@@ -503,11 +503,11 @@ public class KIGameMode
 		bonusTimeLose = -1;
 		KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, duration);
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
 		KPlayer.Instance.kPlayerController.movePosition = pos;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToBonusTime();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
@@ -528,11 +528,11 @@ public class KIGameMode
 		bonusTimeLose = -1;
 		KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, duration);
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
         KPlayer.Instance.kPlayerController.movePosition = pos;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToBonusTime();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
@@ -552,11 +552,11 @@ public class KIGameMode
 		}
 		bonusTimeLose = -1;
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
         KPlayer.Instance.kPlayerController.movePosition = pos;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToGold();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
