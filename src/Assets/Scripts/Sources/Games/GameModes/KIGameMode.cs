@@ -208,7 +208,7 @@ public class KIGameMode
                     case KSkillItem.petSkillType.DecreaseHarmness:
                         break;
                 }
-                KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioIncrease));
+                KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioDecrease));
             }
 
             if (KFuncSkillDataHandler.Instance != null)
@@ -222,7 +222,7 @@ public class KIGameMode
 		KPlayer.Instance.hpHitLossRatio = KPlayer.Instance.playerPro.hpHitLossRatio;
 		if (KPlayer.Instance.kPet != null)
 		{
-			KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioIncrease));
+			KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioDecrease));
 		}
 	}
 	#endregion

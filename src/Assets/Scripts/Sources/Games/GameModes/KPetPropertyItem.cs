@@ -12,7 +12,7 @@ public class KPetPropertyItem : KPurchasingItem
 	public PetRelationshipSkill petRelationshipSkill = new PetRelationshipSkill();
 	public KSkillItem.petSkillType selfSkillType;
 
-	public float hpHitLossRatioIncrease
+	public float hpHitLossRatioDecrease
 	{
 		get { return petRelationshipSkill.skillType == KSkillItem.petSkillType.DecreaseHarmness ? AcquireRelationshipSkillValue() : 0; }
 	}
