@@ -194,10 +194,10 @@ public class KIGameMode
                 switch (KPet.Instance.petPro.petRelationshipSkill.skillType)
                 {
                     case KSkillItem.petSkillType.IncreaseCoinAcquire:
-                        KGameManager.Instance.extraCoin = (int)Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
+                        KGameManager.Instance.extraCoin = Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
                         break;
                     case KSkillItem.petSkillType.IncreaseScore:
-                        KGameManager.Instance.extraScore = (int)Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
+                        KGameManager.Instance.extraScore = Mathf.FloorToInt(KPet.Instance.petPro.AcquireRelationshipSkillValue());
                         break;
                     case KSkillItem.petSkillType.IncreaseBonusTime:
                         KPlayer.Instance.bounsTime = KPet.Instance.petPro.AcquireRelationshipSkillValue();
@@ -208,7 +208,7 @@ public class KIGameMode
                     case KSkillItem.petSkillType.DecreaseHarmness:
                         break;
                 }
-                KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioIncrease));
+                KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioDecrease));
             }
 
             if (KFuncSkillDataHandler.Instance != null)
@@ -222,7 +222,7 @@ public class KIGameMode
 		KPlayer.Instance.hpHitLossRatio = KPlayer.Instance.playerPro.hpHitLossRatio;
 		if (KPlayer.Instance.kPet != null)
 		{
-			KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioIncrease));
+			KPlayer.Instance.hpHitLossRatio *= (1 - Mathf.Max(0, KPlayer.Instance.kPet.petPro.hpHitLossRatioDecrease));
 		}
 	}
 	#endregion
@@ -478,11 +478,11 @@ public class KIGameMode
 		}
 		bonusTimeLose = -1;
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         Vector3 pos;
         KPlayer.Instance.kPlayerController.movePosition = pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToBonusTime();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
@@ -503,11 +503,11 @@ public class KIGameMode
 		bonusTimeLose = -1;
 		KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, duration);
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
 		KPlayer.Instance.kPlayerController.movePosition = pos;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToBonusTime();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
@@ -528,11 +528,11 @@ public class KIGameMode
 		bonusTimeLose = -1;
 		KGameLWidget.Instance.CollectItem(KItemCollectable.CollectType.miniGame2, duration);
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
         KPlayer.Instance.kPlayerController.movePosition = pos;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToBonusTime();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
@@ -552,11 +552,11 @@ public class KIGameMode
 		}
 		bonusTimeLose = -1;
 		PauseGame(false, false);
-        Transform x = KPlayer.Instance._transform;
+        Transform playerTransform = KPlayer.Instance._transform;
         var pos = KPlayer.Instance.kPlayerController.transformHelper.position + Vector3.up * 100;
         KPlayer.Instance.kPlayerController.movePosition = pos;
         KPlayer.Instance.kPlayerController.transformHelper.position = pos;
-        x.position = pos;
+        playerTransform.position = pos;
         KGameCamera.Instance.BlinkToGold();
 		RemoveAllParticle();
 		RemoveAllSkillEffect();
