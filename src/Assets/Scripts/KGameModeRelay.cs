@@ -490,8 +490,7 @@ public class KGameModeRelay : KIGameMode
 				tempFloat=KPurchasingItemManager.Instance.CheckEffectiveOfProp(
 					"endSprint");
 				if(tempFloat>0){
-					Transform tooneTransform=KPlayer.Instance.transform;
-					tooneTransform.position=KPlayer.Instance.kPlayerController.movePosition=KPlayer.Instance.kPlayerController.transformHelper.position=KPlayer.Instance.kPlayerController.transformHelper.position+Vector3.up*20f;
+					KPlayer.Instance.transform.position=KPlayer.Instance.kPlayerController.movePosition=KPlayer.Instance.kPlayerController.transformHelper.position=KPlayer.Instance.kPlayerController.transformHelper.position+Vector3.up*20f;
 					KGameManager.Instance.AddObjectNum(KGameManager.endSprintKey, 1);
 					CancelGameOver ();
 					isLastRun=true;
@@ -602,11 +601,11 @@ public class KGameModeRelay : KIGameMode
 			Flash (5f);
 			if (isSuper) {
 				Magnet (9999f);
-				KPurchasingItem kpit = KPurchasingItemManager.Instance.GetPurchasingItemByName ("startSprint");
-				if (kpit != null) {
-					KPurchasingItem.ItemPropInfo[] kpiia = kpit.GetCurrentPropInfo ();
-					if (kpiia.Length > 0) {
-						SpeedUp (kpiia[0].propValue, true);
+				KPurchasingItem startSprintItem = KPurchasingItemManager.Instance.GetPurchasingItemByName ("startSprint");
+				if (startSprintItem != null) {
+					KPurchasingItem.ItemPropInfo[] propInfos = startSprintItem.GetCurrentPropInfo ();
+					if (propInfos.Length > 0) {
+						SpeedUp (propInfos[0].propValue, true);
 					}
 				}
 			}
