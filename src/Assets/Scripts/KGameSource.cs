@@ -34,7 +34,7 @@ public class KGameSource
 		return Resources.Load("Prefabs/PathCameras/" + name, typeof(PathCamera)) as PathCamera;
 	}
 
-	public Material GetMaterialName(string name)
+	public Material GetMaterialByName(string name)
 	{
 		return Resources.Load("Materials/" + name, typeof(Material)) as Material;
 	}

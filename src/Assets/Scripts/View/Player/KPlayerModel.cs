@@ -249,7 +249,7 @@ public class KPlayerModel : MonoBehaviour
                 }
                 return;
             case "white":
-                tempM = KGameSource.Instance.GetMaterialName("white");
+                tempM = KGameSource.Instance.GetMaterialByName("white");
                 break;
         }
         
