@@ -125,7 +125,7 @@ public class KGameModeRelay : KIGameMode
 	void NextFeatureCamera(){
 		PathCamera pc = KGameSource.Instance.GetPathCameraByName ("pathCamera " + featureCameraIndex);
 		if (pc) {
-			PathCamera t = Object.Instantiate (pc) as PathCamera;
+			PathCamera t = Object.Instantiate (pc);
 			HOPath[] arr = t.GetComponentsInChildren<HOPath> ();		
 			HOPath cameraPath=null,targetPath=null;
 			for (int i = 0; i < arr.Length; i++) {

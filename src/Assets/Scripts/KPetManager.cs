@@ -34,7 +34,7 @@ public class KPetManager : MonoBehaviour
 		KPet pet;
 		if (_pets.TryGetValue(petName, out pet))
 		{
-			return Object.Instantiate(pet) as KPet;
+			return Object.Instantiate(pet);
 		}
 		return null;
 	}

@@ -100,7 +100,7 @@ public class KGameTLWidget : KNGUIWidget
 	}
 	
 	private void bonusTimeFly(TweenEvent data){
-		string _temp = ((object[])data.parms)[0].ToString();
+		string _temp = data.parms[0].ToString();
 		string originString = _bonusTimeLabel.text;
 		originString = originString.Replace(_temp.ToLower(),_temp);
 		_bonusTimeLabel.text = originString;
